@@ -1,0 +1,15 @@
+using XPGartevoConnector;
+
+namespace VelneRex
+{
+    /// <summary>
+    /// Supported aircraft variants. NoData is the first value, so it is the default value of the
+    /// type.
+    /// </summary>
+    public enum Aircraft : byte
+    {
+        NoData,
+        B737NG,
+        B737MAX
+    }
+}

@@ -1,0 +1,8 @@
+using SismoComponents;
+using SimDefinitions=VelneRex.Definitions.SimDefinitions;
+
+namespace VelneRex.Modules.AFT_Over {
+    class ELEV_JAM_IDC {
+        public ELEV_JAM_IDC() { }
+    }
+}
