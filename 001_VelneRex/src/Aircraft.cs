@@ -1,6 +1,4 @@
-using XPGartevoConnector;
-
-namespace VelneRex
+namespace SimDefinitions
 {
     /// <summary>
     /// Supported aircraft variants. NoData is the first value, so it is the default value of the

@@ -1,6 +1,6 @@
 using System;
 
-namespace VelneRex
+namespace SimDefinitions
 {
     /// <summary>
     /// Zero is the "no data" value, so a default FMCLine reads as NN.

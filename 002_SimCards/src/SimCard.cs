@@ -17,7 +17,7 @@ namespace SimCards
         // full device denomination
         public string FullDen { get; set; }
         public string Owner { get; set; }
-        public SismoSim SismoSimulator { get; set; }
+        public GartevoSim GartevoSimulator { get; set; }
         public string Firmware { get; set; }
         public SimCardBoardID ID { get; set; }
         public bool Enabled { get; }
@@ -42,7 +42,7 @@ namespace SimCards
             LastInput = 0;
             LastOutput = 0;
             HostPort = 0;
-            SismoSimulator = SismoSim.TYPE_ALL;
+            GartevoSimulator = GartevoSim.TYPE_ALL;
         }
 
         // Dispose() calls Dispose(true)
@@ -161,6 +161,21 @@ namespace SimCards
             }
 
             return iRet;
+        }
+
+        /// <summary>
+        /// Builds a 28-byte telegram to this board: header, board ID, kind, payload (at most 10
+        /// bytes) from byte 4 and footer.
+        /// </summary>
+        protected byte[] CreateTel(OutType iOutsType, byte[] aPayload)
+        {
+            byte[] aBytes = new byte[ConsS.TEL_LENGTH];
+            ConsS.SCTEL_HEAD.CopyTo(aBytes, 0);
+            aBytes[2] = (byte)ID;
+            aBytes[3] = (byte)iOutsType;
+            aPayload.CopyTo(aBytes, 4);
+            ConsS.SCTEL_FOOT.CopyTo(aBytes, 14);
+            return aBytes;
         }
 
         // Get display nr 1 - 8

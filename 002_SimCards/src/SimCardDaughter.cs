@@ -1,6 +1,7 @@
 using SimDefinitions;
 using SimDefinitions.Events;
 using System;
+using System.Collections.Generic;
 
 namespace SimCards
 {
@@ -15,11 +16,26 @@ namespace SimCards
             // The mother's socket and endpoint are shared, not created here; they are copied once,
             // so later changes on the mother are not seen.
             moSCMother = oSC;
+            Owner = oSC.Owner;
+            HostPort = oSC.HostPort;
+            GartevoSimulator = oSC.GartevoSimulator;
+            BoardConnectorsList = new List<BoardConnector>();
             MotherBoardIP = oSC.MotherBoardIP;
             moListener = oSC.moListener;
             moGroupEp = oSC.moGroupEp;
         }
-        private void OnLogMessage(object sender, FsLogEventArgs e)
+        /// <summary>
+        /// Names the daughter after its mother, "<mother>-<name>", so that SimCardsMger.Find
+        /// reaches it through the mother.
+        /// </summary>
+        protected void SetDen(SimCardBoardID iID, string sName)
+        {
+            ID = iID;
+            Den = moSCMother.Den + "-" + sName;
+            FullDen = moSCMother.FullDen + "-" + sName;
+        }
+
+        protected void OnLogMessage(object sender, FsLogEventArgs e)
         {
             LogMessage?.Invoke(sender, e);
         }

@@ -28,6 +28,8 @@ namespace SimCards
         private int miNoCommCycles = 0;
         private UdpClient moUdpClient;
         private bool MessageReceived = false;
+        private bool mbSnapshotRequested = false;
+        private byte miFeatures = 0;
 
         IPAddress Mask, Gateway;
 
@@ -39,6 +41,11 @@ namespace SimCards
         public BitArray PrevDigOutputsBits { get; set; } //!< last set dig outputs to the SimSerie
         public bool AnalogInputsActivated { get; set; }
         public byte DisplaysBrightness { get; set; }
+
+        /// <summary>
+        /// The board is the NG main instrument panel; told by the board in its first telegram.
+        /// </summary>
+        public bool IsNgMip { get; set; }
 
         public int RecTimeout { get; set; }
         public event EventHandler<MotherEventArgs> MotherConnected;
@@ -218,9 +225,41 @@ namespace SimCards
                 // "1A05".
                 Den = receiveBytes[2].ToString("X2") + receiveBytes[3].ToString("X2");
                 FullDen = "SimCard SC-MB" + Den;
+                miFeatures = receiveBytes[ConsS.FEATURES_BYTE];
+                IsNgMip = (miFeatures & ConsS.FEAT_NG_MIP) != 0;
                 moListener = new UdpClient();
                 moGroupEp = new IPEndPoint(MotherBoardIP, SimCardsMger.ClientPort);
             }
+        }
+
+        /// <summary>
+        /// The next input telegram of the mother and of each input daughter is reported whole,
+        /// every input as changed, with IsInitialSnapshot set.
+        /// </summary>
+        public void RequestDigitalInputSnapshot()
+        {
+            mbSnapshotRequested = true;
+            foreach (DigInputsDaughter oDaughter in DaughtersList.OfType<DigInputsDaughter>())
+            {
+                oDaughter.SnapshotRequested = true;
+            }
+        }
+
+        /// <summary>
+        /// True when the board drives backlight PWM channel iChannel (1 or 2).
+        /// </summary>
+        public bool SupportsBacklightPwm(byte iChannel)
+        {
+            return (iChannel == 1 && (miFeatures & ConsS.FEAT_PWM_CH1) != 0) ||
+                   (iChannel == 2 && (miFeatures & ConsS.FEAT_PWM_CH2) != 0);
+        }
+
+        /// <summary>
+        /// Sets backlight PWM channel iChannel to iLevel (0-255).
+        /// </summary>
+        public int SetBacklightBrightness(byte iLevel, int iChannel)
+        {
+            return Send(CreateTel(OutType.Backlight, new byte[] { (byte)iChannel, iLevel }));
         }
 
         public SimCardDaughter FindDaughter(SimCardBoardID iID)
@@ -449,7 +488,8 @@ namespace SimCards
 
                 if (bHasChanges)
                 {
-                    InputsEventArgs oArgs = new InputsEventArgs(MotherBoardIP.ToString(), Owner, oDaughter.Den, iID);
+                    InputsEventArgs oArgs = new InputsEventArgs(MotherBoardIP.ToString(), Owner, oDaughter.Den, iID) { IsInitialSnapshot = oDaughter.SnapshotRequested };
+                    oDaughter.SnapshotRequested = false;
                     if (oDaughter.PrevDigInputsBits != null)
                     {
                         BitArray CheckChanges = oDaughter.PrevDigInputsBits;
@@ -580,6 +620,8 @@ namespace SimCards
                 // Bytes 8-15 carry the 64 on-board inputs. Bit 0 of byte 8 is input 1, and bit 0
                 // of byte 9 is input 9.
                 CuDigInputsBits = new BitArray(receiveBytes.Skip(8).Take(8).ToArray());
+                bool bSnapshot = mbSnapshotRequested;
+                if (bSnapshot) PrevDigInputsBits = new BitArray(CuDigInputsBits).Not();
                 if (!CompareBitArrays(CuDigInputsBits, PrevDigInputsBits))
                 {
                     // Bytes 8-11 go to connector DI1 and bytes 12-15 to DI2, 32 bits each.
@@ -589,7 +631,8 @@ namespace SimCards
                     bHasChanges = true;
                     if (!string.IsNullOrEmpty(Den))
                     {
-                        InputsEventArgs oArgs = new InputsEventArgs(MotherBoardIP.ToString(), Owner, Den, (0));
+                        InputsEventArgs oArgs = new InputsEventArgs(MotherBoardIP.ToString(), Owner, Den, (0)) { IsInitialSnapshot = bSnapshot };
+                        mbSnapshotRequested = false;
                         if (PrevDigInputsBits != null)
                         {
                             // XOR of the previous and current bits leaves a set bit only where an
@@ -796,7 +839,7 @@ namespace SimCards
 
 
         [Obsolete]
-        public int SendShortCmd(int iOutNr, int iMils)
+        public int SendShortCmd(int iOutNr, int iMils = 100)
         {
             int iRes;
             iRes = SendDigOut(iOutNr, true);
