@@ -1,0 +1,26 @@
+// Stand-ins for what this machine has not: the cockpit's I/O boards and the simulators.
+// Each mode prints what it receives and takes typed lines to send.
+using System;
+
+namespace StandIns
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: StandIns board [--client-port N] <hostPort>[,<daughter|feature>...] ...");
+                return 1;
+            }
+            switch (args[0])
+            {
+                case "board":
+                    return BoardStandIn.Run(args[1..]);
+                default:
+                    Console.WriteLine("unknown mode: " + args[0]);
+                    return 1;
+            }
+        }
+    }
+}
