@@ -8,6 +8,7 @@ namespace SimDefinitions
     {
         NoData,
         B737NG,
-        B737MAX
+        B737MAX,
+        Aircraft737 = B737NG, ZB738 = B737NG, AircraftA320 = 3, FF777 = 4
     }
 }

@@ -1,7 +1,7 @@
 using System;
-using SismoComponents;
+using GartevoComponents;
 using SismoCommunication;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex
 {

@@ -103,7 +103,9 @@ namespace SimDefinitions
         CHARLIE,
         DELTA,
         ECHO,
-        CUSTOM
+        CUSTOM,
+        ModLine_737CL = 7, ModLine_CDU_MCDU = 8, ModLine_BC_101_114 = 9, ModLine_PMDG737X = 10,
+        ModLine_SAITECH737X = 11, ModLine_GARMIN1000_EFIS_RMU = 12, Virtual = 13, POINTS2 = 14
     }
     public enum ModLoc : byte
     {
@@ -112,14 +114,27 @@ namespace SimDefinitions
         FO,
         L,
         R,
-        D
+        D,
+        NONE = NA, Unknown = NA, None = NA, UNK = NA, Loc_Unknown = NA, UNKNOWN = NA, LOC_NONE = NA,
+        NO_LOCATION = NA, NA1 = NA, Captain = CAP, CAPTAIN = CAP, CAPT = CAP, FirstOfficer = FO,
+        FIRSTOFFICER = FO, Left = L, LEFT = L, Loc_Left = L, SimMod1 = L, Right = R, RIGHT = R,
+        Loc_Right = R, SimMod2 = R, Center = 6, CENTER = Center, CTR = Center, FwrdOfTheWing = Center,
+        SimMod0 = Center, FWD_OVER = 7, FWD_Over = FWD_OVER, Overhead = 8, OVERHEAD = Overhead,
+        PC_CENTER = 9, FWD_OVERHEAD = 10, FWD_Overhead = FWD_OVERHEAD, FWD_Ove = 11, DOOR_7 = 12, Fwd = 13,
+        FWD = Fwd, seat = 14, RightSIdc = 15, LeftSIdc = 16, MIP = 17, OH = 18, P_8 = 19, FlightDeck = 20,
+        MIP_L = 21, MIP_C = 22, MIP_R = 23, Facing_Captain = 24, Loc_DnR = 25, Loc_UpR = 26, F = 27, G = 28,
+        LOC_FMC1 = 29, RT_CPT_PanelLocation = 30, RT_FO_PanelLocation = 31, RT_Observer_PanelLocation = 32,
+        MCP_LEFT = 33, LFTPD = 34, RTPD = 35, Panels = 36, L_UPPER_ELEC_RACK_FRONT = 37, LOC_MAIN = 38,
+        HUDI = 39, Behind = 40, Pedestal = 41, AFT = 42, ModLocLanmerio = 43, BP1 = 44, Main = 45,
+        ML_070_FWD_Overhead = 46, ML1 = 47, OnBoard = 48
     }
 
     public enum ModModel : byte
     {
         NA,
         SINGLE,
-        DUAL
+        DUAL,
+        ADF2 = 3, ADF1 = 4, PMDG777 = 5, B737NG = 6
     }
 
     public enum ModType : byte
@@ -153,7 +168,8 @@ namespace SimDefinitions
     {
         NA,
         Ethernet,
-        USB
+        USB,
+        Eth = Ethernet
     }
 
     public enum RudderDir : byte
@@ -161,7 +177,8 @@ namespace SimDefinitions
         NA,
         OPT1,
         OPT2,
-        OPT3
+        OPT3,
+        Unknown = NA
     }
 
     public enum ScriptState : byte
@@ -193,10 +210,13 @@ namespace SimDefinitions
         FWD_Overhead,
         Pedestal,
         Throttle,
-        CDU
+        CDU,
+        NONE = NA, CPT_FLT_PNL_COMMANDS = MCP, AOV = AFT_Overhead, AFT_OVERHEAD = AFT_Overhead,
+        BACK_OVERHEAD = AFT_Overhead, FOV = FWD_Overhead, FWD_OVERHEAD = FWD_Overhead, FOver = FWD_Overhead,
+        PED = Pedestal, PEDESTAL = Pedestal
     }
 
-    public enum SimModType : byte
+    public enum SimModType : ushort
     {
         NA,
         MCP,
@@ -263,13 +283,96 @@ namespace SimDefinitions
         SWT,
         FLIGHT_REC,
         ELEV_JAM,
-        AFTO_COMPS
+        AFTO_COMPS,
+        NONE = NA, AFT_OVERHEAD = AFT_Overhead, FOver = FWD_Overhead, PED = Pedestal, MIP_Comps = MIP_COMPS,
+        EFIS_MCP_L = 66, EFIS_Capt = EFIS_MCP_L, EFIS_MCP_R = 67, EFIS_FO = EFIS_MCP_R, FlapsGauge = 68,
+        Flaps_Indicator = FlapsGauge, FLAPS_INDICATOR = FlapsGauge, HBPGauge = 69, HBP_Indicator = HBPGauge,
+        HBP_INDICATOR = HBPGauge, FuelTempGauge = 70, FUEL_TEMP_Gauge = FuelTempGauge,
+        FUEL_TEMP_INDICATOR = FuelTempGauge, EngineTempGauge = 71, EGT_Gauge = EngineTempGauge,
+        GARTEVO_EGT_INDICATOR = EngineTempGauge, CabinClimbGauge = 72, CABIN_CLIMB_Gauge = CabinClimbGauge,
+        GARTEVO_CABIN_CLIMB_INDICATOR = CabinClimbGauge, CabinDifferentialPressure = 73,
+        DIFF_PRESS_Gauge = CabinDifferentialPressure,
+        GARTEVO_DIFF_PRESS_INDICATOR = CabinDifferentialPressure, CabinAlt = 74, CABIN_ALT_Gauge = CabinAlt,
+        GARTEVO_CABIN_ALT_INDICATOR = CabinAlt, PackPressureL = 75, DUCT_PRESS_L_Gauge = PackPressureL,
+        GARTEVO_DUCT_PRESS_L_INDICATOR = PackPressureL, PackPressureR = 76,
+        DUCT_PRESS_R_Gauge = PackPressureR, GARTEVO_DUCT_PRESS_R_INDICATOR = PackPressureR,
+        PackTempGauge = 77, TEMP_Gauge = PackTempGauge, GARTEVO_TEMP_INDICATOR = PackTempGauge,
+        PressValveGauge = 78, VALVE_Gauge = PressValveGauge, GARTEVO_VALVE_INDICATOR = PressValveGauge,
+        OxyGauge = 79, OXY_PRESS_INDICATOR = OxyGauge, GARTEVO_OXY_PRESS_INDICATOR = OxyGauge,
+        EFIS_Left = 80, EFIS_Right = 81, TransponderModule = 82, AirspeedModule = 83, AltimeterModule = 84,
+        FuelModule = 85, FuelQtyFModule = 86, GwModule = 87, TransponderModifierModule = 88,
+        HdgDisplayModule = 89, VertSpeedModule = 90, HBPressModule = 91, ISPmodule = 92,
+        FWD_CAPTAIN_DOORL_L1 = 93, FWD_CAPTAIN_DOORS_L2 = 94, FWD_CAPTAIN_LIGHTS_L3 = 95,
+        FWD_CAPTAIN_MISC_L4 = 96, FWD_CAPTAIN_DOORR_R1 = 97, FWD_CAPTAIN_DOORS_R2 = 98,
+        FWD_OVERHEAD_CDU_LTS_L1 = 99, FWD_OVERHEAD_CDU_LTS_L2 = 100, FWD_OVERHEAD_CDU_LTS_L3 = 101,
+        FWD_OVERHEAD_CDU_LTS_L4 = 102, FWD_OVERHEAD_CDU_LOWER_L5 = 103, FWD_OVERHEAD_CDU_LOWER_L6 = 104,
+        FWD_OVERHEAD_CDU_LOWER_R6 = 105, FWD_OVERHEAD_CDU_LOWER_R5 = 106, FWD_OVERHEAD_CDU_LTS_R1 = 107,
+        FWD_OVERHEAD_CDU_LTS_R2 = 108, FWD_OVER_AC = 109, FWD_OVER_FUEL = 110, AFT_OVERHEAD_0 = 111,
+        AFT_OVERHEAD_1 = 112, AFT_OVERHEAD_2 = 113, AFT_OVERHEAD_3 = 114, AFT_OVERHEAD_5 = 115,
+        AFT_OVERHEAD_6 = 116, AFT_OVERHEAD_7 = 117, AFT_OVERHEAD_8 = 118, AFT_OVERHEAD_9 = 119,
+        AFT_OVERHEAD_4 = 120, HydPressModule = 121, RadioTunningModule = 122, VHF_LEFT = 123,
+        NAV1_Left = 124, PEDESTAL_LIGHT_LEFT = 125, XPDRLeft = 126, AUTOPILOT_PMDG_MODULE = 127,
+        AVIONICS_MODULE = 128, ANTI_ICE_LIGHT = 129, RAD_RM = 130, RAD_RT = 131, VHF_RIGHT = 132,
+        NAV2_Right = 133, PEDESTAL_LIGHT_RIGHT = 134, XPDRRight = 135, PEDESTAL_LEFT = 136, OXY_1 = 137,
+        FlapsDisplayModule = 138, OpsModule = 139, FuelQtyModule = 140, FLAPLEFT = 141, FLAPRIGHT = 142,
+        Brightness = 143, FWD_OVER_BRIGHTNESS = 144, AFT_OVER_BRIGHTNESS = 145, FWD_Overhead_ICE_Panel = 146,
+        Panel = 147, DOOR_IDC = 148, Door_IDC = DOOR_IDC, CP_IDC = 149, I4_Comp = 150, PC_ST_FUEL_MOD = 151,
+        NAV_PANEL = 152, I5_IDC = 153, AFT_Over_p1 = 154, TWR_Pressurization_Panel_Door_07 = 155,
+        ELEC_Mod = 156, Flight_Control = 157, SIMMOD_TYPE_IDC_REFCTLI9_PANEL = 158, D5_IDC = 159,
+        D8_IDC = 160, FWD_Exterior_Lights_Control_Panel = 161, smt_PCU8 = 162, smt_PCU11 = 163,
+        smt_PCU10 = 164, smt_PCU7 = 165, smt_PCU6 = 166, smt_PCU9 = 167, SIXPACK_LEFT = 168,
+        SIXPACK_RIGHT = 169, DSAndSWS = 170, NwStSwitches = 171, MST = 172, MSG = 173, AFDSwithSPD = 174,
+        LG_AND_GEARLEVER = 175, MIPCompsNG = 176, ISFD = 177, CHRONO = 178, UndergndFireLight = 179,
+        CWP = 180, FLARE = 181, MW = 182, LG_IDC = 183, MIP_608T = 184, CIDU = 185, MIP_608B_FLAPS = 186,
+        NetAdapter66 = 187, MIP_608A_1 = 188, IdleMod = 189, MIP_608P = 190, MIP_608T_CDU_L = 191,
+        MIP_608T_EFIS = 192, MIP_608T_EICAS = 193, MIP_608T_CDU_R = 194, MIP_608B = 195, MIP_VGCP = 196,
+        MIP_608D_AFT_CABIN = 197, FMSPanel = 198, MIP_Autoflight_L = 199, MIP_Autoflight_R = 200,
+        COCKPIT_CLOCK = 201, COCKPIT_CLOCK_FO = 202, MCPPanel = 203, AFT_OVERHEAD_LE_DEV = 204,
+        AFT_OVERHEAD_ELT = 205, AFT_OVERHEAD_IRS = 206, AFT_OVERHEAD_IRS_DISP = 207, AFT_OVERHEAD_DOME = 208,
+        AFT_OVERHEAD_OXY = 209, AFT_OVERHEAD_ENGINE = 210, AFT_OVERHEAD_ACP = 211, AFT_OVERHEAD_SWT = 212,
+        AFT_OVERHEAD_FLIGHT_REC = 213, AFT_OVERHEAD_COMPS = 214, OVERHEAD_AFT_I_B = 215, EFIS_BOARD = 216,
+        MCP_BOARD = 217, Plug_Fly = 218, CabinPressures_IDC = 219, D9_IDC = 220, Brakepressure_IDC = 221,
+        Fuel_IDC = 222, I2_IDC = 223, Fctls_IDC = 224, I4_IDC = 225, ELEC_IDC = 226, D1_IDC = 227,
+        D2_IDC = 228, Hydraulics_IDC = 229, EngFire_IDC = 230, ICE_IDC = 231, D7_IDC = 232, D10_IDC = 233,
+        Clock_Comps = 234, D3_IDC = 235, SM_NAV2 = 236, SM_ADF1 = 237, SM_ACARS_FO = 238,
+        SM_DATALINK_FO = 239, SM_WXR = 240, SM_TRIM = 241, SM_ACARS_CAPT = 242, SM_DATALINK_CAPT = 243,
+        SM_CARGOFIRE = 244, SM_FIREPANEL = 245, SM_NAV1 = 246, SM_ADF2 = 247, SM_XPDR = 248,
+        SM_ACP_CAPT = 249, SM_DOOR = 250, SM_FIREHANDLES = 251, SM_ACP_FO = 252, SPM_FSP_PANEL = 253,
+        VHF_1_IDC = 254, VHF_2_IDC = 255, CargoFire = 256, _ATC = 257, SC_ACP_CAP = 258, SC_ACP_FO = 259,
+        RT_CPT_Panel = 260, RT_FO_Panel = 261, ADF_CAP = 262, ADF_FO = 263, T42_RudderTrim = 264, VOR = 265,
+        ILS = 266, CAPCOMM = 267, FOCOMM = 268, CAPVHF = 269, FOVHF = 270, VHFL = 271, VHFR = 272,
+        BRIGHT_PANEL = 273, CAPACP = 274, FOACP = 275, Comps = 276, PNL_LFT_COM_NAV = 277,
+        PNL_RGT_COM_NAV = 278, FLIGHTREC_IDC = 279, ENGINE_IDC = 280, AFTOVERHEAD = 281,
+        AFT_OVHD_AIG_LEFT = 282, AFT_OVHD_ANNUNCIATORS = 283, AFT_OVHD_LANDING_GEAR = 284,
+        GENERIC_OVHD_P5 = 285, AFT_OVHD_IRS_MODE = 286, AFT_OVHD_AIG_RIGHT = 287, GENERIC = 288,
+        AFT_OVHD_ENGINE = 289, GENERIC_OVHD_P70 = 290, AFT_OVHD_WHEEL_WELL = 291, AFT_OVHD_MISC = 292,
+        AFT_OVHD_STATUS = 293, AFT_ACP_IDC = 294, IDC_IRS = 295, _932 = 296, LE_DEV_IDC = 297, IDC_SWT = 298,
+        SIM_MOD_BIP = 299, SIM_MOD_CDIP = 300, SIM_MOD_SEG7 = 301, SIM_MOD_LOG = 302, SIM_MOD_IP = 303,
+        Sim60 = 60, Sim64 = 64, Sim63 = 63, Sim54 = 54, Sim49 = 49, FWD_OVH_737_R_IND_LTS = 304,
+        FWD_OVH_737_L_IND_LTS = 305, FWD_OVH_737_C_IND_LTS = 306, FWD_OVH_737_C_OTHERS = 307,
+        FWD_OVH_737_L_SC_EICAS_DISPLAY = 308, FWD_OVH_737_L_OTHERS = 309, SimMCP737 = 310, SimMCP737_2 = 311,
+        StdModID_740_PB_AP_MachTMC_LH_Test = 312, StdModID_740_PB_AP_MachTMC_RH_Test = 313,
+        StdModID_737_Ther_DISCH_OverHeat = 314, StdModID_733_Ther_MainGear = 315,
+        StdModID_732_Ther_Flaps = 316, StdModID_731_Ther_NWheel = 317,
+        StdModID_729_Engine_LH_Ther_Fire = 318, StdModID_734_Ther_EngineFire = 319, ADG406__4096 = 320,
+        ADG406_MM4 = 321, ADG406_MM5 = 322, ADG406_MM1 = 323, ADG406_MM2 = 324, HC4067__64 = 325,
+        DIG_IN128BIT = 326, DIG_IN4BIT = 327, DIG_IN8BIT = 328, DIG_IN16BIT = 329, DIG_IN32BIT = 330,
+        DIG_IN64BIT = 331, SIM_CARD_DISPLAY_1 = 332, SIM_CARD_DISPLAY_2 = 333, SIM_CARD_FWDO_1 = 334,
+        SIM_CARD_FWDO_2 = 335, SIM_CARD_FWDO_3 = 336, SIM_CARD_LED_DECK_1 = 337, SIM_CARD_LED_DECK_2 = 338,
+        SIM_CARD_FCU03 = 339, SIM_CARD_FCU01 = 340, FORWARD_OVERHEAD = 341, CABIN_PRESSURE_PANEL = 342,
+        FWD_OVTEST = 343, FWD_OVTEST_RIGHT = 344, FIRE_HANDLE_PANEL = 345, APU_PANEL_INT_LTS = 346,
+        FIRE_BELL_CUTOUT_PANEL = 347, LDG_LIGHTS_RETRACT = 348, M_74HC541 = 349, M_BACKLIGHT_FWD3 = 350,
+        M_ANNUNC_FWD3B = 351, M_ANNUNC_FWD6 = 352, M_ANNUNC_FWD3C = 353, M_BACKLIGHT_FWD6 = 354
     }
 
     public enum GartevoApp: byte
     {
         NA,
         Albatross,
-        OrbitXP
+        OrbitXP,
+        SismoAppNA = NA, SismoAlbatrossAPP = Albatross, XPL = 3, XPlane11 = XPL, XPLANE = XPL, XPlane = XPL,
+        SIMMODCONFIG = XPL, FS2020 = 4, XPlane10 = FS2020, FS2020_SIM = FS2020,
+        SERVICEMODAPP_FS2020 = FS2020, Desktop = 5, GartevoStudio = 6, FSUIPC = 7, DDC = 8, IFlyClient = 9,
+        GartevoFlight737 = 10, FSX_P3D_LINE_737 = 11, SismoLinkAPP = 12, SismoConnectorApp = 13
     }
 }

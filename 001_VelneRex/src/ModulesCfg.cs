@@ -106,7 +106,7 @@ namespace VelneRex
         /// A denomination only has to be unique within one simulator, so this overload narrows the
         /// match by simulator to reach the right entry.
         /// </summary>
-        public static EthModCfg Find(string sModDen, SismoSim iSim)
+        public static EthModCfg Find(string sModDen, GartevoSim iSim)
         {
             if (string.IsNullOrWhiteSpace(sModDen))
             {
@@ -116,7 +116,7 @@ namespace VelneRex
             lock (ConfigSync)
             {
                 return SimModsCfgList.Find(item => item != null
-                    && item.SismoSimulator == iSim
+                    && item.GartevoSimulator == iSim
                     && string.Equals(item.Denomination, sModDen, StringComparison.OrdinalIgnoreCase));
             }
         }
@@ -261,7 +261,7 @@ namespace VelneRex
         /// Unlike the other accessors, this one reads the path without holding ConfigSync, and iApp
         /// is not used.
         /// </summary>
-        public static List<string> ReadConfigLines(SismoApp iApp)
+        public static List<string> ReadConfigLines(GartevoApp iApp)
         {
             string configFile = GetConfigFilePath();
             if (!File.Exists(configFile))
@@ -386,7 +386,7 @@ namespace VelneRex
             lock (ConfigSync)
             {
                 bool duplicatedName = SimModsCfgList.Any(item => item != null
-                    && item.SismoSimulator == module.SismoSimulator
+                    && item.GartevoSimulator == module.GartevoSimulator
                     && string.Equals(item.Denomination, module.Denomination, StringComparison.OrdinalIgnoreCase));
                 // Every module set up through AddSismoLinkMod keeps whatever host port EthModCfg
                 // gives it by default, because only AddAlbatrossMod sets one. Going by this check
@@ -412,7 +412,7 @@ namespace VelneRex
         /// </summary>
         /// <param name="iApp"> Application requesting configuration data</param>
         /// <returns>True if OK, otherwise False</returns>
-        public static bool ReadConfigData(SismoApp iApp)
+        public static bool ReadConfigData(GartevoApp iApp)
         {
             // ReadConfigLines throws if the file does not exist, so a false result never means the
             // file was missing.
@@ -427,7 +427,7 @@ namespace VelneRex
         /// <returns>True if OK, otherwise False</returns>
 
         
-        public static bool ReadSimMods_Data(List<string> lLines, SismoApp iApp)
+        public static bool ReadSimMods_Data(List<string> lLines, GartevoApp iApp)
         {
             // Every failure is reported by throwing. This method either throws or returns true.
             if (lLines == null)
@@ -435,7 +435,7 @@ namespace VelneRex
                 throw new ArgumentNullException(nameof(lLines));
             }
 
-            if (iApp == SismoApp.SismoAppNA)
+            if (iApp == GartevoApp.SismoAppNA)
             {
                 throw new ArgumentOutOfRangeException(nameof(iApp), "A valid Vantoria application must be specified.");
             }
@@ -489,7 +489,7 @@ namespace VelneRex
             switch (iApp)
             {
                 // Fill data list for Albatross App
-                case SismoApp.SismoAlbatrossAPP:
+                case GartevoApp.SismoAlbatrossAPP:
 
                     // 737NG
                     AddAlbatrossMod(lLines, "SIMMOD737NG_MCP", SimModPF.MCP);
@@ -513,7 +513,7 @@ namespace VelneRex
                     AddAlbatrossMod(lLines, "SIMMOD737MAX_AOH", SimModPF.AOV);
 
                     break;
-                case SismoApp.SismoLinkAPP:
+                case GartevoApp.SismoLinkAPP:
 
                     // Fill data for Link App
 
@@ -539,7 +539,7 @@ namespace VelneRex
                     ReadServos_Data(lLines);
 
                     break;
-                case SismoApp.SismoConnectorApp:
+                case GartevoApp.SismoConnectorApp:
 
                     // Fill data for Connector App
 

@@ -24,15 +24,17 @@ namespace SimDefinitions
 
     /// <summary>
     /// Mother board connectors: two of 32 inputs, two of 32 outputs, two of 32 displays and the
-    /// analog terminal blocks. The panels' wiring names stand for the same connectors.
+    /// analog terminal blocks. The panels' wiring names stand for the same connectors: the first and
+    /// second connector of an input (DI) or output (DO) wiring method, placeholders that are
+    /// overwritten before use are Unknown.
     /// </summary>
     public enum BoardConnID : byte
     {
-        Unknown = 0, P0 = 0, bc_J03 = 0,
-        DI1 = 1, InputBoard1 = 1, Backp_SW0 = 1, Mother_Conct_1 = 1, P1 = 1, bc_J04 = 1,
-        DI2 = 2, InputBoard2 = 2, Backp_SW1 = 2, Mother_Conct_2 = 2, P2 = 2, bc_J05 = 2,
-        DO1 = 3, OutputBoard1 = 3, Backp_Out0 = 3, Mother_Conct_3 = 3, P3 = 3,
-        DO2 = 4, Backp_Out1 = 4, Mother_Conct_4 = 4, P4 = 4,
+        Unknown = 0, P0 = 0, bc_J03 = 0, NULL = 0, X01 = 0,
+        DI1 = 1, InputBoard1 = 1, Backp_SW0 = 1, Mother_Conct_1 = 1, P1 = 1, bc_J04 = 1, Fbrd1 = 1, Connector1 = 1, J19 = 1, X02 = 1, CN1 = 1,
+        DI2 = 2, InputBoard2 = 2, Backp_SW1 = 2, Mother_Conct_2 = 2, P2 = 2, bc_J05 = 2, Fbrd2 = 2, Connector2 = 2, J17 = 2, X03 = 2, CN2 = 2,
+        DO1 = 3, OutputBoard1 = 3, Backp_Out0 = 3, Mother_Conct_3 = 3, P3 = 3, SIMCARDCONN3 = 3, H = 3, BDConn03_64x64 = 3, OD01 = 3,
+        DO2 = 4, Backp_Out1 = 4, Mother_Conct_4 = 4, P4 = 4, SIMCARDCONN4 = 4, I = 4, BDConn04_64x64 = 4, OD02 = 4,
         DY1 = 5, CN6 = 5,
         DY2 = 6, CN7 = 6,
         TADC = 7

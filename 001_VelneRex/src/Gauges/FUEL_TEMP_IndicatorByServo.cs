@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SimCards;
 using SimDefinitions;
 using VelneRex.Modules;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Gauges
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SimDefinitions;
 using SimDefinitions.Events;
 using VelneRex.Modules;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Gauges
 {
@@ -15,7 +15,7 @@ namespace VelneRex.Gauges
 	{
         #region constructors
 
-        public Flaps_IndicatorByServo(ServoNo iServoID, string sAllPos, SimMod_SCEth oFatherEthMod, XPSismoConnector.XPlaneConnector oXPConnector):
+        public Flaps_IndicatorByServo(ServoNo iServoID, string sAllPos, SimMod_SCEth oFatherEthMod, XPGartevoConnector.XPlaneConnector oXPConnector):
 										base(iServoID, sAllPos, oFatherEthMod, oXPConnector)
         {
 			Type = SimModType.FLAPS_INDICATOR;

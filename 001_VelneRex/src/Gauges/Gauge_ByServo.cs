@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SimDefinitions;
 using SimDefinitions.Events;
-using XPSismoConnector;
+using XPGartevoConnector;
 using System.Globalization;
 using VelneRex.Modules;
 

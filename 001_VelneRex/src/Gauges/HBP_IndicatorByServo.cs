@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using SimDefinitions;
 using SimDefinitions.Events;
 using VelneRex.Modules;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Gauges
 {
@@ -59,7 +59,7 @@ namespace VelneRex.Gauges
 		public HBP_IndicatorByServo(
 		  ServoNo iServoID, string sAllPos,
 		  SimMod_SCEth oFatherEthMod,
-		  XPSismoConnector.XPlaneConnector oXPConnector) : base(iServoID, sAllPos, oFatherEthMod, oXPConnector)
+		  XPGartevoConnector.XPlaneConnector oXPConnector) : base(iServoID, sAllPos, oFatherEthMod, oXPConnector)
         {
 			Type = SimModType.HBP_INDICATOR;
 			Needles = 1;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
-using XPSismoConnector;
+using XPGartevoConnector;
 using VelneRex.Events;
 
 #region Documentation
@@ -27,8 +27,8 @@ namespace VelneRex.Modules
         /// disposal cannot interleave with an add or a lookup.
         /// </summary>
         private readonly object moCollectionsSync = new object();
-        private readonly List<SismoComponents.Component> mlComponentsList = new List<SismoComponents.Component>();
-        private readonly List<SismoComponents.Connectors.Connector> mlConnectorsList = new List<SismoComponents.Connectors.Connector>();
+        private readonly List<GartevoComponents.Component> mlComponentsList = new List<GartevoComponents.Component>();
+        private readonly List<GartevoComponents.Connectors.Connector> mlConnectorsList = new List<GartevoComponents.Connectors.Connector>();
         private readonly List<bool> mlSyncroRequired = new List<bool>();
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace VelneRex.Modules
         public SimDefinitions.SimModType Type { get; set; }
         public SimDefinitions.ModLine Line { get; set; }
         public SimDefinitions.ModModel Model { get; set; }
-        public SimDefinitions.SismoApp DortaLix { get; set; }
+        public SimDefinitions.GartevoApp GartevoApplication { get; set; }
         public byte State { get; set; }
         public bool Enabled { get; set; }
         public SimDefinitions.ModLoc Location { get; set; }
@@ -67,24 +67,24 @@ namespace VelneRex.Modules
         /// Returns a copy taken under the lock; callers may enumerate it while other threads add or
         /// clear, but changes to the copy do not reach the module.
         /// </summary>
-        public List<SismoComponents.Component> ComponentsList
+        public List<GartevoComponents.Component> ComponentsList
         {
             get
             {
                 lock (moCollectionsSync)
                 {
-                    return new List<SismoComponents.Component>(mlComponentsList);
+                    return new List<GartevoComponents.Component>(mlComponentsList);
                 }
             }
         }
 
-        public List<SismoComponents.Connectors.Connector> ConnectorsList
+        public List<GartevoComponents.Connectors.Connector> ConnectorsList
         {
             get
             {
                 lock (moCollectionsSync)
                 {
-                    return new List<SismoComponents.Connectors.Connector>(mlConnectorsList);
+                    return new List<GartevoComponents.Connectors.Connector>(mlConnectorsList);
                 }
             }
         }
@@ -253,8 +253,8 @@ namespace VelneRex.Modules
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            List<SismoComponents.Component> lComponents = null;
-            List<SismoComponents.Connectors.Connector> lConnectors = null;
+            List<GartevoComponents.Component> lComponents = null;
+            List<GartevoComponents.Connectors.Connector> lConnectors = null;
 
             lock (moCollectionsSync)
             {
@@ -265,8 +265,8 @@ namespace VelneRex.Modules
 
                 if (disposing)
                 {
-                    lComponents = new List<SismoComponents.Component>(mlComponentsList);
-                    lConnectors = new List<SismoComponents.Connectors.Connector>(mlConnectorsList);
+                    lComponents = new List<GartevoComponents.Component>(mlComponentsList);
+                    lConnectors = new List<GartevoComponents.Connectors.Connector>(mlConnectorsList);
                     mlComponentsList.Clear();
                     mlConnectorsList.Clear();
                     mlSyncroRequired.Clear();
@@ -283,7 +283,7 @@ namespace VelneRex.Modules
             DataRefsDictionary?.Clear();
 
             // A part that fails to dispose is logged and the loop goes on with the next one.
-            foreach (SismoComponents.Component oComp in lComponents)
+            foreach (GartevoComponents.Component oComp in lComponents)
             {
                 try
                 {
@@ -295,7 +295,7 @@ namespace VelneRex.Modules
                 }
             }
 
-            foreach (SismoComponents.Connectors.Connector oConn in lConnectors)
+            foreach (GartevoComponents.Connectors.Connector oConn in lConnectors)
             {
                 try
                 {
@@ -382,14 +382,14 @@ namespace VelneRex.Modules
         /// </summary>
         public void ClearComponents()
         {
-            List<SismoComponents.Component> lComponents;
+            List<GartevoComponents.Component> lComponents;
             lock (moCollectionsSync)
             {
-                lComponents = new List<SismoComponents.Component>(mlComponentsList);
+                lComponents = new List<GartevoComponents.Component>(mlComponentsList);
                 mlComponentsList.Clear();
             }
 
-            foreach (SismoComponents.Component oComp in lComponents)
+            foreach (GartevoComponents.Component oComp in lComponents)
             {
                 try
                 {
@@ -405,7 +405,7 @@ namespace VelneRex.Modules
         /// <summary>
         /// Returns a new list built under the lock, so callers may keep it.
         /// </summary>
-        public List<SismoComponents.Component> FindComponents(SimDefinitions.CompType iType)
+        public List<GartevoComponents.Component> FindComponents(SimDefinitions.CompType iType)
         {
             lock (moCollectionsSync)
             {
@@ -416,7 +416,7 @@ namespace VelneRex.Modules
         /// <summary>
         /// Only parts of the class that have at least one IO pin are returned.
         /// </summary>
-        public List<SismoComponents.Component> FindComponents(SimDefinitions.CompClass iClass)
+        public List<GartevoComponents.Component> FindComponents(SimDefinitions.CompClass iClass)
         {
             lock (moCollectionsSync)
             {
@@ -424,7 +424,7 @@ namespace VelneRex.Modules
             }
         }
 
-        public SismoComponents.Component FindPot(SimDefinitions.Pot potPos)
+        public GartevoComponents.Component FindPot(SimDefinitions.Pot potPos)
         {
             lock (moCollectionsSync)
             {
@@ -432,7 +432,7 @@ namespace VelneRex.Modules
             }
         }
 
-        public SismoComponents.Component FindComponent(int iNumber)
+        public GartevoComponents.Component FindComponent(int iNumber)
         {
             lock (moCollectionsSync)
             {
@@ -440,7 +440,7 @@ namespace VelneRex.Modules
             }
         }
 
-        public SismoComponents.Component FindComponent(SimDefinitions.CompDen iID, SimDefinitions.CompType iType)
+        public GartevoComponents.Component FindComponent(SimDefinitions.CompDen iID, SimDefinitions.CompType iType)
         {
             lock (moCollectionsSync)
             {
@@ -448,14 +448,14 @@ namespace VelneRex.Modules
             }
         }
 
-        public SismoComponents.RotaryEncoder FindEncoder(SimDefinitions.CompDen iID)
+        public GartevoComponents.RotaryEncoder FindEncoder(SimDefinitions.CompDen iID)
         {
-            return FindComponent(iID, SimDefinitions.CompType.Encoder) as SismoComponents.RotaryEncoder;
+            return FindComponent(iID, SimDefinitions.CompType.Encoder) as GartevoComponents.RotaryEncoder;
         }
 
-        public SismoComponents.ToggleSwitch FindSwitch(SimDefinitions.CompDen iID)
+        public GartevoComponents.ToggleSwitch FindSwitch(SimDefinitions.CompDen iID)
         {
-            return FindComponent(iID, SimDefinitions.CompType.Switch) as SismoComponents.ToggleSwitch;
+            return FindComponent(iID, SimDefinitions.CompType.Switch) as GartevoComponents.ToggleSwitch;
         }
 
         public void SetState()
@@ -466,7 +466,7 @@ namespace VelneRex.Modules
         /// <summary>
         /// Ordinal, case-sensitive match on the connector name; null or empty names return null.
         /// </summary>
-        public SismoComponents.Connectors.Connector FindConnector(string sDen)
+        public GartevoComponents.Connectors.Connector FindConnector(string sDen)
         {
             if (string.IsNullOrEmpty(sDen))
                 return null;
@@ -492,13 +492,13 @@ namespace VelneRex.Modules
                     return;
 
                 if (mlConnectorsList.Find(item => item != null && string.Equals(item.Denomination, sDen, StringComparison.Ordinal)) == null)
-                    mlConnectorsList.Add(new SismoComponents.Connectors.ScrewTerminalBlock(sDen, sDescrip, iPins, iIOPins));
+                    mlConnectorsList.Add(new GartevoComponents.Connectors.ScrewTerminalBlock(sDen, sDescrip, iPins, iIOPins));
             }
         }
 
         //*** For SC connection input components ***
         //Adds predefined object for SC Eth
-        private SismoComponents.Component AddComp(SimDefinitions.msComponent strComp)
+        private GartevoComponents.Component AddComp(SimDefinitions.msComponent strComp)
         {
             // At most one part per ID and type pair: an existing one is returned unchanged and the
             // new description is ignored.
@@ -507,43 +507,43 @@ namespace VelneRex.Modules
                 if (disposedValue)
                     return null;
 
-                SismoComponents.Component oExistingComp = mlComponentsList.Find(item => item != null && item.ID == strComp.ID && item.Type == strComp.TypeId);
+                GartevoComponents.Component oExistingComp = mlComponentsList.Find(item => item != null && item.ID == strComp.ID && item.Type == strComp.TypeId);
                 if (oExistingComp != null)
                     return oExistingComp;
 
-                SismoComponents.Component oComp = null;
+                GartevoComponents.Component oComp = null;
 
                 // Types with no case here produce no part; null is returned and nothing is added.
                 switch (strComp.TypeId)
                 {
                     case SimDefinitions.CompType.Disp7Seg:
-                        oComp = new SismoComponents.Display7Seg(strComp);
+                        oComp = new GartevoComponents.Display7Seg(strComp);
                         break;
                     case SimDefinitions.CompType.SevSegLED:
                     case SimDefinitions.CompType.SingleLED:
-                        oComp = new SismoComponents.Led(strComp);
+                        oComp = new GartevoComponents.Led(strComp);
                         break;
                     case SimDefinitions.CompType.MultipStepRotary:
-                        oComp = new SismoComponents.Rotary(strComp);
+                        oComp = new GartevoComponents.Rotary(strComp);
                         break;
                     case SimDefinitions.CompType.Encoder:
-                        oComp = new SismoComponents.RotaryEncoder(strComp);
+                        oComp = new GartevoComponents.RotaryEncoder(strComp);
                         break;
                     case SimDefinitions.CompType.ServoGoTo:
-                        oComp = new SismoComponents.Servo(strComp);
+                        oComp = new GartevoComponents.Servo(strComp);
                         break;
                     case SimDefinitions.CompType.Switch:
-                        oComp = new SismoComponents.ToggleSwitch(strComp);
+                        oComp = new GartevoComponents.ToggleSwitch(strComp);
                         break;
                     case SimDefinitions.CompType.PushButONOFF:
                     case SimDefinitions.CompType.HandlPushButONOnly:
-                        oComp = new SismoComponents.PushButton(strComp);
+                        oComp = new GartevoComponents.PushButton(strComp);
                         break;
                     case SimDefinitions.CompType.Pot:
-                        oComp = new SismoComponents.Potenciometer(strComp);
+                        oComp = new GartevoComponents.Potenciometer(strComp);
                         break;
                     case SimDefinitions.CompType.Relay:
-                        oComp = new SismoComponents.Rele(strComp);
+                        oComp = new GartevoComponents.Rele(strComp);
                         break;
                     case SimDefinitions.CompType.LCD:
                         break;
@@ -573,7 +573,7 @@ namespace VelneRex.Modules
         }
 
         //Adds a new object  with as many new parameters as wished (non-flexible code) 
-        protected SismoComponents.Component AddComp(SimDefinitions.CompDen iID, SimDefinitions.CompType iTypeId, System.Enum iSubtypeId, string[] sBoardsDen, string[] sBoardConnsDen, string[] sModConnDens, byte[] iPins, byte iGndPin, byte iCompLoc)
+        protected GartevoComponents.Component AddComp(SimDefinitions.CompDen iID, SimDefinitions.CompType iTypeId, System.Enum iSubtypeId, string[] sBoardsDen, string[] sBoardConnsDen, string[] sModConnDens, byte[] iPins, byte iGndPin, byte iCompLoc)
         {
             SimDefinitions.msComponent strComp = new SimDefinitions.msComponent();
             strComp.ID = iID;
@@ -593,7 +593,7 @@ namespace VelneRex.Modules
         }
 
         //Adds a new object with no parameters (non-flexible code)
-        protected SismoComponents.Component AddComp(SimDefinitions.CompDen iID, SimDefinitions.CompType iTypeId, System.Enum iSubtypeId)
+        protected GartevoComponents.Component AddComp(SimDefinitions.CompDen iID, SimDefinitions.CompType iTypeId, System.Enum iSubtypeId)
         {
             SimDefinitions.msComponent strComp = new SimDefinitions.msComponent();
             strComp.ID = iID;

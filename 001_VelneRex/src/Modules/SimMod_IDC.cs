@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using SimCards;
-using SismoComponents;
+using GartevoComponents;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;
 using VelneRex.Events;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Modules
 {

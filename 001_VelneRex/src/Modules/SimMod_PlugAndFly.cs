@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using SismoComponents;
+using GartevoComponents;
 using VelneRex.Events;
 using VelneRex.Gauges;
 using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Modules
 {

@@ -1,7 +1,7 @@
 using SimDefinitions;
 using System.Diagnostics.Eventing.Reader;
 using System.Net.Sockets;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Modules
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using XPSismoConnector;
+using XPGartevoConnector;
 using System.Net.Sockets;
 using System.Dynamic;
 

@@ -2,7 +2,7 @@ using System;
 using SimDefinitions.Events;
 using SimDefinitions;
 using VelneRex.Modules;
-using XPSismoConnector;
+using XPGartevoConnector;
 using System.Collections.Generic;
 
 namespace VelneRex.Modules

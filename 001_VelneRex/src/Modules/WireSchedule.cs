@@ -1,6 +1,6 @@
 using SimCards;
 using SimDefinitions;
-using SismoComponents;
+using GartevoComponents;
 using System;
 
 namespace VelneRex.Modules

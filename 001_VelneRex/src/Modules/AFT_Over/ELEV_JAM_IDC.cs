@@ -1,4 +1,4 @@
-using SismoComponents;
+using GartevoComponents;
 using SimDefinitions=VelneRex.Definitions.SimDefinitions;
 
 namespace VelneRex.Modules.AFT_Over {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SimCards;
 using VelneRex.Events;
-using XPSismoConnector;
+using XPGartevoConnector;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;

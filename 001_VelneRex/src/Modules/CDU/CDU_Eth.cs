@@ -4,13 +4,13 @@ using SimDefinitions.Events;
 using VelneRex.CompTypes;
 using VelneRex.Modules.ANN.Base;
 using VelneRex.Modules.ANN.MCP;
-using SismoTCP;
+using GartevoTCP;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static XPSismoConnector.ZiboDataRefs;
+using static XPGartevoConnector.ZiboDataRefs;
 
 namespace VelneRex.Modules.CDU
 {
@@ -135,7 +135,7 @@ namespace VelneRex.Modules.CDU
             IdcModCfg oIdcMod,
             string sRef,
             SimMod_Virtual oFatherEthMod,
-            XPSismoConnector.XPlaneConnector oXPConnector = null) : base(oCylaRix, iSimMod, oIdcMod, sRef, null, oXPConnector)
+            XPGartevoConnector.XPlaneConnector oXPConnector = null) : base(oCylaRix, iSimMod, oIdcMod, sRef, null, oXPConnector)
         {
 
             Denomination = "CDU";
@@ -875,39 +875,39 @@ namespace VelneRex.Modules.CDU
                     // Every location other than Captain sends the FMC2 command, so First Officer
                     // and any other location drive the second unit.
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_1L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_1L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_1L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_1L);
                     break;
                 case CduButs.LeftBar2:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_2L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_2L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_2L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_2L);
                     break;
                 case CduButs.LeftBar3:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_3L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_3L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_3L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_3L);
                     break;
                 case CduButs.LeftBar4:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_4L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_4L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_4L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_4L);
                     break;
                 case CduButs.LeftBar5:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_5L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_5L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_5L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_5L);
                     break;
                 case CduButs.LeftBar6:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_6L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_6L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_6L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_6L);
                     break;
 
             }
@@ -920,39 +920,39 @@ namespace VelneRex.Modules.CDU
             {
                 case CduButs.RightBar1:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_1R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_1R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_1R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_1R);
                     break;
                 case CduButs.RightBar2:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_2R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_2R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_2R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_2R);
                     break;
                 case CduButs.RightBar3:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_3R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_3R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_3R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_3R);
                     break;
                 case CduButs.RightBar4:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_4R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_4R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_4R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_4R);
                     break;
                 case CduButs.RightBar5:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_5R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_5R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_5R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_5R);
                     break;
                 case CduButs.RightBar6:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_6R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_6R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_6R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_6R);
                     break;
 
             }
@@ -969,93 +969,93 @@ namespace VelneRex.Modules.CDU
             {
                 case CduButs.InitRef:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_INIT_REF);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_INIT_REF);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_INIT_REF);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_INIT_REF);
                     break;
                 case CduButs.Rte:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_RTE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_RTE);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_RTE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_RTE);
                     break;
                 case CduButs.Clb:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_CLB);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_CLB);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_CLB);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_CLB);
                     break;
                 case CduButs.Crz:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_CRZ);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_CRZ);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_CRZ);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_CRZ);
                     break;
                 case CduButs.Des:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_DES);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_DES);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_DES);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_DES);
                     break;
                 case CduButs.Menu:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_MENU);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_MENU);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_MENU);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_MENU);
                     break;
                 case CduButs.Legs:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_LEGS);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_LEGS);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_LEGS);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_LEGS);
                     break;
                 case CduButs.DepArr:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_DEP_ARR);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_DEP_ARR);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_DEP_ARR);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_DEP_ARR);
                     break;
                 case CduButs.Hold:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_HOLD);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_HOLD);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_HOLD);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_HOLD);
                     break;
                 case CduButs.Prog:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_PROG);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_PROG);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_PROG);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_PROG);
                     break;
                 case CduButs.Exec:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_EXEC);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_EXEC);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_EXEC);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_EXEC);
                     break;
                 case CduButs.N1Limit:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_N1_LIMIT);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_N1_LIMIT);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_N1_LIMIT);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_N1_LIMIT);
                     break;
                 case CduButs.Fix:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_FIX);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_FIX);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_FIX);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_FIX);
                     break;
                 case CduButs.PrevPage:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_PREV_PAGE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_PREV_PAGE);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_PREV_PAGE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_PREV_PAGE);
                     break;
                 case CduButs.NextPage:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_NEXT_PAGE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_NEXT_PAGE);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_NEXT_PAGE);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_NEXT_PAGE);
                     break;
             }
         }
@@ -1071,255 +1071,255 @@ namespace VelneRex.Modules.CDU
             {
                 case CduButs.A:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_A);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_A);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_A);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_A);
                     break;
                 case CduButs.B:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_B);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_B);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_B);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_B);
                     break;
                 case CduButs.C:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_C);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_C);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_C);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_C);
                     break;
                 case CduButs.D:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_D);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_D);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_D);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_D);
                     break;
                 case CduButs.E:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_E);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_E);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_E);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_E);
                     break;
                 case CduButs.F:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_F);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_F);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_F);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_F);
                     break;
                 case CduButs.G:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_G);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_G);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_G);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_G);
                     break;
                 case CduButs.H:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_H);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_H);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_H);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_H);
                     break;
                 case CduButs.I:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_I);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_I);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_I);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_I);
                     break;
                 case CduButs.J:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_J);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_J);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_J);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_J);
                     break;
                 case CduButs.K:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_K);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_K);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_K);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_K);
                     break;
                 case CduButs.L:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_L);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_L);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_L);
                     break;
                 case CduButs.M:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_M);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_M);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_M);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_M);
                     break;
                 case CduButs.N:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_N);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_N);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_N);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_N);
                     break;
                 case CduButs.O:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_O);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_O);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_O);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_O);
                     break;
                 case CduButs.P:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_P);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_P);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_P);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_P);
                     break;
                 case CduButs.Q:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_Q);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_Q);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_Q);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_Q);
                     break;
                 case CduButs.R:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_R);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_R);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_R);
                     break;
                 case CduButs.S:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_S);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_S);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_S);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_S);
                     break;
                 case CduButs.T:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_T);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_T);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_T);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_T);
                     break;
                 case CduButs.U:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_U);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_U);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_U);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_U);
                     break;
                 case CduButs.V:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_V);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_V);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_V);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_V);
                     break;
                 case CduButs.W:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_W);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_W);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_W);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_W);
                     break;
                 case CduButs.X:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_X);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_X);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_X);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_X);
                     break;
                 case CduButs.Y:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_Y);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_Y);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_Y);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_Y);
                     break;
                 case CduButs.Z:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_Z);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_Z);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_Z);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_Z);
                     break;
                 case CduButs.SP:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_SP);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_SP);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_SP);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_SP);
                     break;
                 case CduButs.Del:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_DEL);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_DEL);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_DEL);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_DEL);
                     break;
                 case CduButs.Slash:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_SLASH);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_SLASH);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_SLASH);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_SLASH);
                     break;
                 case CduButs.Clr:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_CLR);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_CLR);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_CLR);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_CLR);
                     break;
                 case CduButs._1:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_1);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_1);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_1);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_1);
                     break;
                 case CduButs._2:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_2);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_2);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_2);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_2);
                     break;
                 case CduButs._3:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_3);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_3);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_3);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_3);
                     break;
                 case CduButs._4:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_4);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_4);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_4);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_4);
                     break;
                 case CduButs._5:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_5);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_5);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_5);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_5);
                     break;
                 case CduButs._6:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_6);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_6);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_6);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_6);
                     break;
                 case CduButs._7:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_7);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_7);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_7);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_7);
                     break;
                 case CduButs._8:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_8);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_8);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_8);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_8);
                     break;
                 case CduButs._9:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_9);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_9);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_9);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_9);
                     break;
                 case CduButs.Period:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_PERIOD);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_PERIOD);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_PERIOD);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_PERIOD);
                     break;
                 case CduButs._0:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_0);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_0);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_0);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_0);
                     break;
                 case CduButs.Minus:
                     if (Location == ModLoc.Captain)
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC1_Key_MINUS);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC1_Key_MINUS);
                     else
-                        moXPConnector?.SendCommand(XPSismoConnector.ZiboCommands.B738_FMC2_Key_MINUS);
+                        moXPConnector?.SendCommand(XPGartevoConnector.ZiboCommands.B738_FMC2_Key_MINUS);
                     break;
             }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SimDefinitions=VelneRex.Definitions.SimDefinitions;
-using SismoComponents;
+using GartevoComponents;
 using SimCards;
 
 namespace VelneRex.Modules.FOVER {
@@ -47,12 +47,12 @@ namespace VelneRex.Modules.FOVER {
             return (Math.Max(0, Math.Min(1023, raw)) * maximum + 511) / 1023;
         }
 
-        public FWD_Overhead(Modules.CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, XPSismoConnector.XPlaneConnector oXPConnector, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
+        public FWD_Overhead(Modules.CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, XPGartevoConnector.XPlaneConnector oXPConnector, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
             : base(oCylaRix, iSimMod, oCfgMod, sRef, oXPConnector, iLoc) {
             Denomination = "FWD Overhead";
             Module = SimDefinitions.SimModPF.FOver;
             Type = SimDefinitions.SimModType.FOver;
-            SismoApplication = SimDefinitions.SismoApp.XPlane;
+            GartevoApplication = SimDefinitions.GartevoApp.XPlane;
         }
 
 
@@ -61,7 +61,7 @@ namespace VelneRex.Modules.FOVER {
             Denomination = "FWD Overhead";
             Module = SimDefinitions.SimModPF.FOver;
             Type = SimDefinitions.SimModType.FOver;
-            SismoApplication = SimDefinitions.SismoApp.FS2020;
+            GartevoApplication = SimDefinitions.GartevoApp.FS2020;
         }
 
         public override void AddIDC_Mods() {
@@ -109,7 +109,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D2_IDC:
 #if (!FS2020_DISABLE_SOUND || XP_DISABLE_SOUND)
-                        if (SismoApplication == SimDefinitions.SismoApp.FS2020 && !moCylaRix.SimulatorInputRoutingEnabled) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.FS2020 && !moCylaRix.SimulatorInputRoutingEnabled) {
                             AddIDC_Mod(oIdcMod, "S7NG-FOH-M-AL-Axx");
                         }
 #endif
@@ -150,7 +150,7 @@ namespace VelneRex.Modules.FOVER {
                 switch (oIdcMod.Type) {
                     case SimDefinitions.SimModType.CabinPressures_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.CP_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -159,7 +159,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.Door_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.DOOR_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -168,7 +168,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.Hydraulics_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.HYD_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -177,7 +177,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.EngFire_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D5_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -186,7 +186,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.ICE_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.ICE_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -195,7 +195,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.Fuel_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.FUEL_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -204,7 +204,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.ELEC_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.ELEC_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -213,7 +213,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.Fctls_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.FCTL_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -222,7 +222,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.Brakepressure_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.BP_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -231,7 +231,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D9_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D9_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -240,7 +240,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D8_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D8_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -249,7 +249,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D7_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D7_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -258,7 +258,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D2_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D2_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -267,7 +267,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D1_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D1_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -276,7 +276,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.D10_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.D10_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -284,7 +284,7 @@ namespace VelneRex.Modules.FOVER {
                         oSimIDC = new FWD_Over.D10_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, null);
                         break;
                     case SimDefinitions.SimModType.Clock_Comps:
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.FWDO_Comps(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -292,7 +292,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.I2_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.I2_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -301,7 +301,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.I4_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.I4_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -310,7 +310,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.I5_IDC:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             oSimIDC = new FWD_Over.I5_IDC(moCylaRix, SimModel, oIdcMod, sRef, this, moXPConnector);
                             break;
                         }
@@ -338,7 +338,7 @@ namespace VelneRex.Modules.FOVER {
                 switch (oGauge.Type) {
                     case SimDefinitions.SimModType.FUEL_TEMP_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.FUEL_TEMP_IndicatorByServo(SimDefinitions.ServoNo.Servo01, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -348,7 +348,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.EGT_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.EGT_IndicatorByServo(SimDefinitions.ServoNo.Servo02, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -358,7 +358,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.CABIN_CLIMB_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.CABIN_CLIMB_IndicatorByServo(SimDefinitions.ServoNo.Servo03, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -368,7 +368,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.DIFF_PRESS_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.DIFF_PRESS_IndicatorByServo(SimDefinitions.ServoNo.Servo04, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -378,7 +378,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.CABIN_ALT_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.CABIN_ALT_IndicatorByServo(SimDefinitions.ServoNo.Servo05, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -388,7 +388,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.DUCT_PRESS_L_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.DUCT_PRESS_L_IndicatorByServo(SimDefinitions.ServoNo.Servo06, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -398,7 +398,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.DUCT_PRESS_R_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.DUCT_PRESS_R_IndicatorByServo(SimDefinitions.ServoNo.Servo07, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -408,7 +408,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.TEMP_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.TEMP_IndicatorByServo(SimDefinitions.ServoNo.Servo08, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif
@@ -418,7 +418,7 @@ namespace VelneRex.Modules.FOVER {
                         break;
                     case SimDefinitions.SimModType.VALVE_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
-                        if (SismoApplication == SimDefinitions.SismoApp.XPlane) {
+                        if (GartevoApplication == SimDefinitions.GartevoApp.XPlane) {
                             gauges = new Gauges.VALVE_IndicatorByServo(SimDefinitions.ServoNo.Servo11, oGauge.AllGaugePos, this, moXPConnector);
                         } else
 #endif

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimCards;
-using XPSismoConnector;
+using XPGartevoConnector;
 using VelneRex.Events;
 
 namespace VelneRex.Modules.FWD_Over

@@ -3,14 +3,14 @@ using System.Net.Sockets;
 using Brilavia.Sismo.SCEth;
 using SimDefinitions;
 using SimDefinitions.Network;
-using SismoComponents.TCPServerMsgClient;
+using GartevoComponents.TCPServerMsgClient;
 using SismoFlightSim.I2C;
 using Brilavia.Sismo.SCEth.Messages;
-using SismoComponents;
+using GartevoComponents;
 using SismoCom;
 using VelneRex.Network;
 using SismoFlightSim;
-using XPSismoConnector;
+using XPGartevoConnector;
 
 namespace VelneRex.Modules.Pedestal
 {
