@@ -1,6 +1,5 @@
 using System;
 using GartevoComponents;
-using SismoCommunication;
 using XPGartevoConnector;
 
 namespace VelneRex

@@ -66,4 +66,18 @@ namespace SimDefinitions
         public const string M = "M";
         public const string G = "G";
     }
+
+    /// <summary>
+    /// Number helpers.
+    /// </summary>
+    public static class SimDefs
+    {
+        /// <summary>
+        /// True when a and b differ by less than fEpsilon.
+        /// </summary>
+        public static bool ApproximatelyEqualEpsilon(float a, float b, float fEpsilon)
+        {
+            return System.Math.Abs(a - b) < fEpsilon;
+        }
+    }
 }

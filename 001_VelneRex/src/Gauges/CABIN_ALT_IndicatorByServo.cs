@@ -20,7 +20,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // With no snapshot the altitude is 0 ft. 25000 ft lands midway.
             double altitude = snapshot.HasValue ? snapshot.Value.CabinAltitude : 0;

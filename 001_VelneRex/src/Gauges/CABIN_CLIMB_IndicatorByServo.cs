@@ -25,7 +25,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // With no snapshot the rate is 0 fpm.
             double rate = snapshot.HasValue ? snapshot.Value.CabinAltitudeRate : 0;

@@ -24,7 +24,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // With no snapshot the needle goes to 0 psi. A value of 5 lands midway.
             double delta = snapshot.HasValue ? snapshot.Value.CabinDeltaPres : 0;

@@ -18,7 +18,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // Array check before fetch data
             if (snapshot.HasValue)

@@ -172,7 +172,7 @@ namespace VelneRex.Gauges
 
         protected SimCards.SimCardMother GetSimCardMB()
         {
-            return FatherEthernetMododule?.FindSimCardMotherBoard(BoardID.MOTHER1);
+            return FatherEthernetMododule?.FindSimCardMotherBoard(SimCardBoardID.MOTHER);
         }
 
         protected virtual void OnPmdgEvt(object sender, Events.PmdgEvtArgs e)

@@ -20,7 +20,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // With no snapshot the needle goes to 0 psi.
             double pressure = snapshot.HasValue ? snapshot.Value.Oxygen_Pointer_Status : 0;

@@ -20,7 +20,7 @@ namespace VelneRex.Gauges
 		{
 			get { return true; }
 		}
-		public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+		public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
 		{
 			// Without a snapshot the needle parks at -30, the low end of the -30 to 200 span.
 			double temp = snapshot.HasValue ? snapshot.Value.Air_Temperature_Pointer_Status : -30; // min temp

@@ -21,7 +21,7 @@ namespace VelneRex.Gauges
         {
             get { return true; }
         }
-        public override void ReceiveIFlyData(IFly.IFlyData? snapshot)
+        public override void ReceiveIFlyData(SimDefinitions.IFly.IFlyData? snapshot)
         {
             // With no snapshot the needle goes to the closed end. This path maps 0 to 100 where
             // X-Plane maps 0 to 1, so 50 here lands midway.

@@ -2341,7 +2341,7 @@ namespace VelneRex.Modules
             return iVal;
         }
 
-        protected void SyncroSC_ToggleSW_WithGuard2P(CompDen iID, PMDGEvents iGuardEvt, PMDGEvents iSWEvt, bool bInvert, bool bNormalON)
+        protected void SyncroSC_ToggleSW_WithGuard2P(CompDen iID, PMDGEvents iGuardEvt, PMDGEvents iSWEvt, bool bInvert = false, bool bNormalON = false)
         {
             try
             {
@@ -2386,7 +2386,7 @@ namespace VelneRex.Modules
                 LogSyncException(nameof(SyncroSC_ToggleSW_WithGuard2P), ex);
             }
         }
-        protected void SyncroSC_ToggleSW_2P(CompDen iID, PMDGEvents iEvt, bool bInvert, uint iOn = 1)
+        protected void SyncroSC_ToggleSW_2P(CompDen iID, PMDGEvents iEvt, bool bInvert = false, uint iOn = 1)
         {
             try
             {
@@ -2539,7 +2539,7 @@ namespace VelneRex.Modules
                 LogSyncException(nameof(SyncroSC_ToggleSW_WithGuard3P), ex);
             }
         }
-        protected void SyncroSC_ToggleSW_3P(CompDen iID, string sSwVal, PMDGEvents iEvt, byte iCase, bool bByTag = false)
+        protected void SyncroSC_ToggleSW_3P(CompDen iID, string sSwVal, PMDGEvents iEvt, byte iCase = 1, bool bByTag = false)
         {
             try
             {

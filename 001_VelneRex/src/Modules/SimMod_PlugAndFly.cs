@@ -364,6 +364,16 @@ namespace VelneRex.Modules
             // Children are unsubscribed first, then this panel's own datarefs.
             UnSubscribeAllXP();
         }
+        /// <summary>
+        /// Every sub-panel's lamps off and displays blank, when the simulator goes away.
+        /// </summary>
+        public void ResetHardwareStateFS2020()
+        {
+            foreach (SimMod_IDC iChild in ModulesList)
+            {
+                iChild?.ResetHardwareStateFS2020();
+            }
+        }
         protected override void ReceiveDataFromXplaneServer(string dataref, float value)
         {
             switch (dataref)

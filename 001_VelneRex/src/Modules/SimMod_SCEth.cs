@@ -72,6 +72,15 @@ namespace VelneRex.Modules
 
         #region SerDef methods
 
+        /// <summary>
+        /// Disposes the current wiring schedule and keeps oWireSchedule in its place.
+        /// </summary>
+        protected void ReplaceWireSchedule(WireSchedule oWireSchedule)
+        {
+            moWireSchedule?.Dispose();
+            moWireSchedule = oWireSchedule;
+        }
+
         //In order to transfer in the form of reference
         public void AddSimCardMotherBoard(ref SimCards.SimCardMother oSC) //Called in CylaRix
         {
@@ -116,7 +125,7 @@ namespace VelneRex.Modules
         /// <summary>
         /// An index out of range returns null instead of throwing.
         /// </summary>
-        public SimCards.SimCardMother FindSimCardMotherBoard(int iIndex)
+        public SimCards.SimCardMother FindSimCardMotherBoard(int iIndex = 0)
         {
             lock (moSimCardsSync)
             {
@@ -159,6 +168,13 @@ namespace VelneRex.Modules
         public virtual void ManageSimCardAnalogInputFS2020()
         {
 
+        }
+
+        /// <summary>
+        /// Sends the analog inputs once, when the simulator is ready; panels with pots override it.
+        /// </summary>
+        public virtual void SynchronizeAnalogInputsFS2020()
+        {
         }
         #endregion
     }

@@ -99,6 +99,11 @@ namespace SimDefinitions.IFly
             NAV_num_Point1_Status, NAV_num_Point2_Status, PACK_Light_Status, REVERSER_LIMITED_Light_Status,
             SPAR_VALVE_CLOSED_Light_Status, TAKEOFF_CONFIG_Light_Status, WING_BODY_OVERHEAT_Light_Status,
             ZONE_TEMP_Light_Status;
+        // Radio tuning and audio control panels, one block per side (0 captain, 1 first officer, 2 observer):
+        // RTP_num_Status 12 digit codes (active then standby), RTP_Light_Status 7 lamps (VHF 1-3, HF 1, AM,
+        // HF 2, offside tuning), ACP_MIC_Light_Status 8 (VHF 1-3, HF 1-2, FLT, SVC, PA),
+        // ACP_Receiver_Light_Status 14 (the same, then NAV 1-2, ADF 1-2, MKR, SPKR).
+        public byte[] ACP_MIC_Light_Status, ACP_Receiver_Light_Status, RTP_Light_Status, RTP_num_Status;
         public double Air_Temperature_Pointer_Status, CabinAltitude, CabinAltitudeRate, CabinDeltaPres,
             Hydraulic_Brake_Pressure_Status, Outflow_VALVE_Position_Indicator_Pointer_Status,
             Oxygen_Pointer_Status, Rudder_Trim_Pointer_Status;

@@ -1,5 +1,4 @@
 using GartevoComponents;
-using SimDefinitions=VelneRex.Definitions.SimDefinitions;
 
 namespace VelneRex.Modules.AFT_Over {
     class ELEV_JAM_IDC {

@@ -1,19 +1,9 @@
 using System;
 using System.Reflection;
-using boardSimulatorEvents;
-using resource;
 using SimCards;
-using SimCardsMgrSimEvt;
 using SimDefinitions.Events;
-using GartevoConnectorLib;
 using VelneRex.Events;
-using VelneRex.ModTasks;
-using static resource.ModuleRes;
-using static SimDefinitions.ExchangeInterface;
-using static SimDefinitions.FSUIPC;
 using static SimDefinitions.gff;
-using static SimDefinitions.PMDG;
-using static SimDefinitions.XPData;
 using XPGartevoConnector;
 using SimDefinitions;
 

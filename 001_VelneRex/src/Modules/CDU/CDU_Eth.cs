@@ -1,9 +1,5 @@
 using SimDefinitions;
-using SimDefinitions.Comps;
 using SimDefinitions.Events;
-using VelneRex.CompTypes;
-using VelneRex.Modules.ANN.Base;
-using VelneRex.Modules.ANN.MCP;
 using GartevoTCP;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimDefinitions=VelneRex.Definitions.SimDefinitions;
 using GartevoComponents;
 using SimCards;
 
@@ -47,7 +46,7 @@ namespace VelneRex.Modules.FOVER {
             return (Math.Max(0, Math.Min(1023, raw)) * maximum + 511) / 1023;
         }
 
-        public FWD_Overhead(Modules.CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, XPGartevoConnector.XPlaneConnector oXPConnector, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
+        public FWD_Overhead(CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, XPGartevoConnector.XPlaneConnector oXPConnector, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
             : base(oCylaRix, iSimMod, oCfgMod, sRef, oXPConnector, iLoc) {
             Denomination = "FWD Overhead";
             Module = SimDefinitions.SimModPF.FOver;
@@ -56,7 +55,7 @@ namespace VelneRex.Modules.FOVER {
         }
 
 
-        public FWD_Overhead(Modules.CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
+        public FWD_Overhead(CylaRix oCylaRix, SimDefinitions.Aircraft iSimMod, EthModCfg oCfgMod, string sRef, SimDefinitions.ModLoc iLoc = SimDefinitions.ModLoc.Unknown)
             : base(oCylaRix, iSimMod, oCfgMod, sRef, iLoc) {
             Denomination = "FWD Overhead";
             Module = SimDefinitions.SimModPF.FOver;

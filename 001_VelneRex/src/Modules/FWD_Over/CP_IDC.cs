@@ -252,7 +252,7 @@ namespace VelneRex.Modules.FWD_Over
                             // one-off resync of the guarded switch together with its cover.
                             // mbCover is cleared below, so this runs once per subscription.
                             if (emerSW > -1 && mbCover)
-                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, emerSW, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, false, gmultiPosSWFirstPos: 2, gmultiPosSWCoverVal: value, gmultiPosSWCoverPmdg: ZiboCommands.B738_button_switch_cover09);
+                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, emerSW, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, false, iCase: 2, iCoverVal: value, oXplaneCmdCover: ZiboCommands.B738_button_switch_cover09);
                             mbCover = false;
                             break;
 
@@ -285,11 +285,11 @@ namespace VelneRex.Modules.FWD_Over
                             break;
 
                         case "laminar/B738/toggle_switch/no_smoking_pos":
-                            SyncroHW_Switch3P_WithXplane(CompDen.SW_NO_SMOKING, value, ZiboCommands.B738_toggle_switch_no_smoking_up, ZiboCommands.B738_toggle_switch_no_smoking_dn, gmultiPosSWFirstPos: 2);
+                            SyncroHW_Switch3P_WithXplane(CompDen.SW_NO_SMOKING, value, ZiboCommands.B738_toggle_switch_no_smoking_up, ZiboCommands.B738_toggle_switch_no_smoking_dn, iCase: 2);
                             break;
 
                         case "laminar/B738/toggle_switch/seatbelt_sign_pos":
-                            SyncroHW_Switch3P_WithXplane(CompDen.SW_SEATBELT, value, ZiboCommands.B738_toggle_switch_seatbelt_sign_up, ZiboCommands.B738_toggle_switch_seatbelt_sign_dn, gmultiPosSWFirstPos: 2);
+                            SyncroHW_Switch3P_WithXplane(CompDen.SW_SEATBELT, value, ZiboCommands.B738_toggle_switch_seatbelt_sign_up, ZiboCommands.B738_toggle_switch_seatbelt_sign_dn, iCase: 2);
                             break;
 
                         case "laminar/B738/toggle_switch/emer_exit_lights":
@@ -297,9 +297,9 @@ namespace VelneRex.Modules.FWD_Over
                             // report, sync switch and cover together. Otherwise sync the switch
                             // alone.
                             if (emerCover > -1 && emerSW == -1)
-                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, value, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, gmultiPosSWFirstPos: 2, gmultiPosSWCoverVal: emerCover, gmultiPosSWCoverPmdg: ZiboCommands.B738_button_switch_cover09);
+                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, value, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, iCase: 2, iCoverVal: emerCover, oXplaneCmdCover: ZiboCommands.B738_button_switch_cover09);
                             else
-                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, value, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, gmultiPosSWFirstPos: 2);
+                                SyncroHW_Switch3P_WithXplane(CompDen.SW_EMERG_EXIT_LIGHT, value, ZiboCommands.B738_toggle_switch_emer_exit_lights_up, ZiboCommands.B738_toggle_switch_emer_exit_lights_dn, iCase: 2);
                             // Recorded after the sync, so the check above sees -1 only on the
                             // first report.
                             emerSW = value;
@@ -445,16 +445,16 @@ namespace VelneRex.Modules.FWD_Over
                         SyncroSC_ToggleSW_2P(CompDen.SW_EQUIP_EXHAUST, PMDGEvents.EVT_OH_AIR_COND_EQUIP_COOLING_EXIT_TOGGLE, false);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.CABIN_NO_SMOKING_SWITCH:
-                        SyncroSC_ToggleSW_3P(CompDen.SW_NO_SMOKING, sVal, PMDGEvents.EVT_OH_CABIN_NO_SMOKING_SWITCH, gFirstPos: 2, gbUseABCDValsAlso: false);
+                        SyncroSC_ToggleSW_3P(CompDen.SW_NO_SMOKING, sVal, PMDGEvents.EVT_OH_CABIN_NO_SMOKING_SWITCH, iCase: 2, bByTag: false);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.CABIN_SEATBELTS_SWITCH:
-                        SyncroSC_ToggleSW_3P(CompDen.SW_SEATBELT, sVal, PMDGEvents.EVT_OH_CABIN_SEATBELTS_SIGN_SWITCH, gFirstPos: 2, gbUseABCDValsAlso: false);
+                        SyncroSC_ToggleSW_3P(CompDen.SW_SEATBELT, sVal, PMDGEvents.EVT_OH_CABIN_SEATBELTS_SIGN_SWITCH, iCase: 2, bByTag: false);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.CABIN_EMER_EXIT_LIGHTS_SWITCH:
-                        SyncroSC_ToggleSW_WithGuard3P(CompDen.SW_EMERG_EXIT_LIGHT, PMDGEvents.EVT_OH_CABIN_EMER_EXIT_LIGHTS_SWITCH_ON, PMDGEvents.EVT_OH_CABIN_EMER_EXIT_LIGHTS_SWITCH_ARM, gFirstPos: 2);
+                        SyncroSC_ToggleSW_WithGuard3P(CompDen.SW_EMERG_EXIT_LIGHT, PMDGEvents.EVT_OH_CABIN_EMER_EXIT_LIGHTS_SWITCH_ON, PMDGEvents.EVT_OH_CABIN_EMER_EXIT_LIGHTS_SWITCH_ARM, iCase: 2);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.AIR_WINDOW_HEAT_RIGHT_SIDE_TOGGLE_RACK:
-                        SyncroSC_RotPos(CompDen.RSW_WIPER, sVal, PmdgEvt: PMDGEvents.EVT_OH_AIR_WINDOW_HEAT_RACK);
+                        SyncroSC_RotPos(CompDen.RSW_WIPER, sVal, iEvt: PMDGEvents.EVT_OH_AIR_WINDOW_HEAT_RACK);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.eqpCoolOvrd:
                         SendDigOut(CompDen.LED_EQUIP_COOL_SUPPLY_OFF, CompType.LED, InVar);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using XPGartevoConnector;
 using SimDefinitions;
-using SimDefinitions.Core;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;
 using SimCards;
@@ -41,9 +40,9 @@ namespace VelneRex.Modules.FWD_Over
             }
             // The pin state is inverted: state true sends 0 and state false sends 1. The FS2020
             // input path uses the same inversion.
-            if (id == CompDen.DIG109 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_WING_SET", state ? 0 : 1, momentary: true, 0);
-            if (id == CompDen.DIG32 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_ENG_1_SET", state ? 0 : 1, momentary: true, 0);
-            if (id == CompDen.DIG33 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_ENG_2_SET", state ? 0 : 1, momentary: true, 0);
+            if (id == CompDen.DIG109 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_WING_SET", state ? 0 : 1, maintained: false, 0);
+            if (id == CompDen.DIG32 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_ENG_1_SET", state ? 0 : 1, maintained: false, 0);
+            if (id == CompDen.DIG33 && type == CompType.Dig && pin == CompPinDen.DIG0) return IFlyMapping.Command("ANTIICE_ENG_2_SET", state ? 0 : 1, maintained: false, 0);
             return null;
         }
 
@@ -489,7 +488,7 @@ namespace VelneRex.Modules.FWD_Over
         public override void SetModPowerSC(PMDG_NG3_SimVar miField, float value, List<PmdgData> oListVars2 = null)
         {
             // Power is worked out from the two AC bus fields, with addAct false.
-            ApplyPmdgModulePower(miField, value, oListVars2, addAct: false, PMDG_NG3_SimVar.VAR_ELEC_BUS_POWERED_AC_1, PMDG_NG3_SimVar.VAR_ELEC_BUS_POWERED_AC_2);
+            ApplyPmdgModulePower(miField, value, oListVars2, blankDisplaysWhenOff: false, PMDG_NG3_SimVar.VAR_ELEC_BUS_POWERED_AC_1, PMDG_NG3_SimVar.VAR_ELEC_BUS_POWERED_AC_2);
         }
         #endregion
     }

@@ -2,7 +2,6 @@ using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;
-using SimDefinitions.PMDG;
 using VelneRex.Events;
 using VelneRex.IFly;
 using System;
@@ -268,7 +267,7 @@ namespace VelneRex.Modules.FWD_Over
             try
             {
                 base.SetModPowerXP(value);
-                if (Power)
+                if (Power > 0)
                 {
                 }
             }

@@ -298,7 +298,7 @@ namespace VelneRex.Modules.FWD_Over
 
                                     mfDispVal = float.Parse(strN, NumberFormatInfo.InvariantInfo);
 
-                                    SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, mfDispVal, " ", 2, dispDecPoint: 1, bIsMirrored: false);
+                                    SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, mfDispVal, " ", 2, iPointPos: 1);
 
                                 }
 
@@ -306,7 +306,7 @@ namespace VelneRex.Modules.FWD_Over
                             else
                             {
                                 this.dc_amp_value = value;
-                                SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, 0f, " ", 2, dispDecPoint: 1, bIsMirrored: false);
+                                SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, 0f, " ", 2, iPointPos: 1);
                             }
 
 
@@ -348,14 +348,14 @@ namespace VelneRex.Modules.FWD_Over
                                     }
 
                                     mfDispVal = float.Parse(strDispVal, NumberFormatInfo.InvariantInfo);
-                                    SetModDisplays(CompDen.ELEC_C_DCVOLTMeter, mfDispVal, "", 2, dispDecPoint: 1, bIsMirrored: false);
+                                    SetModDisplays(CompDen.ELEC_C_DCVOLTMeter, mfDispVal, "", 2, iPointPos: 1);
                                 }
 
                             }
                             else
                             {
                                 this.ac_amp_value = value;
-                                SetModDisplays(CompDen.ELEC_C_DCVOLTMeter, 0f, " ", 2, dispDecPoint: 1, bIsMirrored: false);
+                                SetModDisplays(CompDen.ELEC_C_DCVOLTMeter, 0f, " ", 2, iPointPos: 1);
                                 SetModDisplays(CompDen.ELEC_C_ACMeter_Disp, 0f, 0, true);
 
                             }
@@ -577,13 +577,13 @@ namespace VelneRex.Modules.FWD_Over
                     // updates that arrived while unpowered are filtered as unchanged and would not
                     // redraw. A value of float.MinValue is skipped.
                     mfValue = this.moXPConnector.GetDataRefVal("laminar/B738/dc_amp_value");
-                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, mfValue, "", 2, dispDecPoint: 0, bIsMirrored: false); }
+                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_DCMeter_Disp, mfValue, "", 2, iPointPos: 0); }
                     mfValue = this.moXPConnector.GetDataRefVal("laminar/B738/dc_volt_value");
-                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_VOLTMeter, mfValue, " ", 2, dispDecPoint: 0, bIsMirrored: false); }
+                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_VOLTMeter, mfValue, " ", 2, iPointPos: 0); }
                     mfValue = this.moXPConnector.GetDataRefVal("laminar/B738/ac_freq_value");
-                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_DCAMPMeter, mfValue, " ", 2, dispDecPoint: 0, bIsMirrored: false); }
+                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_DCAMPMeter, mfValue, " ", 2, iPointPos: 0); }
                     mfValue = this.moXPConnector.GetDataRefVal("laminar/B738/ac_volt_value");
-                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_FREQMeter, mfValue, " ", 2, dispDecPoint: 0, bIsMirrored: false); }
+                    if (mfValue > float.MinValue) { SetModDisplays(CompDen.ELEC_C_FREQMeter, mfValue, " ", 2, iPointPos: 0); }
 
                 }
                 else

@@ -130,7 +130,7 @@ namespace VelneRex.Modules.FWD_Over
         public FUEL_IDC(
             CylaRix oCylaRix,
             SimDefinitions.Aircraft iSimMod,
-            SimCards.IdcModCfg oIdcMod,
+            IdcModCfg oIdcMod,
             string sRef,
             SimMod_SCEth oFatherEthMod,
             XPlaneConnector oXPConnector = null

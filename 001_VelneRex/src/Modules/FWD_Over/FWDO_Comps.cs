@@ -4,7 +4,6 @@ using SimDefinitions.Events;
 using SimDefinitions.IFly;
 using VelneRex.Events;
 using VelneRex.Modules.MCP;
-using GartevoTCP.TcpipComms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,7 +93,7 @@ namespace VelneRex.Modules.FWD_Over
                 {
                     if (moXPConnector?.LocalEP() != null)
                     {
-                        int ID = oPin.ConnectedCompID;
+                        int ID = (int)oPin.ConnectedCompID;
                     }
                 }
             }
@@ -158,7 +157,7 @@ namespace VelneRex.Modules.FWD_Over
                     // PMDG EVENTS THIS MODULE CAN SEND, TOWARDS ITS FATHER COCKPIT ETHERNET MODULE (WHICH ITSELF FOWARDS THEM TO THE FS-CONNECTED AVIONICS COMPONENT, IF ANY)
                     base.ManageSimCardDigInputFS2020(oPin);
 
-                    int ID = oPin.ConnectedCompID;
+                    int ID = (int)oPin.ConnectedCompID;
 
             if (miNewEvt != 0)
                 OnPmdgEvt(this, new PmdgEvtArgs(miNewEvt, iNewVal));

@@ -7,7 +7,7 @@ namespace VelneRex.Modules.FWD_Over
     /// Wire schedule for the forward overhead panel. Its only work is the fixed pin-to-component
     /// table in the override below.
     /// </summary>
-    public class FwdOver_WirSch737 : WireSchedule
+    public partial class FwdOver_WirSch737 : WireSchedule
     {
         /// <summary>
         /// Maps the forward overhead lights onto connectors OD01 and OD02 of the given daughter

@@ -9,7 +9,7 @@ namespace VelneRex.Modules.FWD_Over
     /// backpanel mapping, so the assignments below apply whenever the base class asks for the
     /// mother card's digital outputs.
     /// </summary>
-    public class FwdOver_WirSch737 : WireSchedule
+    public partial class FwdOver_WirSch737 : WireSchedule
     {
         /// <summary>
         /// Registers every lamp and backlight output on connectors 3 and 4 of the given mother

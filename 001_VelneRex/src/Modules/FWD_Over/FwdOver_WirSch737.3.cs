@@ -2,16 +2,15 @@ using SimCards;
 
 namespace VelneRex.Modules.FWD_Over
 {
-    public class FwdOver_WirSch737 : WireSchedule
+    public partial class FwdOver_WirSch737 : WireSchedule
     {
-        private FOVER.FWD_Overhead moFwdOver;
 
         protected override void MapDisplaysWithMotherSimCard_Backpanel( SimCardMother oSC )
         {
             // Brightness is set on the mother card before any display is mapped, so the digits
             // mapped below pick it up on the first refresh. The cast truncates any fractional
             // part.
-            oSC.DisplaysBrightness = (int)this.moFwdOver.DisplaysBrightness;
+            oSC.DisplaysBrightness = (byte)this.moFwdOver.DisplaysBrightness;
             
             // Two digit layouts share the same cards: this branch drives multi-digit groups from
             // one entry each, the other drives every digit singly. The trailing argument pairs are

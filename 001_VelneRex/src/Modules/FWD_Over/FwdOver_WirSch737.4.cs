@@ -3,7 +3,7 @@ using SimDefinitions;
 
 namespace VelneRex.Modules.FWD_Over
 {
-    public class FwdOver_WirSch737 : WireSchedule
+    public partial class FwdOver_WirSch737 : WireSchedule
     {
         /// <summary>
         /// Each entry ties one input position on a connector of the daughter card to one pin of one

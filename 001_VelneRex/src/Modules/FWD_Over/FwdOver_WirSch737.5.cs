@@ -4,7 +4,7 @@ using SimDefinitions;
 
 namespace VelneRex.Modules.FWD_Over
 {
-	public class FwdOver_WirSch737 : WireSchedule
+	public partial class FwdOver_WirSch737 : WireSchedule
 	{   
 		/// Class1 Control panel map
 		public override void MapDaughtersInputs02_Backpanel(DigInputsDaughter oSC)

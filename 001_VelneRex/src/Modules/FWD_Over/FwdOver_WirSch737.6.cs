@@ -1,8 +1,6 @@
 using SimDefinitions;
 using SimCards;
 using GartevoComponents;
-using GartevoComponents.FIPS;
-using GartevoComponents.FIPS.Annunciators;
 
 namespace VelneRex.Modules.FWD_Over
 {
@@ -11,7 +9,7 @@ namespace VelneRex.Modules.FWD_Over
     /// connector to a module, location, lamp, component type and pin designation, so the pin number
     /// passed in is what decides which indicator lights.
     /// </summary>
-    public class FwdOver_WirSch737 : WireSchedule
+    public partial class FwdOver_WirSch737 : WireSchedule
     {
         /// <summary>
         /// Defines wire scheudle for Output Lines coming out of Back Panel

@@ -10,7 +10,7 @@ using System.Diagnostics.Eventing.Reader;
 
 namespace VelneRex.Modules.FWD_Over
 {
-	public class FwdOver_WirSch737 : WireSchedule
+	public partial class FwdOver_WirSch737 : WireSchedule
 	{
 		/// <summary>
 		/// Each call passes the connector, the pin, the module type and location, the component,

@@ -10,7 +10,7 @@ namespace VelneRex.Modules.FWD_Over
         protected override void MapDisplaysWithMotherSimCard_FreeWiring(SimCards.SimCardMother oSC)
         {
             // If the brightness value has a fractional part, the int cast drops it toward zero.
-            oSC.DisplaysBrightness = (int)(moFwdOver.DisplaysBrightness);
+            oSC.DisplaysBrightness = (byte)(moFwdOver.DisplaysBrightness);
 			
 			// Both branches drive the same display positions. In this branch one entry spans
 			// several consecutive positions, for example altimeter 2 at 14 with 3. The other

@@ -11,7 +11,6 @@ using SimCards;
 
 using GartevoComponents;
 
-using VelneRex.DataDef;
 using VelneRex.Events;
 using VelneRex.IFly;
 
@@ -415,7 +414,7 @@ namespace VelneRex.Modules.FWD_Over
             {
                 // Exceptions are logged without showing on screen and are not rethrown to the
                 // caller.
-                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ReceiveDataFromXplaneServer: {1} / {2}", this.Type, ex.Message, ex.TargetSite), LogOnScreen: false));
+                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ReceiveDataFromXplaneServer: {1} / {2}", this.Type, ex.Message, ex.TargetSite), false));
             }
         }
 
@@ -568,7 +567,7 @@ namespace VelneRex.Modules.FWD_Over
             }
             catch (Exception ex)
             {
-                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ManageSimCardDigInputXP: {1} / {2}", this.Type, ex.Message, ex.TargetSite), LogOnScreen: false));
+                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ManageSimCardDigInputXP: {1} / {2}", this.Type, ex.Message, ex.TargetSite), false));
             }
         }
 
@@ -699,13 +698,13 @@ namespace VelneRex.Modules.FWD_Over
                     default:
                         // Variables this panel does not handle are only logged; nothing is sent
                         // for them.
-                        OnLogMessage(this, new FsLogEventArgs("Received Data in " + this.Type.ToString() + " / Variable: " + iField.ToString() + " not managed", LogOnScreen: false));
+                        OnLogMessage(this, new FsLogEventArgs("Received Data in " + this.Type.ToString() + " / Variable: " + iField.ToString() + " not managed", false));
                         break;
                 }
             }
             catch (Exception ex)
             {
-                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ReceivePmdgDataFromFS2020Server: {1} / {2}", this.Type, ex.Message, ex.TargetSite), LogOnScreen: false));
+                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ReceivePmdgDataFromFS2020Server: {1} / {2}", this.Type, ex.Message, ex.TargetSite), false));
             }
         }
 
@@ -716,7 +715,7 @@ namespace VelneRex.Modules.FWD_Over
                 // Checked before the base call, which receives the same pin.
                 if (oPin == null)
                 {
-                    OnLogMessage(this, new FsLogEventArgs($"{Type}: null BoardPin received in ManageSimCardDigInputFS2020", LogOnScreen: false));
+                    OnLogMessage(this, new FsLogEventArgs($"{Type}: null BoardPin received in ManageSimCardDigInputFS2020", false));
                     return;
                 }
 
@@ -798,7 +797,7 @@ namespace VelneRex.Modules.FWD_Over
             }
             catch (Exception ex)
             {
-                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ManageSimCardDigInputFS2020: {1} / {2}", this.Type, ex.Message, ex.TargetSite), LogOnScreen: false));
+                OnLogMessage(this, new FsLogEventArgs(string.Format("Exception {0}: ManageSimCardDigInputFS2020: {1} / {2}", this.Type, ex.Message, ex.TargetSite), false));
             }
 
         }

@@ -288,13 +288,13 @@ namespace VelneRex.Modules.FWD_Over
                 {
                     case PMDG_NG3_SimVar.EICAS_EngineX_GEN_DRIVE_DISC_Status:
                         SyncroSC_ToggleSW_WithGuard2P(
-                            CompDen.C, PMDGEvents.EVT_OH_ELECTRICAL_ENGINEX_GEN_DRIVE_DISC_SW_SET,
-                            PMDGEvents.EVT_OH_ELECTRICAL_ENGINEX_GEN_DRIVE_DISC_GUARD_SET);
+                            CompDen.C, PMDGEvents.EVT_OH_ELECTRICAL_ENGINEX_GEN_DRIVE_DISC_GUARD_SET,
+                            PMDGEvents.EVT_OH_ELECTRICAL_ENGINEX_GEN_DRIVE_DISC_SW_SET);
                         break;
                     case PMDG_NG3_SimVar.EICAS_EngineY_GEN_DRIVE_DISC_Status:
                         SyncroSC_ToggleSW_WithGuard2P(
-                            CompDen.D, PMDGEvents.EVT_OH_ELECTRICAL_ENGINEY_GEN_DRIVE_DISC_SW_SET,
-                            PMDGEvents.EVT_OH_ELECTRICAL_ENGINEY_GEN_DRIVE_DISC_GUARD_SET);
+                            CompDen.D, PMDGEvents.EVT_OH_ELECTRICAL_ENGINEY_GEN_DRIVE_DISC_GUARD_SET,
+                            PMDGEvents.EVT_OH_ELECTRICAL_ENGINEY_GEN_DRIVE_DISC_SW_SET);
                         break;
                     case PMDG_NG3_SimVar.EICAS_ST_PWR_SELECTOR_Status:
                         SyncroSC_ToggleSW_WithGuard3P(

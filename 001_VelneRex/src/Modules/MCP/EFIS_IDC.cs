@@ -4,18 +4,8 @@ using VelneRex.Events;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimCards;
-using GartevoComponents.CompDesc.Switches;
-using GartevoComponents.CompDesc.Rotaries;
-using GartevoComponents.CompDesc.Encoders;
-using GartevoComponents.CompDesc.Potentiometers;
-using GartevoComponents.CompDesc.Pushbuttons;
-using GartevoComponents.CompDesc.Connectors;
-using GartevoComponents.CompDesc.SevenSegs;
-using GartevoComponents.CompDesc.MFDs;
 using System.Linq;
-using GartevoComponents.Components;
 using XPGartevoConnector;
-using VelneRex.Variables;
 
 namespace VelneRex.Modules.MCP
 {

@@ -208,7 +208,7 @@ namespace VelneRex.Modules.MCP
         protected override void MapDisplaysWithMotherSimCard_Backpanel(SimCardMother oSC)
         {
             // The brightness is set on the card before any display is mapped.
-            oSC.DisplaysBrightness = (int)moMCP.DisplaysBrightness;
+            oSC.DisplaysBrightness = (byte)moMCP.DisplaysBrightness;
 
             // Each call passes a start position and a digit count, for example 34 with 5 digits
             // for Altitude. Start positions 11 and 16 appear both in the first group and again for

@@ -2,7 +2,6 @@ using System;
 using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
-using VelneRex.Common;
 using VelneRex.Events;
 using VelneRex.IFly;
 using GartevoComponents;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
-using VelneRex.Common;
 using VelneRex.Events;
 
 namespace VelneRex.Modules.MIP

@@ -7,7 +7,6 @@ using SimDefinitions.Events;
 using GartevoComponents;
 using VelneRex.Events;
 using VelneRex.IFly;
-using VelneRex.SimMods;
 using XPGartevoConnector;
 
 namespace VelneRex.Modules.MIP

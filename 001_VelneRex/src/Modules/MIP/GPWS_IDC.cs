@@ -16,7 +16,7 @@ namespace VelneRex.Modules.MIP
         // IFly GPWS panel: GPWS SYS TEST push button + FLAP / GEAR / TERR inhibit switches.
         public override bool SupportsIFly { get { return this.Type == SimModType.MCPPanel && this.Location == ModLoc.FlightDeck; } }
 
-        public override bool ForgetIFlySelector(VelneRex.SimCards.BoardPin pin, int position)
+        public override bool ForgetIFlySelector(SimCards.BoardPin pin, int position)
         {
             return false; // single-position toggles / momentary push button, no lockable lever
         }
@@ -176,7 +176,7 @@ namespace VelneRex.Modules.MIP
             }
         }
         // Custom Command input for GPWS
-        public override void ManageSimCardDigInputXP(VelneRex.SimCards.BoardPin oPin)
+        public override void ManageSimCardDigInputXP(SimCards.BoardPin oPin)
         {
             try
             {
@@ -253,7 +253,7 @@ namespace VelneRex.Modules.MIP
         }
 
         // Custom Command input for PMDG 737NGX
-        public override void ManageSimCardDigInputFS2020(VelneRex.SimCards.BoardPin oPin)
+        public override void ManageSimCardDigInputFS2020(SimCards.BoardPin oPin)
         {
             if (oPin == null) return;
             try

@@ -4,7 +4,6 @@ using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;
-using VelneRex.Common;
 using VelneRex.Events;
 using VelneRex.IFly;
 using GartevoComponents;

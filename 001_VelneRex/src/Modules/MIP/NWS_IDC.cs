@@ -16,7 +16,7 @@ namespace VelneRex.Modules.MIP
         // IFly NWS panel: ALTERNATE / NORMAL guard switch.
         public override bool SupportsIFly { get { return this.Type == SimModType.FMSPanel && this.Location == ModLoc.FlightDeck; } }
 
-        public override bool ForgetIFlySelector(VelneRex.SimCards.BoardPin pin, int position)
+        public override bool ForgetIFlySelector(SimCards.BoardPin pin, int position)
         {
             return false; // single-position toggle, no lockable lever
         }
@@ -101,7 +101,7 @@ namespace VelneRex.Modules.MIP
         private float nws_Cover, nws_SW;
 
         // Custom Command input for NWS Switch
-        public override void ManageSimCardDigInputXP(VelneRex.SimCards.BoardPin oPin)
+        public override void ManageSimCardDigInputXP(SimCards.BoardPin oPin)
         {
             try
             {
@@ -144,7 +144,7 @@ namespace VelneRex.Modules.MIP
         }
 
         // Custom Command input for PMDG NWS switch
-        public override void ManageSimCardDigInputFS2020(VelneRex.SimCards.BoardPin oPin)
+        public override void ManageSimCardDigInputFS2020(SimCards.BoardPin oPin)
         {
             if (oPin == null) return;
             try

@@ -1301,9 +1301,9 @@ namespace VelneRex.Modules.Pedestal
 			// same position just relights it.
 			if (miSelectedMic != 0 && miSelectedMic != tmpComponentId)
 			{
-				SendDigOut(miSelectedMic, CompType.LIGHTZONE, signal: false);
+				SendDigOut(miSelectedMic, CompType.LIGHTZONE, bVal: false);
 			}
-			SendDigOut(tmpComponentId, CompType.LIGHTZONE, signal: true);
+			SendDigOut(tmpComponentId, CompType.LIGHTZONE, bVal: true);
 			miSelectedMic = tmpComponentId;
 			// Example: "3" selects ACP_MIC_HF1 and leaves the list as false, false, false, true,
 			// false, false, false, false.
@@ -1368,7 +1368,7 @@ namespace VelneRex.Modules.Pedestal
 				// untouched.
 				foreach (Component searchedComponent in FindComponents(CompClass.INDICATORLIGHTZONE))
 				{
-					SendDigOut(searchedComponent, signal: false);
+					SendDigOut(searchedComponent, bVal: false);
 				}
 				return;
 			}

@@ -419,7 +419,7 @@ namespace VelneRex.Modules.Pedestal
                             msStbyFreq = miStbyFreqD1.ToString() + miStbyFreqD2.ToString() + miStbyFreqD3.ToString() + miStbyFreqD4.ToString();
                             // Only the left display is refreshed here, because the thousands digit
                             // sits there.
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "");
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "", 2);
                         }
                         break;
                     case CompDen._CTR_PED_ATC_ENC2:
@@ -441,8 +441,8 @@ namespace VelneRex.Modules.Pedestal
                             msStbyFreq = miStbyFreqD1.ToString() + miStbyFreqD2.ToString() + miStbyFreqD3.ToString() + miStbyFreqD4.ToString();
                             // The right display shows digits 3 and 4, and the left display shows
                             // digits 1 and 2.
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "");
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "");
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "", 2);
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "", 2);
                         }
 
                         break;
@@ -463,8 +463,8 @@ namespace VelneRex.Modules.Pedestal
                         if (nDif != 0)
                         {
                             msStbyFreq = miStbyFreqD1.ToString() + miStbyFreqD2.ToString() + miStbyFreqD3.ToString() + miStbyFreqD4.ToString();
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "");
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "");
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "", 2);
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "", 2);
                         }
                         break;
                     case CompDen._CTR_PED_ATC_ENC4:
@@ -484,8 +484,8 @@ namespace VelneRex.Modules.Pedestal
                         if (nDif != 0)
                         {
                             msStbyFreq = miStbyFreqD1.ToString() + miStbyFreqD2.ToString() + miStbyFreqD3.ToString() + miStbyFreqD4.ToString();
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "");
-                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "");
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "", 2);
+                            SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "", 2);
                         }
                         break;
                     case CompDen._CTR_PED_ATC_DISP_DCH:
@@ -547,8 +547,8 @@ namespace VelneRex.Modules.Pedestal
                         miStbyFreqD3 = nDigit3;
                         miStbyFreqD4 = nDigit4;
                         msStbyFreq = msStbyFreqToDisplay;
-                        SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreqToDisplay.Substring(2, 2), "");
-                        SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreqToDisplay.Substring(0, 2), "");
+                        SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreqToDisplay.Substring(2, 2), "", 2);
+                        SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreqToDisplay.Substring(0, 2), "", 2);
                         break;
                     default:
                         OnLogMessage(this, new FsLogEventArgs("Received Data in " + Type.ToString() + " / Variable: " + iField.ToString() + " not managed"));
@@ -576,8 +576,8 @@ namespace VelneRex.Modules.Pedestal
                 // msStbyFreq is null and the displays are left as they were.
                 if (Power == 1 && !string.IsNullOrEmpty(msStbyFreq) && msStbyFreq.Length >= 4)
                 {
-                    SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "");
-                    SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "");
+                    SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, msStbyFreq.Substring(2), "", 2);
+                    SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, msStbyFreq.Substring(0, 2), "", 2);
                 }
             }
             catch (Exception e)

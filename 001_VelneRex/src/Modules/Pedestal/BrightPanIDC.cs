@@ -1,15 +1,7 @@
 using System;
 using System.Net.Sockets;
-using Brilavia.Sismo.SCEth;
 using SimDefinitions;
-using SimDefinitions.Network;
-using GartevoComponents.TCPServerMsgClient;
-using SismoFlightSim.I2C;
-using Brilavia.Sismo.SCEth.Messages;
 using GartevoComponents;
-using SismoCom;
-using VelneRex.Network;
-using SismoFlightSim;
 using XPGartevoConnector;
 
 namespace VelneRex.Modules.Pedestal

@@ -2,7 +2,6 @@ using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
 using SimDefinitions.IFly;
-using SimDefinitions.Xml.ConfigNodes;
 using VelneRex.Events;
 using VelneRex.IFly;
 using System;

@@ -501,7 +501,7 @@ namespace VelneRex.Modules.Pedestal
         public override void SetModPowerXP(float value)
         {
             base.SetModPowerXP(value);
-            bool PowerState = Power;
+            bool PowerState = Power > 0;
         }
 
         /// <summary>

@@ -47,9 +47,9 @@ namespace VelneRex.Modules.Pedestal
             // The left pedestal maps to NAV 1 and every other accepted location to NAV 2.
             string prefix = location == SimDefinitions.ModLoc.LFTPD ? "FMS_NAV_1_" : "FMS_NAV_2_";
             if (id == SimDefinitions.CompDen.COMPDEN32)  // NAV_1/2_PB_TFR
-                return VelneRex.IFly.IFlyMapping.Command(prefix + "TFR", 0, help: false);
+                return VelneRex.IFly.IFlyMapping.Command(prefix + "TFR", 0, maintained: false);
             if (id == SimDefinitions.CompDen.COMPDEN33)  // NAV_1/2_PB_TEST
-                return VelneRex.IFly.IFlyMapping.Command(prefix + "TEST", 0, help: false);
+                return VelneRex.IFly.IFlyMapping.Command(prefix + "TEST", 0, maintained: false);
             return null;
         }
 

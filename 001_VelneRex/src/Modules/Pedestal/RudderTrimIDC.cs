@@ -6,7 +6,6 @@ using SimDefinitions;
 using VelneRex.Events;
 using VelneRex.IFly;
 using SimDefinitions.IFly;
-using VelneRex.Modules.Shared;
 using XPGartevoConnector;
 namespace VelneRex.Modules.Pedestal
 {    

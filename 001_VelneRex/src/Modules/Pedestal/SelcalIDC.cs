@@ -2,7 +2,6 @@ using System;
 using SimDefinitions;
 using GartevoTCP;
 using XPGartevoConnector;
-using Encoder = SimDefinitions.Encoder;
 
 namespace VelneRex.Modules.Pedestal
 {

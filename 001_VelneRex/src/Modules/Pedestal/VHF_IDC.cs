@@ -1,6 +1,5 @@
 using SimCards;
 using SimDefinitions;
-using SimDefinitions.Constants;
 using SimDefinitions.Events;
 using GartevoComponents;
 using VelneRex.Events;
@@ -132,16 +131,16 @@ namespace VelneRex.Modules.Pedestal
                 // Only COM1 also subscribes its failure dataref. A Location other than F or G
                 // subscribes nothing here beyond the base call.
                 case ModLoc.F:
-                    SubscribeXP(DataRefs.OperationFailuresRelCom1, Types.IntTYPE);
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1Power, Types.IntTYPE);
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1FrequencyHz833, Types.IntTYPE);
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1StandbyFrequencyHz833, Types.IntTYPE);
+                    SubscribeXP(DataRefs.OperationFailuresRelCom1);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1Power);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1FrequencyHz833);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom1StandbyFrequencyHz833);
                     break;
 
                 case ModLoc.G:
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2Power, Types.IntTYPE);
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2FrequencyHz833, Types.IntTYPE);
-                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2StandbyFrequencyHz833, Types.IntTYPE);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2Power);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2FrequencyHz833);
+                    SubscribeXP(DataRefs.Cockpit2RadiosActuatorsCom2StandbyFrequencyHz833);
                     break;
             }
             base.SubscribeXP();
@@ -591,7 +590,7 @@ namespace VelneRex.Modules.Pedestal
                         // PB_2 sends the transfer event on both pin states, each with its own data
                         // value. PB_1 sends the swap event only when the pin goes false.
                         eventID = Location == ModLoc.F ? PMDGEvents.EVT_FCU_COM1_TRANSFER : PMDGEvents.EVT_FCU_COM2_TRANSFER;
-                        data = !oPin.State ? 0x20000000 : 0x00020000;
+                        data = !oPin.State ? 0x20000000u : 0x00020000u;
                         break;
 
                     case CompDen.PB_1:

@@ -1,0 +1,82 @@
+using SimCards;
+using SimDefinitions;
+using SimDefinitions.Events;
+using System;
+using System.Threading;
+
+namespace VelneRex
+{
+    /// <summary>
+    /// The start: reads config.ini, creates the manager for the simulator named on the command line
+    /// and one mother board per configured panel, receives from the boards and logs to the console
+    /// until the input ends or Ctrl+C.
+    /// </summary>
+    public static class Program
+    {
+        #region Start
+
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: VelneRex xplane|fs2020|ifly [--config <config.ini>] [--app Link|Connector|Albatross] [--xplane <ip>:<port>]");
+                return 1;
+            }
+
+            using CylaRix oCylaRix = Start(args[0], Arg(args, "--config", System.IO.Path.Combine(AppContext.BaseDirectory, "config.ini")),
+                Arg(args, "--app", "Link"), Arg(args, "--xplane", "127.0.0.1:49000"));
+
+            using ManualResetEvent oStop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; oStop.Set(); };
+            new Thread(() => { while (Console.ReadLine() != null) { } oStop.Set(); }) { IsBackground = true }.Start();
+            oStop.WaitOne();
+
+            SimCardsMger.Close();
+            return 0;
+        }
+
+        /// <summary>
+        /// Reads the configuration, creates the manager for sSim (xplane, fs2020, ifly) and a mother
+        /// board for each configured panel, and starts receiving from the boards.
+        /// </summary>
+        public static CylaRix Start(string sSim, string sConfig, string sApp, string sXplane)
+        {
+            // its constructor resets the client port, which the configuration then sets
+            new SimCardsMger();
+            new ModulesCfg();
+            ModulesCfg.SetConfigFilePath(sConfig);
+            ModulesCfg.ReadConfigData(Enum.Parse<GartevoApp>("Sismo" + sApp + "APP", true));
+
+            string[] aXplane = sXplane.Split(':');
+            CylaRix oCylaRix = sSim.ToLowerInvariant() switch
+            {
+                "xplane" => new CylaRix(GartevoApp.XPL, Aircraft.B737NG, aXplane[0], int.Parse(aXplane[1])),
+                "fs2020" => new CylaRix(GartevoApp.FS2020, Aircraft.B737NG),
+                "ifly" => new CylaRix(GartevoApp.IFlyClient, Aircraft.B737NG),
+                _ => throw new ArgumentException("unknown simulator: " + sSim)
+            };
+            oCylaRix.LogMessage += (s, e) => Console.WriteLine((e.IsError ? "ERROR " : "") + e.Message);
+            oCylaRix.MotherConnected += (s, e) => Console.WriteLine($"board {e.Den} at {e.IP} connected: {e.Owner}");
+            oCylaRix.DaughterConnected += (s, e) => Console.WriteLine($"daughter {e.Den} connected");
+            oCylaRix.DaughterDisconnected += (s, e) => Console.WriteLine($"daughter {e.Den} disconnected");
+
+            for (int iPort = ModulesCfg.ScanFirstPort; iPort <= ModulesCfg.ScanLastPort; iPort++)
+            {
+                EthModCfg oCfg = ModulesCfg.FindByHostPort(iPort);
+                if (oCfg == null) continue;
+                SimCardsMger.CreateMotherBoard(iPort, oCfg.Type.ToString());
+                Console.WriteLine($"panel {oCfg.Type} ({oCfg.Denomination}) waits on port {iPort}");
+            }
+            SimCardsMger.AsyncRecInputs_AllSC();
+            return oCylaRix;
+        }
+
+        private static string Arg(string[] args, string sName, string sDefault)
+        {
+            int i = Array.IndexOf(args, sName);
+            return i >= 0 && i + 1 < args.Length ? args[i + 1] : sDefault;
+        }
+
+        #endregion
+    }
+}
