@@ -10,13 +10,15 @@ namespace StandIns
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: StandIns board [--client-port N] <hostPort>[,<daughter|feature>...] ...");
+                Console.WriteLine("usage: StandIns board|xplane|fs2020|ifly|cdu ... (README)");
                 return 1;
             }
             switch (args[0])
             {
                 case "board":
                     return BoardStandIn.Run(args[1..]);
+                case "xplane":
+                    return XPlaneStandIn.Run(args[1..]);
                 default:
                     Console.WriteLine("unknown mode: " + args[0]);
                     return 1;

@@ -1,0 +1,77 @@
+using SimCards;
+using StandIns;
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace VelneRex.Tests.Core
+{
+    /// <summary>
+    /// The program as its users run it: Program.Start with 001_VelneRex/config.ini, the five panels
+    /// played by board stand-ins 1-5 (MCP, MIP, pedestal, forward and aft overhead on host ports
+    /// 1101-1105) with the daughters and features given, and in X-Plane mode the X-Plane stand-in.
+    /// Everything the stand-ins print is collected.
+    /// </summary>
+    public sealed class CockpitRig : IDisposable
+    {
+        private const int XPLANE_PORT = 49100;
+        private readonly Timer moSending;
+
+        public CylaRix CylaRix { get; }
+        public SimBoard[] Boards { get; }
+        public XPlaneStandIn XPlane { get; }
+        public BlockingCollection<string> Printed { get; } = new BlockingCollection<string>();
+
+        /// <summary>
+        /// sSim: xplane, fs2020 or ifly; aBoardOptions[i]: the options of board i+1, e.g. "DV3,DY1".
+        /// </summary>
+        public CockpitRig(string sSim, params string[] aBoardOptions)
+        {
+            Boards = Enumerable.Range(1, 5).Select(i => new SimBoard(i, 1100 + i, 1024,
+                (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))).ToArray();
+            foreach (SimBoard oBoard in Boards) oBoard.Received += Printed.Add;
+            if (sSim == "xplane")
+            {
+                XPlane = new XPlaneStandIn(XPLANE_PORT);
+                XPlane.Received += s => Printed.Add("XP " + s);
+            }
+            moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
+            CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, "config.ini"), "Link", "127.0.0.1:" + XPLANE_PORT);
+            for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
+            Thread.Sleep(200);
+        }
+
+        /// <summary>
+        /// Closes (bPressed) or opens input iIO of board iBoard ("MB" or DV1/DV2) and sends it.
+        /// </summary>
+        public void Press(int iBoard, int iIO, bool bPressed = true, string sOn = "MB")
+        {
+            Boards[iBoard - 1].SetInput(sOn, iIO, bPressed);
+            Boards[iBoard - 1].Send();
+        }
+
+        /// <summary>
+        /// The next printed line that starts with sStart, skipping others; null after 2 s.
+        /// </summary>
+        public string Next(string sStart)
+        {
+            while (Printed.TryTake(out string sLine, 2000))
+            {
+                if (sLine.StartsWith(sStart)) return sLine;
+            }
+            return null;
+        }
+
+        public void Dispose()
+        {
+            moSending.Dispose();
+            CylaRix.Dispose();
+            SimCardsMger.Close();
+            SimCardsMger.MotherBoardsList.Clear();
+            Array.ForEach(Boards, item => item.Dispose());
+            XPlane?.Dispose();
+        }
+    }
+}
