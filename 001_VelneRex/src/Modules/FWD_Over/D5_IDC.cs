@@ -33,8 +33,8 @@ namespace VelneRex.Modules.FWD_Over
 
         public static IFlyPanelCommand MapIFlyInput(ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
-            // Only the FO location maps inputs; every other location returns null.
-            if (location != ModLoc.FO)
+            // Only the forward overhead location maps inputs; every other location returns null.
+            if (location != ModLoc.FWD_OVER)
             {
                 return null;
             }
@@ -56,7 +56,7 @@ namespace VelneRex.Modules.FWD_Over
         {
             // Other locations leave the lamps untouched, unlike a missing snapshot, which turns
             // them all off.
-            if (location != ModLoc.FO)
+            if (location != ModLoc.FWD_OVER)
             {
                 return;
             }

@@ -124,15 +124,14 @@ namespace VelneRex.Modules.FWD_Over
 
             #region Code
             AddComp(CompDen.CAB_PRESS_MAN_ALTITUDE_SW_ON_DOR7_SW_146, CompType.SwitchE, SwitchType.OFF_MOM_ON);
-            // The encoder IDs are registered again below as Display7Segs on Desktop. The knob and
-            // its readout share one ID and differ only by CompType.
+            // The encoder IDs are registered again below as Display7Segs for X-Plane and iFly. The
+            // knob and its readout share one ID and differ only by CompType.
             AddComp(CompDen.PRESS_LDG_ALTITUDE_IND_ON_DOR7_DIG_IND_4_133, CompType.EncoderE, iEncoderType);
             AddComp(CompDen.PRESSURE_ALTITUDE_FL_REF_IND_ON_DOR7_DIG_IND1_127, CompType.EncoderE, iEncoderType);
             AddComp(CompDen.PRESS_CTL_AIR_MODE_ROTARY_SELECTOR_147, CompType.Rotative, RotaryType.Type6Pos);
-            // Desktop gets the two ILV470 readouts. Every other application gets ten
-            // single-character NHD023 displays instead, fed one character at a time from PMDG
-            // data.
-            if (FatherEthernetMododule.GartevoApplication == GartevoApp.Desktop)
+            // X-Plane and iFly write the two ILV470 readouts. PMDG gets ten single-character
+            // NHD023 displays instead, fed one character at a time.
+            if (moCylaRix?.GartevoApplication != GartevoApp.FS2020)
             {
                 AddComp(CompDen.PRESS_LDG_ALTITUDE_IND_ON_DOR7_DIG_IND_4_133, CompType.Display7Segs, Display7SegType.ILV470);
                 AddComp(CompDen.PRESSURE_ALTITUDE_FL_REF_IND_ON_DOR7_DIG_IND1_127, CompType.Display7Segs, Display7SegType.ILV470);

@@ -61,7 +61,7 @@ namespace VelneRex.Modules.FWD_Over
             XPlaneConnector oXPConnector = null) : base(oCylaRix, iSimMod, oIdcMod, sRef, oFatherEthMod, oXPConnector)
         {
             Denomination = "Some FWD Overhead Components";     // WARNING: Lexicographically apropiate Denomination is a must (within the constructor but AFTER the base constructor is invoked)
-            Type = SimModType.Panel;	
+            Type = SimModType.Clock_Comps;
         }
 
         /// <summary>

@@ -23,8 +23,8 @@ namespace VelneRex.Modules.FWD_Over
 			byte PinCount = 1;
 			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.RESET, CompType.DOUBLEPUTTON, CompPinDen.GRD1, "", "");
 			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.RESET, CompType.DOUBLEPUTTON, CompPinDen.CLOSE1, "", "");
-			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.TEST, CompType.DOUBLEPUTTON, CompPinDen.GRD1, "", "");
-			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.TEST, CompType.DOUBLEPUTTON, CompPinDen.CLOSE1, "", "");
+			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.PRESSURE_ALTITUDE_FL_REF_IND_ON_DOR7_DIG_IND1_127, CompType.DOUBLEPUTTON, CompPinDen.GRD1, "", "");
+			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.FORWARD_OVERHEAD, ModLoc.OnBoard, CompDen.PRESSURE_ALTITUDE_FL_REF_IND_ON_DOR7_DIG_IND1_127, CompType.DOUBLEPUTTON, CompPinDen.CLOSE1, "", "");
 			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.CABIN_PRESSURE_PANEL, ModLoc.OnBoard, CompDen.CABIN_PRESSURE_LDG_ELEV, CompType._2POSTOGGLE, CompPinDen.CLOSE, "", "");
 			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.CABIN_PRESSURE_PANEL, ModLoc.OnBoard, CompDen.CABIN_PRESSURE_SOURCE_SELECTOR, CompType._2POSTOGGLE, CompPinDen.CLOSE, "", "");
 			MapDigIOWithSimCard(oSC, oBC, PinCount++, SimModType.CABIN_PRESSURE_PANEL, ModLoc.OnBoard, CompDen.OUTFLOW_VALVE_MANUAL, CompType._2POSTOGGLE, CompPinDen.CLOSE, "", "");

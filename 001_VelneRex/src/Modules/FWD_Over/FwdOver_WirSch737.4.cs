@@ -23,8 +23,8 @@ namespace VelneRex.Modules.FWD_Over
             // and leaves num at 4.
             num = 1;
             MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_R_IND_LTS, ModLoc.BP1, CompDen.BP_AirBleed_Test, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_R_IND_LTS, ModLoc.BP1, CompDen.BP_AirBleed_Fault, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_R_IND_LTS, ModLoc.BP1, CompDen.BP_AirBleed_OffNotNormal, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_R_IND_LTS, ModLoc.BP1, CompDen.DIG32, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_R_IND_LTS, ModLoc.BP1, CompDen.DIG33, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
             // An explicit reset skips the positions between blocks. Here num would be 4, so
             // position 4 on Connector1 gets no mapping. Adding or removing a call inside a block
             // shifts every later position in that block, but not the blocks after the next reset.
@@ -43,30 +43,30 @@ namespace VelneRex.Modules.FWD_Over
             // gets one call per pin, and each call claims its own input position. Here
             // BP_FCRightPumpC takes positions 15 and 16. The label and number strings are passed
             // per pin; entries for single-contact switches and lamps leave both empty.
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCRightPumpC, CompType.SwitchOFF_ON, CompPinDen.PIN7, "HIGH", "2");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCRightPumpC, CompType.SwitchOFF_ON, CompPinDen.PIN5, "OFF", "0");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCFuelFirstStageLP, CompType.SwitchOFF_ON, CompPinDen.PIN7, "OPEN", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCFuelFirstStageLP, CompType.SwitchOFF_ON, CompPinDen.PIN5, "CLOSE", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCRightPumpC, CompType.SwitchOFF_ON, CompPinDen.PIN30, "HIGH", "2");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCRightPumpC, CompType.SwitchOFF_ON, CompPinDen.PIN29, "OFF", "0");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCFuelFirstStageLP, CompType.SwitchOFF_ON, CompPinDen.PIN30, "OPEN", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCFuelFirstStageLP, CompType.SwitchOFF_ON, CompPinDen.PIN29, "CLOSE", "");
             // The block above ends at 18, so positions 19 and 20 are unused.
             num = 21;
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureValveStandby, CompType.SwitchOFF_ON, CompPinDen.PIN7, "HIGH", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureValveStandby, CompType.SwitchOFF_ON, CompPinDen.PIN5, "OFF", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureValveStandby, CompType.SwitchOFF_ON, CompPinDen.PIN30, "HIGH", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureValveStandby, CompType.SwitchOFF_ON, CompPinDen.PIN29, "OFF", "");
             // Lamp entries, typed Led or LedBicolor, are mixed into the same position sequence as
             // switch contacts. A bicolour lamp takes two positions, one each for PIN6 and PIN8.
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCCenterPumpLight, CompType.Led, CompPinDen.PIN2, "", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureLight, CompType.Led, CompPinDen.PIN2, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCCenterPumpLight, CompType.Pushbutton, CompPinDen.PIN2, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCLowPressureLight, CompType.Pushbutton, CompPinDen.PIN2, "", "");
             MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_IND_LTS, ModLoc.BP1, CompDen.BP_FCFuelSecondStageLP, CompType.SwitchOFF_ON, CompPinDen.PIN2, "", "");
             MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpR, CompType.LedBicolor, CompPinDen.PIN6, "", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpR, CompType.LedBicolor, CompPinDen.PIN8, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpR, CompType.LedBicolor, CompPinDen.ENC_B, "", "");
             // The reset skips 28 to 30, and the one after it skips 33. Connector1 therefore ends
             // at position 38 after the three refuel isolation selector pins. A byte position
             // counter is ample for these ranges.
             num = 31;
             MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpL, CompType.LedBicolor, CompPinDen.PIN6, "", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpL, CompType.LedBicolor, CompPinDen.PIN8, "", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCCenterPumpL, CompType.LedBicolor, CompPinDen.ENC_B, "", "");
             num = 34;
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCFuelCrossFeedValve, CompType.SwitchOFF_ON, CompPinDen.PIN7, "CLOSE", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCFuelCrossFeedValve, CompType.SwitchOFF_ON, CompPinDen.PIN5, "OPEN", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCFuelCrossFeedValve, CompType.SwitchOFF_ON, CompPinDen.PIN30, "CLOSE", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCFuelCrossFeedValve, CompType.SwitchOFF_ON, CompPinDen.PIN29, "OPEN", "");
             // The three pins of this selector carry the numbers "0", "1" and "2" in the order
             // AUTO, ALTN, MAN. Their order in the calls matches ascending positions 36 to 38.
             MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_C_OTHERS, ModLoc.BP1, CompDen.BP_FCFuelRefuelIsolationValve, CompType.SelectorAuto_Man, CompPinDen.PIN5, "AUTO", "0");

@@ -12,11 +12,12 @@ namespace VelneRex.Modules.FWD_Over
             // If the brightness value has a fractional part, the int cast drops it toward zero.
             oSC.DisplaysBrightness = (byte)(moFwdOver.DisplaysBrightness);
 			
-			// Both branches drive the same display positions. In this branch one entry spans
+			// Both branches drive the same display positions. In this branch (X-Plane and iFly, as
+			// the metering and pressurization panels build them) one entry spans
 			// several consecutive positions, for example altimeter 2 at 14 with 3. The other
 			// branch maps the same span one position at a time, here 14, 15 and 16. If a position
 			// changes in one branch, the matching entries in the other branch must change too.
-			if (moFwdOver.GartevoApplication == GartevoApp.FSX_P3D_LINE_737)
+			if (moCylaRix.GartevoApplication != GartevoApp.FS2020)
 			{
 						//7-Segments
 						MapDisplaysWithSimCards(oSC,SimModType.SIM_CARD_DISPLAY_1, ModLoc.ML1, CompDen._396_00_71_ALTIMETER_NO_1, 11, 2, Display.ALTIMETER_NO_1);

@@ -32,6 +32,8 @@ namespace VelneRex.Modules.FWD_Over
             // then displays.
             foreach (SimCardMother oSC in moFwdOver.SimCardMotherBoardsList)
             {
+                // The temperature selectors and brightness pots are read from the analog inputs.
+                oSC.AnalogInputsActivated = true;
                 MapDigInsWithMotherSimCard_Backpanel(oSC);
                 MapDigOutsWithMotherSimCard_Backpanel(oSC);
                 MapDisplaysWithMotherSimCard_Backpanel(oSC);
@@ -48,6 +50,7 @@ namespace VelneRex.Modules.FWD_Over
             // Same order as the backpanel schedule, but using the free-wiring mapping methods.
             foreach (SimCardMother oSC in moFwdOver.SimCardMotherBoardsList)
             {
+                oSC.AnalogInputsActivated = true;
                 MapDigInsWithMotherSimCard_FreeWiring(oSC);
                 MapDigOutsWithMotherSimCard_FreeWiring(oSC);
                 MapDisplaysWithMotherSimCard_FreeWiring(oSC);
