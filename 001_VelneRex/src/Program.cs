@@ -3,6 +3,7 @@ using SimDefinitions;
 using SimDefinitions.Events;
 using System;
 using System.Threading;
+using VelneRex.Links;
 
 namespace VelneRex
 {
@@ -19,12 +20,13 @@ namespace VelneRex
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: VelneRex xplane|fs2020|ifly [--config <config.ini>] [--app Link|Connector|Albatross] [--xplane <ip>:<port>]");
+                Console.WriteLine("usage: VelneRex xplane|fs2020|ifly [--config <config.ini>] [--app Link|Connector|Albatross] [--xplane <ip>:<port>] [--link-port <port>]");
                 return 1;
             }
 
             using CylaRix oCylaRix = Start(args[0], Arg(args, "--config", System.IO.Path.Combine(AppContext.BaseDirectory, "config.ini")),
                 Arg(args, "--app", "Link"), Arg(args, "--xplane", "127.0.0.1:49000"));
+            using SimLink oLink = StartLink(oCylaRix, int.Parse(Arg(args, "--link-port", "49300")));
 
             using ManualResetEvent oStop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; oStop.Set(); };
@@ -75,6 +77,16 @@ namespace VelneRex
             }
             SimCardsMger.AsyncRecInputs_AllSC();
             return oCylaRix;
+        }
+
+        /// <summary>
+        /// The link to MSFS 2020 or iFly on loopback port iPort; none for X-Plane.
+        /// </summary>
+        public static SimLink StartLink(CylaRix oCylaRix, int iPort)
+        {
+            if (oCylaRix.GartevoApplication == GartevoApp.FS2020) return new Fs2020Link(oCylaRix, iPort);
+            if (oCylaRix.GartevoApplication == GartevoApp.IFlyClient) return new IFlyLink(oCylaRix, iPort);
+            return null;
         }
 
         private static string Arg(string[] args, string sName, string sDefault)

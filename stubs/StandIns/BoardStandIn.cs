@@ -262,6 +262,7 @@ namespace StandIns
                     Console.WriteLine("error: " + e.Message);
                 }
             }
+            oTimer.Dispose();
             lBoards.ForEach(item => item.Dispose());
             return 0;
         }

@@ -19,6 +19,9 @@ namespace StandIns
                     return BoardStandIn.Run(args[1..]);
                 case "xplane":
                     return XPlaneStandIn.Run(args[1..]);
+                case "fs2020":
+                case "ifly":
+                    return SimClientStandIn.Run(args[0], args[1..]);
                 default:
                     Console.WriteLine("unknown mode: " + args[0]);
                     return 1;

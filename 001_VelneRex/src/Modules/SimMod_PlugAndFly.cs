@@ -406,6 +406,7 @@ namespace VelneRex.Modules
             foreach (var iIDCmod in ModulesList)
             {
                 iIDCmod?.SetModPowerSC(miField, value, oListVars2);
+                iIDCmod?.CommitPowerStateFS2020();
             }
         }
     }
