@@ -11,17 +11,21 @@ namespace VelneRex.Tests.Core
     /// <summary>
     /// The program as its users run it: Program.Start with 001_VelneRex/config.ini, the five panels
     /// played by board stand-ins 1-5 (MCP, MIP, pedestal, forward and aft overhead on host ports
-    /// 1101-1105) with the daughters and features given, and in X-Plane mode the X-Plane stand-in.
-    /// Everything the stand-ins print is collected.
+    /// 1101-1105) with the daughters and features given, and the stand-in of the simulator: X-Plane,
+    /// or the simulator side of the FS2020 or iFly link (Sim; its "hello" is the test's to send).
+    /// Everything the stand-ins print is collected ("XP ...", "SIM ...", "B1 ...").
     /// </summary>
     public sealed class CockpitRig : IDisposable
     {
         private const int XPLANE_PORT = 49100;
+        private const int LINK_PORT = 49301;
+        private readonly IDisposable moLink;
         private readonly Timer moSending;
 
         public CylaRix CylaRix { get; }
         public SimBoard[] Boards { get; }
         public XPlaneStandIn XPlane { get; }
+        public SimClientStandIn Sim { get; }
         public BlockingCollection<string> Printed { get; } = new BlockingCollection<string>();
 
         /// <summary>
@@ -39,6 +43,12 @@ namespace VelneRex.Tests.Core
             }
             moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
             CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, "config.ini"), "Link", "127.0.0.1:" + XPLANE_PORT);
+            moLink = Program.StartLink(CylaRix, LINK_PORT);
+            if (moLink != null)
+            {
+                Sim = new SimClientStandIn(LINK_PORT);
+                Sim.Received += s => Printed.Add("SIM " + s);
+            }
             for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
             Thread.Sleep(200);
         }
@@ -67,6 +77,8 @@ namespace VelneRex.Tests.Core
         public void Dispose()
         {
             moSending.Dispose();
+            moLink?.Dispose();
+            Sim?.Dispose();
             CylaRix.Dispose();
             SimCardsMger.Close();
             SimCardsMger.MotherBoardsList.Clear();
