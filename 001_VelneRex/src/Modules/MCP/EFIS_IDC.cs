@@ -659,55 +659,55 @@ namespace VelneRex.Modules.MCP
 
                     switch (sField)
                     {
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_VOR1_SWITCH_Position:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_VOR1_SWITCH_Position when Location == ModLoc.Left:
                             SyncroSC_ToggleSW_3P(CompDen.EFIS_SW_VOR1, sVal, PMDGEvents.EVT_EFIS_CPT_VOR1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_VOR1_SWITCH_Position:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_VOR1_SWITCH_Position when Location == ModLoc.Right:
                             SyncroSC_ToggleSW_3P(CompDen.EFIS_SW_VOR1, sVal, PMDGEvents.EVT_EFIS_FO_VOR1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_VOR2_SWITCH_Position:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_VOR2_SWITCH_Position when Location == ModLoc.Left:
                             SyncroSC_ToggleSW_3P(CompDen.EFIS_SW_VOR2, sVal, PMDGEvents.EVT_EFIS_CPT_VOR2);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_VOR2_SWITCH_Position:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_VOR2_SWITCH_Position when Location == ModLoc.Right:
                             SyncroSC_ToggleSW_3P(CompDen.EFIS_SW_VOR2, sVal, PMDGEvents.EVT_EFIS_FO_VOR2);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_MINIMUMS_RADIO:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_MINIMUMS_RADIO when Location == ModLoc.Left:
                             SyncroSC_ToggleSW_2P(CompDen.EFIS_SW_MINS, PMDGEvents.EVT_EFIS_CPT_MINIMUMS_RADIO, true, 1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_MINIMUMS_RADIO:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_MINIMUMS_RADIO when Location == ModLoc.Right:
                             // This is a return, not a break. Nothing follows the switch, so the
                             // effect is the same as skipping this field.
                             if (mbMinsBaroSync) return;
                             SyncroSC_ToggleSW_2P(CompDen.EFIS_SW_MINS, PMDGEvents.EVT_EFIS_FO_MINIMUMS_RADIO, true, 1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_BARO_MINIMUMS_STD:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_BARO_MINIMUMS_STD when Location == ModLoc.Left:
                             SyncroSC_ToggleSW_2P(CompDen.EFIS_SW_BARO, PMDGEvents.EVT_EFIS_CPT_BARO_MINIMUMS_STD, false, 1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_BARO_MINIMUMS_STD:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_BARO_MINIMUMS_STD when Location == ModLoc.Right:
                             if (mbMinsBaroSync) return;
                             SyncroSC_ToggleSW_2P(CompDen.EFIS_SW_BARO, PMDGEvents.EVT_EFIS_FO_BARO_MINIMUMS_STD, false, 1);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_MODE_CONTROL_Type:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_MODE_CONTROL_Type when Location == ModLoc.Left:
                             SyncroSC_RotPos(CompDen.EFIS_ENC_MODE, sVal, PMDGEvents.EVT_EFIS_CPT_MODE_CONTROL, true);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_MODE_CONTROL_Type:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_MODE_CONTROL_Type when Location == ModLoc.Right:
                             SyncroSC_RotPos(CompDen.EFIS_ENC_MODE, sVal, PMDGEvents.EVT_EFIS_FO_MODE_CONTROL, true);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_RANGE_CONTROL_Type:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_CPT_RANGE_CONTROL_Type when Location == ModLoc.Left:
                             SyncroSC_RotPos(CompDen.EFIS_ENC_RANGE, sVal, PMDGEvents.EVT_EFIS_CPT_RANGE_CONTROL, true);
                             break;
 
-                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_RANGE_CONTROL_Type:
+                        case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_FO_RANGE_CONTROL_Type when Location == ModLoc.Right:
                             SyncroSC_RotPos(CompDen.EFIS_ENC_RANGE, sVal, PMDGEvents.EVT_EFIS_FO_RANGE_CONTROL, true);
                             break;
 

@@ -66,12 +66,12 @@ namespace VelneRex.Modules.MCP
                 //Add EFIS and/or MCP
                 foreach (var idc_mod_cfg_it in CfgMod.IdcModsList)
                 {
-                    // Only EFIS_BOARD and MCP_BOARD entries are used here. Every other configured
+                    // Only the EFIS_Left and EFIS_Right entries are used here. Every other configured
                     // type is ignored by this panel.
                     switch (idc_mod_cfg_it.Type)
                     {
-                        case SimModType.EFIS_BOARD:
-                        case SimModType.MCP_BOARD:
+                        case SimModType.EFIS_Left:
+                        case SimModType.EFIS_Right:
                             // Both board types share one default reference and are both built as
                             // EFIS_IDC.
                             default_ref = "S7NG-MCP-M-AL-A40-2021";
@@ -114,8 +114,8 @@ namespace VelneRex.Modules.MCP
                             }
                             break;
 
-                        case SimModType.EFIS_BOARD:
-                        case SimModType.MCP_BOARD:
+                        case SimModType.EFIS_Left:
+                        case SimModType.EFIS_Right:
                             if (GartevoApplication == GartevoApp.XPlane11)
                             {
                                 IDC_mod = new EFIS_IDC(moCylaRix, SimModel, _IdcModCfg, _Ref, this, moXPConnector);

@@ -13,9 +13,9 @@ namespace VelneRex.Modules.MCP
     public class MCP_IDC : SimMod_IDC
     {
         /// <summary>
-        /// iFly input and output are handled only for the captain-side panel instance.
+        /// iFly input and output are handled only for the MCP panel at its own location (FwrdOfTheWing).
         /// </summary>
-        public override bool SupportsIFly => Type == SimModType.Panel && Location == ModLoc.Captain;
+        public override bool SupportsIFly => Type == SimModType.Panel && Location == ModLoc.FwrdOfTheWing;
 
         /// <summary>
         /// No selector input is ever dropped for iFly.
@@ -27,13 +27,13 @@ namespace VelneRex.Modules.MCP
                 pin.State, pin.Tag, direction, position);
 
         /// <summary>
-        /// Maps a hardware input to an iFly command, or null when nothing should be sent. Only the
-        /// captain panel produces commands.
+        /// Maps a hardware input to an iFly command, or null when nothing should be sent. Only the MCP at
+        /// its own location produces commands.
         /// </summary>
         public static SimDefinitions.IFly.IFlyPanelCommand MapIFlyInput(ModLoc location,
             CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
-            if (location != ModLoc.Captain)
+            if (location != ModLoc.FwrdOfTheWing)
             {
                 return null;
             }
@@ -699,8 +699,8 @@ namespace VelneRex.Modules.MCP
 
                                 if (valueShowIas == 1)
                                 {
-                                    // Here Mach is recognized only when the text starts with "0,".
-                                    if (value.ToString().Substring(0, 2).Contains("0,"))
+                                    // Mach is recognized when the text starts with "0," or "0.".
+                                    if (value.ToString().Substring(0, 2).Replace(".", ",").Contains("0,"))
                                     {
                                         double valueSpeedRounded = Math.Round(value, 2);
                                         DisplaysMACH(CompDen.SPDDIAL, valueSpeedRounded.ToString("0.00"));
@@ -858,7 +858,7 @@ namespace VelneRex.Modules.MCP
                                     moXPConnector?.SendCommand(ZiboCommands.B738_MCP_PB_HDGSEL);
                                 break;
 
-                            case CompDen.MCP_ALTHLD:
+                            case CompDen.ALTHLD_Switch:
                                 if (oPin.State == false)
                                     moXPConnector?.SendCommand(ZiboCommands.B738_MCP_PB_ALTHLD);
                                 break;
