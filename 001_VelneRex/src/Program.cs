@@ -33,8 +33,7 @@ namespace VelneRex
             new Thread(() => { while (Console.ReadLine() != null) { } oStop.Set(); }) { IsBackground = true }.Start();
             oStop.WaitOne();
 
-            if (oCylaRix.GartevoApplication == GartevoApp.XPL) oCylaRix.PlugFlyModsList.ForEach(item => item.UnSubscribeXP());
-            SimCardsMger.Close();
+            Stop(oCylaRix);
             return 0;
         }
 
@@ -77,6 +76,16 @@ namespace VelneRex
             }
             SimCardsMger.AsyncRecInputs_AllSC();
             return oCylaRix;
+        }
+
+        /// <summary>
+        /// The end: in X-Plane mode each panel leaves X-Plane and switches its outputs off; the
+        /// boards are closed.
+        /// </summary>
+        public static void Stop(CylaRix oCylaRix)
+        {
+            if (oCylaRix.GartevoApplication == GartevoApp.XPL) oCylaRix.PlugFlyModsList.ForEach(item => item.UnSubscribeXP());
+            SimCardsMger.Close();
         }
 
         /// <summary>

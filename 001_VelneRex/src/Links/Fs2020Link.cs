@@ -1,6 +1,7 @@
 using SimDefinitions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VelneRex.Modules;
 
 namespace VelneRex.Links
@@ -14,8 +15,9 @@ namespace VelneRex.Links
     {
         #region Members
 
-        private readonly List<PmdgData> mlPmdgData = new List<PmdgData>();
-        private readonly List<SimConnectData> mlSimConnectData = new List<SimConnectData>();
+        // the current values, indexed by variable (null until received), as the panels read them
+        private readonly PmdgData[] maPmdgData = new PmdgData[(int)Enum.GetValues<PMDG_NG3_SimVar>().Max() + 1];
+        private readonly SimConnectData[] maSimConnectData = new SimConnectData[(int)Enum.GetValues<SeveralModsSimVar>().Max() + 1];
 
         #endregion
 
@@ -51,9 +53,8 @@ namespace VelneRex.Links
         {
             if (Enum.TryParse(sName, out PMDG_NG3_SimVar iField))
             {
-                mlPmdgData.RemoveAll(item => item.miField == iField);
-                mlPmdgData.Add(new PmdgData { miField = iField, msVal = sVal });
-                List<PmdgData> lAll = new List<PmdgData>(mlPmdgData);
+                maPmdgData[(int)iField] = new PmdgData { miField = iField, msVal = sVal };
+                List<PmdgData> lAll = new List<PmdgData>(maPmdgData);
                 moCylaRix.SetPower(iField, sVal, lAll);
                 foreach (SimMod_PlugAndFly oPanel in moCylaRix.PlugFlyModsList)
                 {
@@ -63,9 +64,8 @@ namespace VelneRex.Links
             }
             else if (Enum.TryParse(sName, out SeveralModsSimVar iVar))
             {
-                mlSimConnectData.RemoveAll(item => item.miField == iVar);
-                mlSimConnectData.Add(new SimConnectData { miField = iVar, msVal = sVal });
-                List<SimConnectData> lAll = new List<SimConnectData>(mlSimConnectData);
+                maSimConnectData[(int)iVar] = new SimConnectData { miField = iVar, msVal = sVal };
+                List<SimConnectData> lAll = new List<SimConnectData>(maSimConnectData);
                 foreach (SimMod_PlugAndFly oPanel in moCylaRix.PlugFlyModsList)
                 {
                     oPanel.ModulesList.ForEach(item => item.ReceiveSimConnectDataFromFS2020Server(iVar, sVal, lAll));

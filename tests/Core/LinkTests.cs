@@ -1,0 +1,73 @@
+using Xunit;
+
+namespace VelneRex.Tests.Core
+{
+    /// <summary>
+    /// The simulator links as the start joins them, shown on the MCP (board 1): N1 button IO 5,
+    /// A/T arm IO 4, bank angle 25° on input daughter DV1 IO 36; HDG window displays 9-11, V/S lamp 12.
+    /// </summary>
+    public class LinkTests
+    {
+        [Fact]
+        public void XPlaneBatteryDarkensAndRestoresThePanelAndTheEndSwitchesEverythingOff()
+        {
+            using var oRig = new CockpitRig("xplane");
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            oRig.XPlane.Set("laminar/B738/autopilot/mcp_hdg_dial", 275);
+            Assert.NotNull(oRig.Next("B1 MB displays 1=_ 2=_ 3=_ 4=_ 5=_ 6=_ 7=_ 8=_"));
+            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 0);
+            Assert.NotNull(oRig.Next("B1 MB displays 9=_ 10=_ 11=_"));
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
+
+            oRig.XPlane.Set("laminar/B738/autopilot/n1_status", 1);
+            Assert.NotNull(oRig.Next("B1 MB outputs on: 3"));
+            Program.Stop(oRig.CylaRix);
+            Assert.NotNull(oRig.Next("B1 MB outputs on: none"));
+        }
+
+        [Fact]
+        public void Fs2020LinkCarriesEventsVariablesPowerSynchronizationAndLoss()
+        {
+            using var oRig = new CockpitRig("fs2020", "DV1");
+            oRig.Press(1, 36, true, "DV1");
+            oRig.Sim.Send("hello");
+            Assert.NotNull(oRig.Next("SIM EVT_MCP_BANK_ANGLE_SET 3"));
+            oRig.Press(1, 5);
+            Assert.NotNull(oRig.Next("SIM EVT_MCP_N1_SW 536870912"));
+
+            oRig.Sim.Send("Line_ELEC_DCPowerOn 1");
+            oRig.Sim.Send("MCP_Heading 275");
+            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
+            oRig.Sim.Send("MCP_VSSwitch 1");
+            Assert.NotNull(oRig.Next("B1 MB outputs on: 12"));
+            oRig.Sim.Send("Line_ELEC_DCPowerOn 0");
+            Assert.NotNull(oRig.Next("B1 MB displays 9=_ 10=_ 11=_"));
+            oRig.Sim.Send("Line_ELEC_DCPowerOn 1");
+            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
+            oRig.Sim.Send("bye");
+            Assert.NotNull(oRig.Next("B1 MB outputs on: none"));
+            Assert.Null(oRig.Next("SIM EVT_MCP_BANK_ANGLE_SET"));
+        }
+
+        [Fact]
+        public void IFlyLinkCarriesCommandsAndSnapshotAndReplaysPositionsOnReconnect()
+        {
+            using var oRig = new CockpitRig("ifly");
+            oRig.Sim.Send("hello");
+            oRig.Press(1, 5);
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_N1 0 0"));
+            oRig.Press(1, 4);
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_AUTOTHROTTLE_ARM_SET 1 0"));
+
+            oRig.Sim.Send("HDG_100_Status 2\nHDG_10_Status 7\nHDG_1_Status 5");
+            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
+            oRig.Sim.Send("N1_Switch_Status 1");
+            Assert.NotNull(oRig.Next("B1 MB outputs on: 3"));
+
+            oRig.Sim.Send("hello");
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_AUTOTHROTTLE_ARM_SET 1 0"));
+        }
+    }
+}
