@@ -593,24 +593,24 @@ namespace VelneRex
             SetEnabled(mipValues, 10, SimModPF.MIP, SimModType.ISPmodule, ModLoc.Center, "MIP_MODULES"); // ISP
 
             string[] forwardOverheadValues = ReadRequiredArray(lLines, "FWD_OVER_MODULES", 1);
-            SetEnabled(forwardOverheadValues, 0, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORL_L1, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 1, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORS_L2, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 2, SimModPF.FOV, SimModType.FWD_CAPTAIN_LIGHTS_L3, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 3, SimModPF.FOV, SimModType.FWD_CAPTAIN_MISC_L4, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 4, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORR_R1, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 5, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORS_R2, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 6, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L1, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 7, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L2, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 8, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L3, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 9, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L4, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 10, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_L5, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 11, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_L6, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 12, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_R6, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 13, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_R5, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 14, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_R1, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 15, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_R2, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 16, SimModPF.FOV, SimModType.FWD_OVER_AC, ModLoc.Center, "FWD_OVER_MODULES");
-            SetEnabled(forwardOverheadValues, 17, SimModPF.FOV, SimModType.FWD_OVER_FUEL, ModLoc.Center, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 0, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORL_L1, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 1, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORS_L2, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 2, SimModPF.FOV, SimModType.FWD_CAPTAIN_LIGHTS_L3, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 3, SimModPF.FOV, SimModType.FWD_CAPTAIN_MISC_L4, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 4, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORR_R1, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 5, SimModPF.FOV, SimModType.FWD_CAPTAIN_DOORS_R2, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 6, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L1, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 7, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L2, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 8, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L3, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 9, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_L4, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 10, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_L5, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 11, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_L6, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 12, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_R6, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 13, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LOWER_R5, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 14, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_R1, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 15, SimModPF.FOV, SimModType.FWD_OVERHEAD_CDU_LTS_R2, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 16, SimModPF.FOV, SimModType.FWD_OVER_AC, ModLoc.Unknown, "FWD_OVER_MODULES");
+            SetEnabled(forwardOverheadValues, 17, SimModPF.FOV, SimModType.FWD_OVER_FUEL, ModLoc.Unknown, "FWD_OVER_MODULES");
 
             string[] aftOverheadValues = ReadRequiredArray(lLines, "AFT_OVER_MODULES", 1);
             SetEnabled(aftOverheadValues, 0, SimModPF.AOV, SimModType.AFT_OVERHEAD_0, ModLoc.Center, "AFT_OVER_MODULES");
@@ -1267,46 +1267,46 @@ namespace VelneRex
                     // which is not the case for MIP or aft.
                     case ModLine.ModLine_BC_101_114:
 
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVER_FUEL, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVER_FUEL, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVER_AC, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVER_AC, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_DOORL_L1, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_DOORL_L1, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_DOORS_L2, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_DOORS_L2, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_LIGHTS_L3, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_LIGHTS_L3, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_MISC_L4, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_MISC_L4, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_DOORR_R1, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_DOORR_R1, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_CAPTAIN_DOORS_R2, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_CAPTAIN_DOORS_R2, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_L1, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_L1, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_L2, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_L2, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_L3, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_L3, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_L4, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_L4, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LOWER_L5, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LOWER_L5, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LOWER_L6, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LOWER_L6, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LOWER_R6, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LOWER_R6, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LOWER_R5, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LOWER_R5, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_R1, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_R1, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
-                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVERHEAD_CDU_LTS_R2, "VX", true, "ALPHA", "NA", "");
+                        oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVERHEAD_CDU_LTS_R2, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
                         break;
                 }
 
-                oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.FWD_OVER_BRIGHTNESS, "VX", true, "ALPHA", "NA", "");
+                oIDCMod = new IdcModCfg(ModLoc.Unknown, SimModType.FWD_OVER_BRIGHTNESS, "VX", true, "ALPHA", "NA", "");
                 Mod.IdcModsList.Add(oIDCMod);
             }
             catch (Exception)

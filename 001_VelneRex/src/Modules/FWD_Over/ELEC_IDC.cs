@@ -64,7 +64,7 @@ namespace VelneRex.Modules.FWD_Over
         {
             // Only the overhead location maps input. Everything else returns null, and null means
             // no command is sent.
-            if (location != ModLoc.Overhead) return null;
+            if (location != ModLoc.FWD_OVER) return null;
 
             // The switches are inverted: a true pin state sends 0 and a false one sends 1.
             if (id == CompDen.ELEC_C_Cabin_PWR && type == CompType.Switch && pin == CompPinDen.Sw1_DO1)
@@ -109,7 +109,7 @@ namespace VelneRex.Modules.FWD_Over
         /// </summary>
         public static void ApplyIFlyData(ModLoc location, IFlyData? snapshot, Action<CompDen, bool> light)
         {
-            if (location != ModLoc.Overhead) return;
+            if (location != ModLoc.FWD_OVER) return;
             light(CompDen.ELEC_L_MaintMode, snapshot.HasValue && IFlyMapping.Lamp(snapshot.Value.ELEC_Light_Status));
             light(CompDen.ELEC_L_BATT_DCHARGE, snapshot.HasValue && IFlyMapping.Lamp(snapshot.Value.BAT_DISCHARGE_Light_Status));
             light(CompDen.ELEC_L_TR_UNIT, snapshot.HasValue && IFlyMapping.Lamp(snapshot.Value.TR_UNIT_Light_Status));
@@ -167,7 +167,7 @@ namespace VelneRex.Modules.FWD_Over
             // The X-Plane and IFly paths write to the combined displays created here. The
             // per-digit displays in the else branch are the ones the PMDG character path writes.
             // ELEC_C_ACMeter_Disp is created in both branches.
-            if (FatherEthernetMododule.GartevoApplication == GartevoApp.GartevoStudio)
+            if (moCylaRix?.GartevoApplication != GartevoApp.FS2020)
             {
                 this.AddComp(CompDen.ELEC_C_DCMeter_Disp, CompType.Display, Display7SegType.Sev16_v3);
                 this.AddComp(CompDen.ELEC_C_VOLTMeter, CompType.Display, Display7SegType.Sev16_v3);

@@ -13,9 +13,10 @@ namespace VelneRex.Modules.FWD_Over
             oSC.DisplaysBrightness = (byte)this.moFwdOver.DisplaysBrightness;
             
             // Two digit layouts share the same cards: this branch drives multi-digit groups from
-            // one entry each, the other drives every digit singly. The trailing argument pairs are
+            // one entry each (X-Plane and iFly, as the AC/DC metering panel builds them), the other
+            // drives every digit singly (PMDG). The trailing argument pairs are
             // the start position and the digit count, e.g. 14 with 3 covers positions 14 to 16.
-            if( this.moFwdOver.GartevoApplication == SimDefinitions.GartevoApp.GartevoFlight737 )
+            if( moCylaRix.GartevoApplication != SimDefinitions.GartevoApp.FS2020 )
             {
                 MapDisplaysWithSimCards(oSC, SimDefinitions.SimModType.SimMCP737, 
                                        SimDefinitions.ModLoc.Main, SimDefinitions.CompDen.E_01, 11, 2, SimDefinitions.Display._7SEG_01 );

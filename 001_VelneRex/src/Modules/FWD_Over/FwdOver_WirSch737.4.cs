@@ -77,14 +77,14 @@ namespace VelneRex.Modules.FWD_Over
             // Connector2 at a stale position.
             eBoardConnID = BoardConnID.Connector2;
             num = 1;
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_1, CompType.SwitchOFF_ON, CompPinDen.PIN5, "1 ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_1, CompType.SwitchOFF_ON, CompPinDen.PIN7, "2 ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_2, CompType.SwitchOFF_ON, CompPinDen.PIN5, "L ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_2, CompType.SwitchOFF_ON, CompPinDen.PIN7, "R ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_3, CompType.SwitchOFF_ON, CompPinDen.PIN5, "L ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_3, CompType.SwitchOFF_ON, CompPinDen.PIN7, "R ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_4, CompType.SwitchOFF_ON, CompPinDen.PIN5, "L ON", "");
-            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_4, CompType.SwitchOFF_ON, CompPinDen.PIN7, "R ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_1, CompType.SwitchOFF_ON, CompPinDen.PIN29, "1 ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_1, CompType.SwitchOFF_ON, CompPinDen.PIN30, "2 ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_2, CompType.SwitchOFF_ON, CompPinDen.PIN29, "L ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_2, CompType.SwitchOFF_ON, CompPinDen.PIN30, "R ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_3, CompType.SwitchOFF_ON, CompPinDen.PIN29, "L ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_3, CompType.SwitchOFF_ON, CompPinDen.PIN30, "R ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_4, CompType.SwitchOFF_ON, CompPinDen.PIN29, "L ON", "");
+            MapDigIOWithSimCard(oSC, eBoardConnID, num++, SimModType.FWD_OVH_737_L_SC_EICAS_DISPLAY, ModLoc.BP1, CompDen.BP_EICAS_1_4, CompType.SwitchOFF_ON, CompPinDen.PIN30, "R ON", "");
             num = 11;
             // This selector's numbers run "-1", "0", "1", with AUTO in the middle. Unlike the
             // other selectors, it does not start at 0.

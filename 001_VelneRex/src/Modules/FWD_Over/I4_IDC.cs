@@ -88,7 +88,7 @@ namespace VelneRex.Modules.FWD_Over
             int direction = 0,
             int position = -1)
         {
-            if (location != ModLoc.Overhead)
+            if (location != ModLoc.FWD_OVER)
             {
                 return null;
             }
@@ -167,7 +167,7 @@ namespace VelneRex.Modules.FWD_Over
         /// </summary>
         public static void ApplyIFlyData(ModLoc location, IFlyData? snapshot, Action<CompDen, bool> light)
         {
-            if (location != ModLoc.Overhead)
+            if (location != ModLoc.FWD_OVER)
             {
                 return;
             }

@@ -41,9 +41,9 @@ namespace VelneRex.Modules.FWD_Over
         /// </summary>
         public static IFlyPanelCommand MapIFlyInput(ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
-            // Only the CAPTAIN location produces commands. Any other location gets null for every
+            // Only the forward overhead location produces commands. Any other location gets null for every
             // input.
-            if (location != ModLoc.CAPTAIN)
+            if (location != ModLoc.FWD_OVER)
                 return null;
             if ((int)id == 450 && type == CompType.SWITCH && pin == CompPinDen.DIG_5)
                 return IFlyMapping.Command("ANTIICE_LEFT_SIDE_WINDOW_HEAT_SET", state ? 0 : 1);
@@ -72,12 +72,12 @@ namespace VelneRex.Modules.FWD_Over
             ApplyIFlyData(Location, data, SetExternalLight);
         }
         /// <summary>
-        /// With a null snapshot all lamps go dark, and any location other than CAPTAIN leaves the
+        /// With a null snapshot all lamps go dark, and any location other than the forward overhead leaves the
         /// lamps untouched.
         /// </summary>
         public static void ApplyIFlyData(ModLoc location, IFlyData? snapshot, Action<CompDen, bool> light)
         {
-            if (location != ModLoc.CAPTAIN)
+            if (location != ModLoc.FWD_OVER)
                 return;
             bool live = snapshot != null;
             // GetValueOrDefault does not throw when the snapshot is null; it yields a default
