@@ -406,6 +406,8 @@ namespace VelneRex.Modules
             foreach (var iIDCmod in ModulesList)
             {
                 iIDCmod?.SetModPowerSC(miField, value, oListVars2);
+                // The sub-panel's lamps and displays follow its new power state.
+                iIDCmod?.CommitPowerStateFS2020();
             }
         }
     }
