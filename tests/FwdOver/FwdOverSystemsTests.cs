@@ -138,7 +138,10 @@ namespace VelneRex.Tests.FwdOver
             }
             oFwd.FindMod_IDC(SimModType.ELEC_IDC, ModLoc.Unknown).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_LEFT_DC_FREQ_1, "52", lBuses);
             Assert.NotNull(oRig.Next("B4 MB displays 1=_ 2=_ 3=_ 4=_ 5=_ 6=4"));
-            oRig.CylaRix.FindGauge(SimModPF.FWD_OVERHEAD, SimModType.EGT_Gauge).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_ENGINE_EXHAUST_GAS_TEMPERATURE1, "550", lBuses);
+            // a gauge given every variable: another field's value, number or text, is not its own
+            Gauges.Gauge_ByServo oEgt = oRig.CylaRix.FindGauge(SimModPF.FWD_OVERHEAD, SimModType.EGT_Gauge);
+            foreach (string sOther in new[] { "550", "N/A" }) oEgt.ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.BATT_DISCHARGE_Light, sOther, lBuses);
+            oEgt.ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_ENGINE_EXHAUST_GAS_TEMPERATURE1, "550", lBuses);
             Assert.NotNull(oRig.Next("B4 SRV servo 2 = 128"));
             oRig.CylaRix.FindGauge(SimModPF.FWD_OVERHEAD, SimModType.TEMP_Gauge).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_ALTITUDE, "100", lBuses);
             Assert.NotNull(oRig.Next("B4 SRV servo 8 = 128"));

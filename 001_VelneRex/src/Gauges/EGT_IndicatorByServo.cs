@@ -59,9 +59,10 @@ namespace VelneRex.Gauges
 
             double PregceedingValue = this.PrevValue;
 
-            // This acts only on a move of more than 1 from PrevValue, which is stored before the
-            // field is checked.
-            if ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal)))
+            // This acts only on a move of more than 1 from PrevValue.
+            // Only this gauge's field is compared with PrevValue, so other fields neither move it nor
+            // have to be numbers.
+            if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_ENGINE_EXHAUST_GAS_TEMPERATURE1 && ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal))))
             {
                 PrevValue = Convert.ToDouble(sVal);
 

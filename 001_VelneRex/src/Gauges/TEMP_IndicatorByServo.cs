@@ -73,10 +73,10 @@ namespace VelneRex.Gauges
             double MinExe = 1;
             double PregceedingValue = PrevValue;
 
-            if (PregceedingValue + MinExe < Convert.ToDouble(sVal) || PregceedingValue - MinExe > Convert.ToDouble(sVal))
+            // Only this gauge's field is compared with PrevValue, so other fields neither move it nor
+            // have to be numbers.
+            if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_ALTITUDE && (PregceedingValue + MinExe < Convert.ToDouble(sVal) || PregceedingValue - MinExe > Convert.ToDouble(sVal)))
             {
-                // PrevValue is stored before the field is checked, so a field this gauge does not
-                // handle also moves it.
                 PrevValue = Convert.ToDouble(sVal);
 
                 double xmin = GaugePosList[((int)GaugePos._30)];
