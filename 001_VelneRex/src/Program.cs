@@ -57,6 +57,8 @@ namespace VelneRex
                 "ifly" => new CylaRix(GartevoApp.IFlyClient, Aircraft.B737NG),
                 _ => throw new ArgumentException("unknown simulator: " + sSim)
             };
+            // an iFly client takes the panels' inputs only as an observer (the iFly link)
+            oCylaRix.SimulatorInputRoutingEnabled = oCylaRix.GartevoApplication != GartevoApp.IFlyClient;
             oCylaRix.LogMessage += (s, e) => Console.WriteLine((e.IsError ? "ERROR " : "") + e.Message);
             oCylaRix.MotherConnected += (s, e) => Console.WriteLine($"board {e.Den} at {e.IP} connected: {e.Owner}");
             oCylaRix.DaughterConnected += (s, e) => Console.WriteLine($"daughter {e.Den} connected");

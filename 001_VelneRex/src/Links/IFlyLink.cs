@@ -31,8 +31,6 @@ namespace VelneRex.Links
 
         public IFlyLink(CylaRix oCylaRix, int iPort) : base(oCylaRix, iPort)
         {
-            // the panels' inputs go to iFly only through this observer
-            oCylaRix.SimulatorInputRoutingEnabled = false;
             oCylaRix.ExternalDigitalInput += OnDigitalInput;
             oCylaRix.ExternalAnalogInput += OnAnalogInput;
         }
