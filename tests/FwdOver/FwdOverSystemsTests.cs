@@ -167,9 +167,6 @@ namespace VelneRex.Tests.FwdOver
                 "ELECTRICAL_IDG_1_DISCONNECT_SET 1", "ELECTRICAL_CAB_UTIL_SET 1" },
                 PressAll(oRig, lCmds));
 
-            // an iFly host routes inputs itself; the panel then builds its iFly-only gauges too
-            oRig.CylaRix.SimulatorInputRoutingEnabled = false;
-            oRig.CylaRix.FindModPlugAndFly(SimModPF.FWD_OVERHEAD).AddIDC_Mods();
             oRig.CylaRix.ReceiveIFlyData(new IFlyData
             {
                 Window_Heat_ON_1_Light_Status = 1, YAW_DAMPER_Light_Status = 1, LOW_PRESSURE_L_AFT_Light_Status = 1,
