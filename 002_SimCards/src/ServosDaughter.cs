@@ -1,4 +1,6 @@
 using SimDefinitions;
+using SimDefinitions.Events;
+using System;
 using System.Collections;
 
 namespace SimCards
@@ -12,6 +14,8 @@ namespace SimCards
         #region Members
 
         private readonly BitArray moActivated = new BitArray(16);
+
+        public event EventHandler<ServoEventArgs> ServoValChanged;
 
         #endregion
 
@@ -48,7 +52,9 @@ namespace SimCards
             aPayload[1] = iVal;
             aPayload[2] = iSpeed;
             moActivated.CopyTo(aPayload, 3);
-            return Send(CreateTel(OutType.Servos, aPayload));
+            int iRes = Send(CreateTel(OutType.Servos, aPayload));
+            ServoValChanged?.Invoke(this, new ServoEventArgs());
+            return iRes;
         }
 
         #endregion

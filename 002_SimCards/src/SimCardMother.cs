@@ -1054,7 +1054,7 @@ namespace SimCards
                     break;
                 case SimCardBoardID.SRV:
                     oDaughter = new ServosDaughter(this);
-                    ((ServosDaughter)oDaughter).LogMessage += OnLogMessage;
+                    ((ServosDaughter)oDaughter).ServoValChanged += OnServoChanged;
                     oDaughter.LogMessage += OnLogMessage;
                     break;
                 case SimCardBoardID.DY1:
