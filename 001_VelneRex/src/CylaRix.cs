@@ -238,6 +238,8 @@ namespace VelneRex
             SimCardsMger.DigInputsChanged -= OnDigInputsChanged;
             SimCardsMger.AnalogInputsChanged -= OnAnalogInputsChanged;
             SimCardsMger.DaughterConfChanged -= OnDaughterConfChanged;
+            SimCardsMger.DigOutChanged -= OnDigOutChanged;
+            SimCardsMger.ServoValChanged -= OnServoValChanged;
             SimCardsMger.LogMessage -= OnLogMessage;
 
             SimCardsMger.MotherConnected += OnMotherConnected;
@@ -250,6 +252,8 @@ namespace VelneRex
             SimCardsMger.DigInputsChanged += OnDigInputsChanged;
             SimCardsMger.AnalogInputsChanged += OnAnalogInputsChanged;
             SimCardsMger.DaughterConfChanged += OnDaughterConfChanged;
+            SimCardsMger.DigOutChanged += OnDigOutChanged;
+            SimCardsMger.ServoValChanged += OnServoValChanged;
             SimCardsMger.LogMessage += OnLogMessage;
         }
 
@@ -262,6 +266,8 @@ namespace VelneRex
             SimCardsMger.DigInputsChanged -= OnDigInputsChanged;
             SimCardsMger.AnalogInputsChanged -= OnAnalogInputsChanged;
             SimCardsMger.DaughterConfChanged -= OnDaughterConfChanged;
+            SimCardsMger.DigOutChanged -= OnDigOutChanged;
+            SimCardsMger.ServoValChanged -= OnServoValChanged;
             SimCardsMger.LogMessage -= OnLogMessage;
         }
 
@@ -675,6 +681,7 @@ namespace VelneRex
                     // Only inputs whose component update succeeded are dispatched in the second
                     // pass.
                     lMappedInputs.Add(Tuple.Create(oModIO, oPin));
+                    ComponentStateChangeHandler(oModIO.FindComponent(oPin.ConnectedCompID, oPin.ConnectedCompType), EventArgs.Empty);
                 }
                 catch (Exception ex)
                 {
@@ -859,6 +866,26 @@ namespace VelneRex
             }
 
             InvokeHandlersSafely(DaughterConfChanged, sender, e, nameof(DaughterConfChanged));
+        }
+
+        private void OnDigOutChanged(object sender, OutputEventArgs e)
+        {
+            if (disposedValue)
+            {
+                return;
+            }
+
+            InvokeHandlersSafely(DigOutChanged, sender, e, nameof(DigOutChanged));
+        }
+
+        private void OnServoValChanged(object sender, ServoEventArgs e)
+        {
+            if (disposedValue)
+            {
+                return;
+            }
+
+            InvokeHandlersSafely(ServoValChanged, sender, e, nameof(ServoValChanged));
         }
 
         /// <summary>
@@ -1465,6 +1492,13 @@ namespace VelneRex
 
                 AttachModuleEvents(oModEth);
                 oModEth.AddIDC_Mods();
+                foreach (SimMod_IDC oMod in oModEth.ModulesList)
+                {
+                    if (oMod is CDU_Eth oCduEth)
+                    {
+                        oCduEth.DataRefChanged += OnDataRefChanged;
+                    }
+                }
 
                 // A mismatch here, too, only happens during disposal, where PublishCreatedModule
                 // returns null.

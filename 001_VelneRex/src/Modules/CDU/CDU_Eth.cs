@@ -744,6 +744,7 @@ namespace VelneRex.Modules.CDU
                 // must stay in FmcLine order with one entry per row from Line0 to Line_entry. For
                 // example, Line01_S gives index 3 and updates the "S" part of the fourth row.
                 this.FmcLines[(int)iLineNum].UpdateString(sCharSize, value);
+                DataRefChanged?.Invoke(this, new ModEventArgs(Type, (byte)iLineNum, value));
 
                 // With no server yet, the text is still stored in FmcLines, so a client that
                 // connects later gets it in the full refresh.

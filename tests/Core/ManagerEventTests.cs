@@ -1,0 +1,62 @@
+using GartevoComponents;
+using SimCards;
+using SimDefinitions;
+using Xunit;
+
+namespace VelneRex.Tests.Core
+{
+    /// <summary>
+    /// The manager's observers, events and lookups on the cockpit as the start builds it for X-Plane.
+    /// </summary>
+    public class ManagerEventTests
+    {
+        [Fact]
+        public void ObserversSeeEachInputAndRoutingOffKeepsTheSimulatorOut()
+        {
+            using var oRig = new CockpitRig("xplane");
+            CylaRix oCylaRix = oRig.CylaRix;
+            oCylaRix.ExternalDigitalInput += (m, p) => oRig.Printed.Add($"in {m.Type} {p.ConnectedCompID} {p.State}");
+            oCylaRix.ExternalDigitalInputWithSnapshot += (m, p, b) => oRig.Printed.Add($"in snapshot {b}");
+            oCylaRix.ExternalAnalogInput += m => oRig.Printed.Add($"pot {m.Module}");
+            object oChanged = null;
+            oCylaRix.ComponentChangesEvent += (s, e) => oChanged = s;
+            // the MCP's wiring schedule does not reach its sub-panel yet: N1 is wired to input 1 here
+            Component oN1 = oCylaRix.FindComponent("MCP", SimModType.Panel, ModLoc.CENTER, CompDen.N1_Switch, CompType.Pushbutton);
+            oCylaRix.FindMotherByIndex(SimModPF.MCP).FindPin(BoardConnID.DI1, 1).MapPin(SimModType.Panel, ModLoc.CENTER, CompDen.N1_Switch, CompType.Pushbutton, CompPinDen.Input);
+            oN1.AddIOPin(new SimCardPin(1, SimCardBoardID.MOTHER));
+
+            oRig.Press(1, 1);
+            Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
+            Assert.NotNull(oRig.Next("in snapshot False"));
+            Assert.NotNull(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
+            Assert.Same(oN1, oChanged);
+
+            oCylaRix.SimulatorInputRoutingEnabled = false;
+            oRig.Press(1, 1, false);
+            oRig.Press(1, 1);
+            Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
+            Assert.Null(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
+            oRig.Boards[1].SetPot(1, 700);
+            Assert.NotNull(oRig.Next("pot MIP"));
+        }
+
+        [Fact]
+        public void OutputsServosAndCduTextReachTheManagersSubscribers()
+        {
+            using var oRig = new CockpitRig("xplane", "", "SRV");
+            CylaRix oCylaRix = oRig.CylaRix;
+            oCylaRix.DigOutChanged += (s, e) => oRig.Printed.Add($"out {e.OutNr} {e.Value}");
+            oCylaRix.ServoValChanged += (s, e) => oRig.Printed.Add("servo " + ((SimCard)s).Den);
+            oCylaRix.DataRefChanged += (s, e) => oRig.Printed.Add($"cdu {((ModEventArgs)e).DataRefId} {((ModEventArgs)e).StringValue}");
+
+            oCylaRix.FindMotherByIndex(SimModPF.MIP).SendDigOut(7, true);
+            Assert.NotNull(oRig.Next("out 7 True"));
+            oCylaRix.FindGauge(SimModPF.MIP, SimModType.FLAPS_INDICATOR).SendServo(100);
+            Assert.NotNull(oRig.Next("servo B002-SRV"));
+            Assert.True(oCylaRix.IsModEthConnected(SimModPF.CDU));
+            oCylaRix.FindModPlugAndFly(SimModPF.CDU).SubscribeXP();
+            oRig.XPlane.Set("laminar/B738/fmc1/Line00_L", "HELLO");
+            Assert.NotNull(oRig.Next("cdu 0 HELLO"));
+        }
+    }
+}
