@@ -524,8 +524,8 @@ namespace VelneRex
                     AddSismoLinkMod(lLines, "SIMMOD737_FOH", SimModPF.FOV, "FWD_OVER_BRIGHTNESS");
                     AddSismoLinkMod(lLines, "SIMMOD737_AOH", SimModPF.AOV, "AFT_OVER_BRIGHTNESS");
                     // The Link app marks both EFIS units as present outright, while the Connector
-                    // app reads CAP_EFIS and FO_EFIS. Either way, ReadEnabledMods later overwrites
-                    // Enabled from MCP_MODULES.
+                    // app reads CAP_EFIS and FO_EFIS. Either way, ReadEnabledMods then also needs
+                    // MCP_MODULES to enable them.
                     ReadMcpIdcMods_Data(lLines);
                     CreatePedIdcMods_Data(lLines);
                     CreateMipIdcMods_Data(lLines);
@@ -537,6 +537,8 @@ namespace VelneRex
                     CreateAftOverGauges();
                     ReadGauges_Data(lLines);
                     ReadServos_Data(lLines);
+                    ReadBaseplates_Data(lLines);
+                    ReadWiringSch_Data(lLines);
 
                     break;
                 case GartevoApp.SismoConnectorApp:
@@ -559,6 +561,8 @@ namespace VelneRex
                     CreateAftOverGauges();
                     ReadGauges_Data(lLines);
                     ReadServos_Data(lLines);
+                    ReadBaseplates_Data(lLines);
+                    ReadWiringSch_Data(lLines);
 
                     break;
             }
@@ -659,8 +663,9 @@ namespace VelneRex
             }
 
             // The value at a position is only parsed when that position exists in the list. An
-            // invalid word there throws, even for a component that would otherwise be skipped.
-            component.Enabled = index < values.Length && ParseEnabledValue(values[index], fieldName, index);
+            // invalid word there throws, even for a component that would otherwise be skipped. A
+            // component created disabled (an EFIS unit the Connector app marks absent) stays so.
+            component.Enabled &= index < values.Length && ParseEnabledValue(values[index], fieldName, index);
         }
 
         private static void SetEnabledAlternative(string[] values, int index, SimModPF moduleType, SimModType preferredType, SimModType alternativeType, ModLoc location, string fieldName)

@@ -27,7 +27,15 @@ namespace VelneRex.Tests.Core
         /// <summary>
         /// sSim: xplane, fs2020 or ifly; aBoardOptions[i]: the options of board i+1, e.g. "DV3,DY1".
         /// </summary>
-        public CockpitRig(string sSim, params string[] aBoardOptions)
+        public CockpitRig(string sSim, params string[] aBoardOptions) : this(sSim, "Link", "config.ini", aBoardOptions)
+        {
+        }
+
+        /// <summary>
+        /// The same with the application kind sApp (Link, Connector, Albatross) reading sConfig
+        /// (a path relative to the test folder, or a full path).
+        /// </summary>
+        public CockpitRig(string sSim, string sApp, string sConfig, string[] aBoardOptions)
         {
             Boards = Enumerable.Range(1, 5).Select(i => new SimBoard(i, 1100 + i, 1024,
                 (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))).ToArray();
@@ -38,7 +46,7 @@ namespace VelneRex.Tests.Core
                 XPlane.Received += s => Printed.Add("XP " + s);
             }
             moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
-            CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, "config.ini"), "Link", "127.0.0.1:" + XPLANE_PORT);
+            CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, sConfig), sApp, "127.0.0.1:" + XPLANE_PORT);
             for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
             Thread.Sleep(200);
         }
