@@ -74,7 +74,12 @@ namespace VelneRex.Tests.Core
 
         public void Dispose()
         {
-            moSending.Dispose();
+            // the boards are closed only once no sending is running
+            using (ManualResetEvent oStopped = new ManualResetEvent(false))
+            {
+                moSending.Dispose(oStopped);
+                oStopped.WaitOne();
+            }
             CylaRix.Dispose();
             SimCardsMger.Close();
             SimCardsMger.MotherBoardsList.Clear();
