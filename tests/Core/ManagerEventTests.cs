@@ -20,20 +20,17 @@ namespace VelneRex.Tests.Core
             oCylaRix.ExternalAnalogInput += m => oRig.Printed.Add($"pot {m.Module}");
             object oChanged = null;
             oCylaRix.ComponentChangesEvent += (s, e) => oChanged = s;
-            // the MCP's wiring schedule does not reach its sub-panel yet: N1 is wired to input 1 here
             Component oN1 = oCylaRix.FindComponent("MCP", SimModType.Panel, ModLoc.CENTER, CompDen.N1_Switch, CompType.Pushbutton);
-            oCylaRix.FindMotherByIndex(SimModPF.MCP).FindPin(BoardConnID.DI1, 1).MapPin(SimModType.Panel, ModLoc.CENTER, CompDen.N1_Switch, CompType.Pushbutton, CompPinDen.Input);
-            oN1.AddIOPin(new SimCardPin(1, SimCardBoardID.MOTHER));
 
-            oRig.Press(1, 1);
+            oRig.Press(1, 5);
             Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
             Assert.NotNull(oRig.Next("in snapshot False"));
             Assert.NotNull(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
             Assert.Same(oN1, oChanged);
 
             oCylaRix.SimulatorInputRoutingEnabled = false;
-            oRig.Press(1, 1, false);
-            oRig.Press(1, 1);
+            oRig.Press(1, 5, false);
+            oRig.Press(1, 5);
             Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
             Assert.Null(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
             oRig.Boards[1].SetPot(1, 700);
