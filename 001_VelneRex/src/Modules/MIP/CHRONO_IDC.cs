@@ -36,9 +36,9 @@ namespace VelneRex.Modules.MIP
         /// reverse, does not use the iFly path.
         /// </summary>
         public override bool SupportsIFly => (Type == SimModType.COCKPIT_CLOCK
-                && Location == ModLoc.CAPTAIN)
+                && Location == ModLoc.Left)
             || (Type == SimModType.COCKPIT_CLOCK_FO
-                && Location == ModLoc.FIRSTOFFICER);
+                && Location == ModLoc.Right);
 
         public override bool ForgetIFlySelector(BoardPin pin, int position) => false;
 
@@ -57,9 +57,9 @@ namespace VelneRex.Modules.MIP
             ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state,
             string tag, int direction = 0, int position = -1)
         {
-            if (location != ModLoc.CAPTAIN && location != ModLoc.FIRSTOFFICER)
+            if (location != ModLoc.Left && location != ModLoc.Right)
                 return null;
-            var first = location == ModLoc.FIRSTOFFICER;
+            var first = location == ModLoc.Right;
             if (type == CompType.DiscOut)
             {
                 if (state || pin != CompPinDen.CATHODE)
@@ -83,11 +83,11 @@ namespace VelneRex.Modules.MIP
             : base(oCylaRix, iSimMod, oIdcMod, sRef, oFatherEthMod, oXPConnector)
         {
             Denomination = "CHRONO";
-            if (oIdcMod.Location == ModLoc.CAPTAIN)
+            if (oIdcMod.Location == ModLoc.Left)
             {
                 Type = SimModType.COCKPIT_CLOCK;
             }
-            else if (oIdcMod.Location == ModLoc.FIRSTOFFICER)
+            else if (oIdcMod.Location == ModLoc.Right)
             {
                 Type = SimModType.COCKPIT_CLOCK_FO;
             }
@@ -123,7 +123,7 @@ namespace VelneRex.Modules.MIP
             var mode = Location;
             switch (mode)
             {
-                case ModLoc.CAPTAIN:
+                case ModLoc.Left:
                     break;
             }
             base.SubscribeXP();
@@ -150,7 +150,7 @@ namespace VelneRex.Modules.MIP
                 {
                     var oIP = moXPConnector?.LocalEP() ?? null;
                     var mode = Location;
-                    if (mode != ModLoc.CAPTAIN)
+                    if (mode != ModLoc.Left)
                     {
                         switch (oPin.ConnectedCompID)
                         {

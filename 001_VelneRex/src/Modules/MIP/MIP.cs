@@ -109,6 +109,7 @@ namespace VelneRex.Modules.MIP
                         break;
 
                     case SimModType.MIPCompsNG:
+                    case SimModType.CWP:
                         AddIDC_Mod(oIdcMod, "");
                         break;
 
