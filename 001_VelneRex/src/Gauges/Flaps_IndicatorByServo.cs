@@ -131,6 +131,11 @@ namespace VelneRex.Gauges
             //actualize max deviation to consider
             double dError = 0;
 
+            // Only the flap angle may move the change filter; any other variable would reset
+            // PrevValue and hide the next flap change of the same value.
+            if (iField != PMDG_NG3_SimVar.PMDG_NG3_DATA_PDL_TE_FLAP_ANGLE)
+                return;
+
             if ((PrevValue + dError) < Convert.ToDouble(sVal) || (PrevValue - dError) > Convert.ToDouble(sVal))
             {
                 PrevValue = Convert.ToDouble(sVal);

@@ -97,6 +97,11 @@ namespace VelneRex.Gauges
 			//actualize max deviation to consider
             double dError = 0;
 
+			// Only the brake pressure may move the change filter; any other variable would reset
+			// PrevValue and hide the next pressure of the same value.
+			if (iField != PMDG_NG3_SimVar.PMDG_NG3_DATA_PRESSURE_BRAKE)
+				return;
+
 			if ((PrevValue + dError) < Convert.ToDouble(sVal) || (PrevValue - dError) > Convert.ToDouble(sVal))
 			{
 				PrevValue = Convert.ToDouble(sVal);

@@ -340,45 +340,45 @@ namespace VelneRex.Modules.MIP
             base.ReceivePmdgDataFromFS2020Server(iField, sVal);
             switch (iField)
             {
-                // Location is not checked here. Left and right variables drive the same component
-                // ids, so a lamp shows whichever side's value arrived last.
+                // Each side follows only its own variables: the left ones on the Left board, the
+                // right ones on the other.
                 case PMDG_NG3_SimVar.IND_Autopilot_Switch_Light_L:
-                    SyncroSC_ToggleSW_3P(CompDen.MIP_AP_Dis_Light_Test_3PosSwitch,sVal,
+                    if (Location == ModLoc.Left) SyncroSC_ToggleSW_3P(CompDen.MIP_AP_Dis_Light_Test_3PosSwitch,sVal,
                         PMDGEvents.EVT_OH_FLT_CONTROL_L_AP_SWITCH_LIGHTS_TEST,1);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_Switch_Light_R:
-                    SyncroSC_ToggleSW_3P(CompDen.MIP_AP_Dis_Light_Test_3PosSwitch,sVal,
+                    if (Location != ModLoc.Left) SyncroSC_ToggleSW_3P(CompDen.MIP_AP_Dis_Light_Test_3PosSwitch,sVal,
                         PMDGEvents.EVT_OH_FLT_CONTROL_R_AP_SWITCH_LIGHTS_TEST,1);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_Autopilot_Left_Red:
-                    SendDigOut(CompDen.MIP_AP_A_Light_Red, CompType.Led, bVal);
+                    if (Location == ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_Light_Red, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_Autopilot_Left_Green:
-                    SendDigOut(CompDen.MIP_AP_A_Light_Green, CompType.Led, bVal);
+                    if (Location == ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_Light_Green, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_AutoThrottle_Left_Red:
-                    SendDigOut(CompDen.MIP_AP_A_AT_Dis_Red, CompType.Led, bVal);
+                    if (Location == ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_AT_Dis_Red, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_AutoThrottle_Left_Green:
-                    SendDigOut(CompDen.MIP_AP_A_AT_Dis_Green, CompType.Led, bVal);
+                    if (Location == ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_AT_Dis_Green, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_FMC_Alert_Light_Left:
-                    SendDigOut(CompDen.MIP_AP_FMC_ALERT, CompType.Led, bVal);
+                    if (Location == ModLoc.Left) SendDigOut(CompDen.MIP_AP_FMC_ALERT, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_Autopilot_Right_Red:
-                    SendDigOut(CompDen.MIP_AP_A_Light_Red, CompType.Led, bVal);
+                    if (Location != ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_Light_Red, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_Autopilot_Right_Green:
-                    SendDigOut(CompDen.MIP_AP_A_Light_Green, CompType.Led, bVal);
+                    if (Location != ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_Light_Green, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_AutoThrottle_Right_Red:
-                    SendDigOut(CompDen.MIP_AP_A_AT_Dis_Red, CompType.Led, bVal);
+                    if (Location != ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_AT_Dis_Red, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_AutoThrottle_Right_Green:
-                    SendDigOut(CompDen.MIP_AP_A_AT_Dis_Green, CompType.Led, bVal);
+                    if (Location != ModLoc.Left) SendDigOut(CompDen.MIP_AP_A_AT_Dis_Green, CompType.Led, bVal);
                     break;
                 case PMDG_NG3_SimVar.IND_Autopilot_FMC_Alert_Light_Right:
-                    SendDigOut(CompDen.MIP_AP_FMC_ALERT, CompType.Led, bVal);
+                    if (Location != ModLoc.Left) SendDigOut(CompDen.MIP_AP_FMC_ALERT, CompType.Led, bVal);
                     break;
                 // Variables not listed above are logged and change no output.
                 default:

@@ -170,19 +170,19 @@ namespace VelneRex.Modules.MIP
                 switch (iField)
                 {
                     case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_MinimumsMode_L:
-                        SyncroSC_RotPos(CompDen.Pot1, sVal, PMDGEvents.EVT_OH_EFIS_DSP_REFEREN_1_LEFT, false, false);
+                        if (Location == ModLoc.RightSIdc) SyncroSC_RotPos(CompDen.Pot1, sVal, PMDGEvents.EVT_OH_EFIS_DSP_REFEREN_1_LEFT, false, false);
                         break;
 
                     case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_ND_Format_1_L:
-                        SyncroSC_RotPos(CompDen.Pot2, sVal, PMDGEvents.EVT_OH_EFIS_DSP_LOWER_LEFT, false, false);
+                        if (Location == ModLoc.RightSIdc) SyncroSC_RotPos(CompDen.Pot2, sVal, PMDGEvents.EVT_OH_EFIS_DSP_LOWER_LEFT, false, false);
                         break;
 
                     case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_MinimumsMode_R:
-                        SyncroSC_RotPos(CompDen.Pot1, sVal, PMDGEvents.EVT_OH_EFIS_DSP_REFEREN_2_RIGHT, true, false);
+                        if (Location != ModLoc.RightSIdc) SyncroSC_RotPos(CompDen.Pot1, sVal, PMDGEvents.EVT_OH_EFIS_DSP_REFEREN_2_RIGHT, true, false);
                         break;
 
                     case PMDG_NG3_SimVar.PMDG_NG3_Data_EFIS_ND_Format_1_R:
-                        SyncroSC_RotPos(CompDen.Pot2, sVal, PMDGEvents.EVT_OH_EFIS_DSP_LOWER_RIGHT, true, false);
+                        if (Location != ModLoc.RightSIdc) SyncroSC_RotPos(CompDen.Pot2, sVal, PMDGEvents.EVT_OH_EFIS_DSP_LOWER_RIGHT, true, false);
                         break;
 
                     default:

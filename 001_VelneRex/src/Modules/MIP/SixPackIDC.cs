@@ -399,12 +399,12 @@ namespace VelneRex.Modules.MIP
                 base.ReceivePmdgDataFromFS2020Server(sField, sVal);
                 switch (sField)
                 {
-                    // Six pack
+                    // Six pack; the lit buttons follow only their own side (_0 left, _1 right)
                     case PMDG_NG3_SimVar.WARN_annunMASTER_CAUTION_0:
-                        SendDigOut(CompDen.PB_IAE_MASTER_DIM, CompType.LED, bTmpVal);
+                        if (Location == ModLoc.LEFT) SendDigOut(CompDen.PB_IAE_MASTER_DIM, CompType.LED, bTmpVal);
                         break;
                     case PMDG_NG3_SimVar.WARN_annunFIRE_WARN_0:
-                        SendDigOut(CompDen.PB_IAE_MASTER_WARNING, CompType.LED, bTmpVal);
+                        if (Location == ModLoc.LEFT) SendDigOut(CompDen.PB_IAE_MASTER_WARNING, CompType.LED, bTmpVal);
                         break;
                     case PMDG_NG3_SimVar.WARN_annunFLT_CONT:
                         SendDigOut(CompDen.LED_CL_CABIN_ALT, CompType.LED, bTmpVal);
@@ -425,10 +425,10 @@ namespace VelneRex.Modules.MIP
                         SendDigOut(CompDen.LED_BLEED_FIRE, CompType.LED, bTmpVal);
                         break;
                     case PMDG_NG3_SimVar.WARN_annunMASTER_CAUTION_1:
-                        SendDigOut(CompDen.PB_IAE_MASTER_DIM, CompType.LED, bTmpVal);
+                        if (Location != ModLoc.LEFT) SendDigOut(CompDen.PB_IAE_MASTER_DIM, CompType.LED, bTmpVal);
                         break;
                     case PMDG_NG3_SimVar.WARN_annunFIRE_WARN_1:
-                        SendDigOut(CompDen.PB_IAE_MASTER_WARNING, CompType.LED, bTmpVal);
+                        if (Location != ModLoc.LEFT) SendDigOut(CompDen.PB_IAE_MASTER_WARNING, CompType.LED, bTmpVal);
                         break;
                     case PMDG_NG3_SimVar.WARN_annunANTI_ICE:
                         SendDigOut(CompDen.LED_FIRE_AFT_CARGO, CompType.LED, bTmpVal);
