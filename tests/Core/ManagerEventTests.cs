@@ -15,7 +15,7 @@ namespace VelneRex.Tests.Core
         {
             using var oRig = new CockpitRig("xplane");
             CylaRix oCylaRix = oRig.CylaRix;
-            oCylaRix.ExternalDigitalInput += (m, p) => oRig.Printed.Add($"in {m.Type} {p.ConnectedCompID} {p.State}");
+            oCylaRix.ExternalDigitalInput += (m, p) => oRig.Printed.Add($"in N1 {m.Type == SimModType.Panel && p.ConnectedCompID == CompDen.N1_Switch} {p.State}");
             oCylaRix.ExternalDigitalInputWithSnapshot += (m, p, b) => oRig.Printed.Add($"in snapshot {b}");
             oCylaRix.ExternalAnalogInput += m => oRig.Printed.Add($"pot {m.Module}");
             object oChanged = null;
@@ -23,7 +23,7 @@ namespace VelneRex.Tests.Core
             Component oN1 = oCylaRix.FindComponent("MCP", SimModType.Panel, ModLoc.CENTER, CompDen.N1_Switch, CompType.Pushbutton);
 
             oRig.Press(1, 5);
-            Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
+            Assert.NotNull(oRig.Next("in N1 True False"));
             Assert.NotNull(oRig.Next("in snapshot False"));
             Assert.NotNull(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
             Assert.Same(oN1, oChanged);
@@ -31,7 +31,7 @@ namespace VelneRex.Tests.Core
             oCylaRix.SimulatorInputRoutingEnabled = false;
             oRig.Press(1, 5, false);
             oRig.Press(1, 5);
-            Assert.NotNull(oRig.Next("in Panel N1_Switch False"));
+            Assert.NotNull(oRig.Next("in N1 True False"));
             Assert.Null(oRig.Next("XP command laminar/B738/MCP/PB_N1"));
             oRig.Boards[1].SetPot(1, 700);
             Assert.NotNull(oRig.Next("pot MIP"));
