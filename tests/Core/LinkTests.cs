@@ -4,7 +4,8 @@ namespace VelneRex.Tests.Core
 {
     /// <summary>
     /// The simulator links as the start joins them, shown on the MCP (board 1): N1 button IO 5,
-    /// A/T arm IO 4, bank angle 25° on input daughter DV1 IO 36; HDG window displays 9-11, V/S lamp 12.
+    /// A/T arm IO 4, bank angle 25° on input daughter DV1 IO 36; HDG window displays 9-11, V/S lamp 12;
+    /// and on the MIP (board 2): brake pressure servo 2, captain outboard DU brightness pot 0.
     /// </summary>
     public class LinkTests
     {
@@ -54,7 +55,7 @@ namespace VelneRex.Tests.Core
         [Fact]
         public void IFlyLinkCarriesCommandsAndSnapshotAndReplaysPositionsOnReconnect()
         {
-            using var oRig = new CockpitRig("ifly");
+            using var oRig = new CockpitRig("ifly", "", "SRV,NGMIP");
             oRig.Sim.Send("hello");
             oRig.Press(1, 5);
             Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_N1 0 0"));
@@ -65,6 +66,10 @@ namespace VelneRex.Tests.Core
             Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
             oRig.Sim.Send("N1_Switch_Status 1");
             Assert.NotNull(oRig.Next("B1 MB outputs on: 3"));
+            oRig.Sim.Send("Hydraulic_Brake_Pressure_Status 3000");
+            Assert.NotNull(oRig.Next("B2 SRV servo 2 = "));
+            oRig.Boards[1].SetPot(0, 512);
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_INSTRUMENT_CAPT_OUTBD_DU_BRIGHTNESS_SET 10 0"));
 
             oRig.Sim.Send("hello");
             Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_AUTOTHROTTLE_ARM_SET 1 0"));
