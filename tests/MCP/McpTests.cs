@@ -11,9 +11,9 @@ namespace VelneRex.Tests.MCP
     /// <summary>
     /// MCP and EFIS on board 1 with input daughter DV1, as MCP_WirSch737 wires them. Inputs (IO):
     /// MB 1/2 CRS L encoder, 4 A/T arm, 5 N1, 19 ALT HLD, 22 V/S wheel, 43 capt WXR, 50 capt mode
-    /// MAP; DV1 2 FO ADF 1, 17 FO mode PLN, 36 bank 25°, 51 FO MINS switch, 53 FO BARO switch.
+    /// MAP; DV1 2 FO ADF 1, 36 bank 25°, 51 FO MINS switch, 53 FO BARO switch.
     /// Outputs: 3 N1 lamp, 12 V/S lamp, 22 A/T solenoid; displays 1-3 CRS L, 4-7 IAS/Mach and
-    /// flag, 9-11 HDG.
+    /// flag, 9-11 HDG, 17-21 V/S.
     /// </summary>
     public class McpTests
     {
@@ -54,14 +54,21 @@ namespace VelneRex.Tests.MCP
             Assert.True(Saw(oRig.Printed, "XP command laminar/B738/EFIS/CAP_PB_WXR"));
             oRig.Press(1, 53, true, "DV1");
             Assert.True(Saw(oRig.Printed, "XP command laminar/B738/EFIS/FO_ROT_BARO_UP"));
-            oRig.Press(1, 17, true, "DV1");
-            Assert.True(Saw(oRig.Printed, "XP command laminar/B738/EFIS/FO_ROT_MODE_UP"));
+            oRig.Press(1, 50);
+            Assert.True(Saw(oRig.Printed, "XP command laminar/B738/EFIS/CAP_ROT_MODE_UP"));
+            oRig.XPlane.Set("laminar/B738/EFIS_control/capt/map_mode_pos", 3);
+            Assert.True(Saw(oRig.Printed, "XP command laminar/B738/EFIS/CAP_ROT_MODE_DN"));
 
             oRig.XPlane.Set("laminar/B738/autopilot/course_pilot", 123);
             Assert.True(Saw(oRig.Printed, "B1 MB displays 1=3 2=2 3=1 "));
             oRig.XPlane.Set("laminar/B738/autopilot/show_ias", 1);
             oRig.XPlane.Set("laminar/B738/autopilot/mcp_speed_dial_kts_mach", 0.78f);
             Assert.True(Saw(oRig.Printed, "4=_ 5=8 6=7 7=_.", "B1 MB displays"));
+            oRig.XPlane.Set("laminar/B738/autopilot/vvi_dial_show", 1);
+            oRig.XPlane.Set("sim/cockpit2/autopilot/vvi_dial_fpm", -1500);
+            Assert.True(Saw(oRig.Printed, "B1 MB displays 17=0 18=0 19=5 20=1 21=- "));
+            oRig.XPlane.Set("laminar/B738/autopilot/vvi_dial_show", 0);
+            Assert.True(Saw(oRig.Printed, "B1 MB displays 17=_ 18=_ 19=_ 20=_ 21=_ "));
             oRig.XPlane.Set("laminar/B738/autopilot/n1_status", 1);
             Assert.True(Saw(oRig.Printed, "B1 MB outputs on: 3"));
 
