@@ -34,7 +34,7 @@ namespace VelneRex.Modules.AFT_Over
                                                                          SimDefinitions.CompPinDen pin, bool state, string tag, int direction = 0, int position = -1 )
         {
             // Only the overhead location maps input. Anything else yields no command.
-            if( location != SimDefinitions.ModLoc.OVERHEAD )
+            if( location != SimDefinitions.ModLoc.Center )
                 return null;
 
             if( id == SimDefinitions.CompDen.SW_AFT_SERVICE_INTERPHONE && type == SimDefinitions.CompType.SWITCH && pin == SimDefinitions.CompPinDen.SWITCHMOVED )
@@ -52,7 +52,7 @@ namespace VelneRex.Modules.AFT_Over
         {
             // Lights are driven only for the overhead location. For other locations the lights are
             // left as they are.
-            if( location != SimDefinitions.ModLoc.OVERHEAD )
+            if( location != SimDefinitions.ModLoc.Center )
                 return;
 
             var valid = snapshot.HasValue;

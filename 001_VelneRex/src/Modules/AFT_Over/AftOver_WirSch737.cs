@@ -58,32 +58,32 @@ namespace VelneRex.Modules.AFT_Over
             byte Pin = 0x01;
             // BEGIN FILE
 
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_LEFT, ModLoc.HUDI, CompDen.AIG_AUTO_STAB_OFF, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_LEFT, ModLoc.HUDI, CompDen.AIG_YD_DAMPER, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ANNUNCIATORS, ModLoc.HUDI, CompDen.APU_FUEL_ON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_LEFT, ModLoc.HUDI, CompDen.AIG_AUTO_STAB_OFF, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_LEFT, ModLoc.HUDI, CompDen.AIG_YD_DAMPER, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ANNUNCIATORS, ModLoc.HUDI, CompDen.APU_FUEL_ON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // This input shares its CompDen with the lamp mapped on P4 pin 0x0D. CompType selects
             // which side each entry drives.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_LANDING_GEAR, ModLoc.HUDI, CompDen.LANDING_GEAR_BYPASS_GEAR_DOOR, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_APU_BLD_CLOSE, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_APU_BLD_AUTO, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_CLOSED, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_CLOSED, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_LANDING_GEAR, ModLoc.HUDI, CompDen.LANDING_GEAR_BYPASS_GEAR_DOOR, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_APU_BLD_CLOSE, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_APU_BLD_AUTO, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_CLOSED, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_CLOSED, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Second block on P1: pins 0x0B through 0x12.
             Pin = 0x0B;
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_AUTO, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_AUTO, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_ENGINE1_CLOSE, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_ENGINE2_CLOSE, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_PUSHBUTTON_OPEN, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_PUSHBUTTON_OPEN, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_IDENTIFICATION_SYMBOL_ON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_IDENTIFICATION_SYMBOL_ON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_AUTO, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_AUTO, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_ENGINE1_CLOSE, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_ENGINE2_CLOSE, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_PUSHBUTTON_OPEN, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_PUSHBUTTON_OPEN, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_LEFT_ISOLATION_IDENTIFICATION_SYMBOL_ON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.BLEED_AIR_RIGHT_ISOLATION_IDENTIFICATION_SYMBOL_ON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Third block on P1: pins 0x15 through 0x1C.
             Pin = 0x15;
-            // Both entries on pins 0x15 and 0x16 map one component, told apart by PIN7 and PIN8.
+            // Both entries on pins 0x15 and 0x16 map one component, told apart by ENC_A and ENC_B.
             // Both must stay on the same CompDen to act as one control.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.GROUND_COMMAND_APU_GEN_RESET, CompType.Selector_OFF_ON_RHEO, CompPinDen.PIN7, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.GROUND_COMMAND_APU_GEN_RESET, CompType.Selector_OFF_ON_RHEO, CompPinDen.PIN8, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.GROUND_COMMAND_APU_GEN_RESET, CompType.Selector_OFF_ON_RHEO, CompPinDen.ENC_A, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.GROUND_COMMAND_APU_GEN_RESET, CompType.Selector_OFF_ON_RHEO, CompPinDen.ENC_B, sPinFunc: "", sXpDataRefTag: "");
             // The five IRS display selector entries are one rotary control. Each pin gives one
             // position: the friendly func string is the position index and the friendly name is
             // its label. The list runs from position 4 down to 0, so PIN33 sits on the lowest
@@ -95,7 +95,7 @@ namespace VelneRex.Modules.AFT_Over
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.IRS_DISPLAY_SELECTOR, CompType.Selector_OFF_ON_ON, CompPinDen.PIN30, sPinFunc: "TK/GS", sXpDataRefTag: "1");
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.IRS_DISPLAY_SELECTOR, CompType.Selector_OFF_ON_ON, CompPinDen.PIN29, sPinFunc: "TEST", sXpDataRefTag: "0");
             // This is the last entry of the third block and lands on pin 0x1C.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.IRS_SYSTEM_DISPLAY_SELECTOR, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P5, ModLoc.HUDI, CompDen.IRS_SYSTEM_DISPLAY_SELECTOR, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Fourth block on P1: pins 0x1F through 0x26, filled by two four-position IRS mode
             // selectors.
             Pin = 0x1F;
@@ -126,55 +126,55 @@ namespace VelneRex.Modules.AFT_Over
             Pin = 0x01;
             // MACH_TRIM_OFF is mapped as a two-state selector, while the other right AIG entries
             // are momentary. Its lamp is on P4 pin 0x0F.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.AIG_MACH_TRIM_OFF, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.AIG_AUTO_STAB_OFF, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.AIG_YD_DAMPER, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.AIG_MACH_TRIM_OFF, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.ID__628, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_AIG_RIGHT, ModLoc.HUDI, CompDen.ID__629, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // From here most inputs are on the GENERIC SimModType. Several of them have lamps with
             // the same CompDen on P4 or on the output daughter board.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_FIRE_ENGINE1_DETECTION, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_FIRE_ENGINE2_DETECTION, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOTHROTTLE_DISCONNECT_BUTTON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LEFT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_RIGHT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_FIRE_ENGINE1_DETECTION, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_FIRE_ENGINE2_DETECTION, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOTHROTTLE_DISCONNECT_BUTTON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LEFT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_RIGHT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Second block on P2: pins 0x0B through 0x12.
             Pin = 0x0B;
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_DISEGAGE_RIGHT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_FMC_DATA_LEFT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_FMC_DATA_RIGHT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_DATA, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_L, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_R, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_DISEGAGE_LEFT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD_DAMPER_OFF, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_DISEGAGE_RIGHT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_FMC_DATA_LEFT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_FMC_DATA_RIGHT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_DATA, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_L, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_R, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_DISEGAGE_LEFT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD_DAMPER_OFF, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Third block on P2: pins 0x15 through 0x1C.
             Pin = 0x15;
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTO_THROTTLE_DISCONNECT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LIGHT, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_RUDDER_TRIM, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_HEAT_LOW, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_HEAT_LOW, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTO_THROTTLE_DISCONNECT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LIGHT, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_RUDDER_TRIM, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_HEAT_LOW, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_HEAT_LOW, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // The VOR approach switch is split across two boards. Position "RT" (PIN30) is read
             // here on the mother board, and position "I/C" (PIN29) is read on the input daughter
             // board. Both entries must keep the same CompDen to act as one switch.
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_APPROACH_SWITCH, CompType.Selector_OFF_ON, CompPinDen.PIN30, sPinFunc: "RT", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_TEST_YD_BLOCKED, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_TEST_YD_BLOCKED, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Fourth block on P2: pins 0x1F through 0x26.
             Pin = 0x1F;
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_TEST_MUSIC_NOTE, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_TEST_MUSIC_NOTE, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // Three-position selector with positions 0..2 on PIN29..PIN31, on pins 0x20 to 0x22.
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_APPROACH, CompType.Selector_OFF_ON_ON, CompPinDen.PIN29, sPinFunc: "OFF", sXpDataRefTag: "0");
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_APPROACH, CompType.Selector_OFF_ON_ON, CompPinDen.PIN30, sPinFunc: "ALIGN", sXpDataRefTag: "1");
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_APPROACH, CompType.Selector_OFF_ON_ON, CompPinDen.PIN31, sPinFunc: "NAV", sXpDataRefTag: "2");
             // The EEC inputs share CompDen with the EEC lamps on P4 pins 0x1B and 0x1C.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ENGINE, ModLoc.HUDI, CompDen.ENGINE_EEC_1, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ENGINE, ModLoc.HUDI, CompDen.ENGINE_EEC_2, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ENGINE, ModLoc.HUDI, CompDen.ENGINE_EEC_1, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_ENGINE, ModLoc.HUDI, CompDen.ENGINE_EEC_2, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // The autopilot-off light dimmer is also split across boards. "DIM" (PIN29) is read
             // here, and "BRT" (PIN30) is read on the input daughter board.
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P70, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LIGHT_DIMM, CompType.Selector_OFF_ON, CompPinDen.PIN29, sPinFunc: "DIM", sXpDataRefTag: "");
             // Last P2 input, on pin 0x26. The matching warning lamp uses a different CompDen
             // (…_LIGHT) on P4 pin 0x0E.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_WHEEL_WELL, ModLoc.HUDI, CompDen.OH_FIRE_WHEEL_WELL_FIRE_WARNING_INDICATION, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_WHEEL_WELL, ModLoc.HUDI, CompDen.OH_FIRE_WHEEL_WELL_FIRE_WARNING_INDICATION, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // FIN FILE
         }
         //================================================================================================
@@ -360,23 +360,23 @@ namespace VelneRex.Modules.AFT_Over
             Pin = 0x1;
             // Six entries fill pins 0x01 to 0x06. Pins 0x07 to 0x0A stay unmapped because of the
             // reset to 0x0B.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTO_STAB_ON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD_DAMPER_ON, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_AUTO_STAB_ON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_YD_DAMPER_ON, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
 
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_MACH_TRIM, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_MACH_TRIM, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // "I/C" position of the VOR approach switch. The "RT" position is on mother-board P2.
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.AIG_VOR_APPROACH_SWITCH, CompType.Selector_OFF_ON, CompPinDen.PIN29, sPinFunc: "I/C", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_MISC, ModLoc.HUDI, CompDen.AFT_OVHD_MISC_SWITCH, CompType.Selector_OFF_ON, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.AFT_OVHD_MISC, ModLoc.HUDI, CompDen.AFT_OVHD_MISC_SWITCH, CompType.Selector_OFF_ON, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
             // "BRT" position of the autopilot-off light dimmer. The "DIM" position is on
             // mother-board P2.
             MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC_OVHD_P70, ModLoc.HUDI, CompDen.AIG_AUTOPILOT_OFF_LIGHT_DIMM, CompType.Selector_OFF_ON, CompPinDen.PIN30, sPinFunc: "BRT", sXpDataRefTag: "");
             Pin = 0x0b;
             // Pins 0x0B to 0x0E hold the window heat mode inputs. Their lamps are on the output
             // daughter board with the same CompDen.
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_MODE_OFF, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_MODE_NORM, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_MODE_NORM, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
-            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_MODE_OFF, CompType.Momentary, CompPinDen.PIN5, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_MODE_OFF, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_LEFT_WINDOW_MODE_NORM, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_MODE_NORM, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
+            MapDigIOWithSimCard(objSC, oBoardConn, Pin++, SimModType.GENERIC, ModLoc.HUDI, CompDen.OH_ANTI_ICE_RIGHT_WINDOW_MODE_OFF, CompType.Momentary, CompPinDen.PIN05, sPinFunc: "", sXpDataRefTag: "");
         }
         //====================================================================================================
         protected override void MapDaughtersDIO_Outputs(DigOutputsDaughter objSC)

@@ -48,7 +48,7 @@ namespace VelneRex.Modules.AFT_Over
         public static IFlyPanelCommand MapIFlyInput(ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
             // An input from a module not at the pedestal maps to no command.
-            if (location != ModLoc.Pedestal)
+            if (location != ModLoc.Center)
                 return null;
 
             // The sys display switch sends 0 when the pin state is true and 1 when it is false.
@@ -170,7 +170,7 @@ namespace VelneRex.Modules.AFT_Over
 
         public static void ApplyIFlyData(ModLoc location, IFlyData? snapshot, Action<CompDen, bool> light)
         {
-            if (location != ModLoc.Pedestal)
+            if (location != ModLoc.Center)
                 return;
         }
 
@@ -427,7 +427,7 @@ namespace VelneRex.Modules.AFT_Over
                             // which takes this field by ref, starts from the simulator's position.
                             dsplSel_RotPrevPos = value;
                             SyncroHW_Rotary_WithXplane(CompDen.MFC_IRS_8_DSPL_SEL, value,
-                                ZiboCommands.B738_toggle_switch_irs_dspl_sel_right, ZiboCommands.B738_toggle_switch_irs_dspl_sel_left);
+                                ZiboCommands.B738_toggle_switch_irs_dspl_sel_right, ZiboCommands.B738_toggle_switch_irs_dspl_sel_left, true);
                             break;
                         case "laminar/B738/irs_entry[0]":
                             break;
