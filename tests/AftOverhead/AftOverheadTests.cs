@@ -77,6 +77,13 @@ namespace VelneRex.Tests.AftOverhead
             Shows(oRig, true, "DV3 outputs on: 11", "SRV servo 1 = 128");
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 0);
             Shows(oRig, false, "MB outputs on: 43", "DV3 outputs on: 11");
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            oRig.XPlane.Set("laminar/B738/annunciator/elt", 0);
+            oRig.XPlane.Set("laminar/B738/annunciator/elt", 1);
+            Shows(oRig, true, "MB outputs on: 43");
+            // X-Plane gone: the panel puts its board dark
+            oRig.CylaRix.FindModPlugAndFly(SimModPF.AFT_OVERHEAD).UnSubscribeXP();
+            Shows(oRig, false, "MB outputs on: 43");
         }
 
         [Fact]
@@ -100,6 +107,14 @@ namespace VelneRex.Tests.AftOverhead
                 Assert.True(aEvents[i] == null ? lGot.Count == 0 : lGot.Contains(aEvents[i]), Inputs[i] + ": " + string.Join(", ", lGot));
                 Press(oRig, Inputs[i], false);
             }
+            // start-up: the IRS mode selectors and the EEC buttons held are sent once
+            Press(oRig, "27");
+            Press(oRig, "61");
+            while (lEvents.TryTake(out _)) { }
+            oRig.CylaRix.SynchronizeDigitalInputsFS2020();
+            var lSync = lEvents.ToList();
+            Assert.Contains("EVT_MIP_IRS_LEFT 2", lSync);
+            Assert.Contains("EVT_43DED_MIP_ENGINE_1_AUTOTHROTTLE_DISENGAGE_SWITCH 1", lSync);
 
             var lAll = new List<PmdgData>();
             void Pmdg(PMDG_NG3_SimVar iField, string sVal)

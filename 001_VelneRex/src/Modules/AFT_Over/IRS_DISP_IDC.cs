@@ -47,7 +47,7 @@ namespace VelneRex.Modules.AFT_Over
 
         public static IFlyPanelCommand MapIFlyInput(ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
-            // An input from a module not at the pedestal maps to no command.
+            // An input from a module at another location maps to no command.
             if (location != ModLoc.Center)
                 return null;
 
