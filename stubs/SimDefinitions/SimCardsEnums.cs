@@ -9,13 +9,13 @@ namespace SimDefinitions
     /// </summary>
     public enum SimCardBoardID : byte
     {
-        NONE = 0, SCMB = 0, MOTHER = 0, ID0 = 0, D0 = 0, pnlMCP = 0,
+        NONE = 0, SCMB = 0, MOTHER = 0, ID0 = 0, D0 = DV3, pnlMCP = 0,
         ID1 = 1, ID1_Dig_Out_1 = 1, DIG_OUTS_01 = 1, DIO_SIO_P1 = 1, Daughter1 = 1, DV3 = 1, DigIn_DS = 1, DO_GROUP_A_01 = 1,
         ID2 = 2, ID2_Dig_Out_2 = 2, DIG_OUTS_02 = 2, DV4 = 2, DigOut_DS = 2,
         ID3 = 3, SERVOS = 3, SRV = 3, Servo_DS = 3, ServosDaughter = 3, ID001 = 3,
         ID4 = 4, ID4_Dispos_1 = 4, DISPLAYS_01 = 4, DY1 = 4, DigDisp_DS = 4,
-        ID5 = 5, ID5_Dispos_2 = 5, DISPLAYS_02 = 5, DY2 = 5, Inputs_DS = 5, D5 = 5,
-        ID6_Dig_In_1 = 6, InputBoard1 = 6, DV1 = 6, SysInit6 = 6, DO_DIO_P6 = 6, D6 = 6, DIGITAL_INPUTS_01 = 6,
+        ID5 = 5, ID5_Dispos_2 = 5, DISPLAYS_02 = 5, DY2 = 5, Inputs_DS = 5, D5 = DV1,
+        ID6_Dig_In_1 = 6, InputBoard1 = 6, DV1 = 6, SysInit6 = 6, DO_DIO_P6 = 6, D6 = DV2, DIGITAL_INPUTS_01 = 6,
         ID7_Dig_In_2 = 7, InputBoard2 = 7, DV2 = 7, ID_IDC_7 = 7, DigInputs_105 = 7, DIGITAL_INPUTS_02 = 7, IDC_COL14_DIGINPUT_024 = 7,
         ADC = 8, ANALOG = 8, AnaIn_DS = 8,
         AnaOut_DS = 9,

@@ -39,6 +39,8 @@ namespace StandIns
         public XPlaneStandIn(int iPort)
         {
             moUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, iPort));
+            // room for the burst of subscriptions a whole cockpit sends at its start
+            moUdp.Client.ReceiveBufferSize = 1 << 22;
             new Thread(ReceiveLoop) { IsBackground = true }.Start();
         }
 

@@ -316,6 +316,8 @@ namespace XPGartevoConnector
             if (moUdp == null)
             {
                 moUdp = new UdpClient(new IPEndPoint(moTarget.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, 0));
+                // room for the burst of first values that answers a whole cockpit's subscriptions
+                moUdp.Client.ReceiveBufferSize = 1 << 22;
                 moLocalEP = (IPEndPoint)moUdp.Client.LocalEndPoint;
                 XplaneEP = moTarget;
                 UdpClient oUdp = moUdp;
