@@ -2,6 +2,7 @@ using SimCards;
 using StandIns;
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -68,6 +69,33 @@ namespace VelneRex.Tests.Core
         {
             Boards[iBoard - 1].SetInput(sOn, iIO, bPressed);
             Boards[iBoard - 1].Send();
+        }
+
+        /// <summary>
+        /// Presses and releases each input (board aInputs.sOn, input iIO) of board iBoard: what
+        /// lGot first receives for each press (null when nothing comes within 2 s).
+        /// </summary>
+        public string[] PressEach(int iBoard, BlockingCollection<string> lGot, params (string sOn, int iIO)[] aInputs)
+        {
+            return aInputs.Select(item =>
+            {
+                Press(iBoard, item.iIO, true, item.sOn);
+                lGot.TryTake(out string sGot, 2000);
+                Press(iBoard, item.iIO, false, item.sOn);
+                Thread.Sleep(300);
+                while (lGot.TryTake(out _) | Printed.TryTake(out _)) { }
+                return sGot;
+            }).ToArray();
+        }
+
+        /// <summary>
+        /// What the stand-ins printed until they fell silent.
+        /// </summary>
+        public List<string> Quiet()
+        {
+            List<string> lLines = new List<string>();
+            while (Printed.TryTake(out string sLine, 400)) lLines.Add(sLine);
+            return lLines;
         }
 
         /// <summary>

@@ -36,32 +36,6 @@ namespace VelneRex.Tests.FwdOver
         }
 
         /// <summary>
-        /// Presses and releases each input: the first item lGot receives for each press.
-        /// </summary>
-        private static string[] PressAll(CockpitRig oRig, BlockingCollection<string> lGot)
-        {
-            return maInputs.Select(item =>
-            {
-                oRig.Press(4, item.iIO, true, item.sOn);
-                lGot.TryTake(out string sGot, 2000);
-                oRig.Press(4, item.iIO, false, item.sOn);
-                Thread.Sleep(300);
-                while (lGot.TryTake(out _) | oRig.Printed.TryTake(out _)) { }
-                return sGot;
-            }).ToArray();
-        }
-
-        /// <summary>
-        /// What the stand-ins printed until they fell silent.
-        /// </summary>
-        private static List<string> Printed(CockpitRig oRig)
-        {
-            List<string> lLines = new List<string>();
-            while (oRig.Printed.TryTake(out string sLine, 400)) lLines.Add(sLine);
-            return lLines;
-        }
-
-        /// <summary>
         /// Whether board 4's sOn printed outputs and the last line has all of aPins on (bOn) or all
         /// off.
         /// </summary>
@@ -81,14 +55,14 @@ namespace VelneRex.Tests.FwdOver
                 "command laminar/B738/toggle_switch/fuel_pump_lft1", "command laminar/B738/toggle_switch/hydro_pumps1",
                 "command laminar/B738/toggle_switch/dspl_ctrl_pnl_left", "begin sim/electrical/generator1_on",
                 "command laminar/B738/button_switch/cover04", "command laminar/B738/autopilot/cab_util_toggle" },
-                PressAll(oRig, oXp));
+                oRig.PressEach(4, oXp, maInputs));
 
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
             foreach ((string sRef, string sOn, int iPin) in new[] { ("window_heat_l_side", "DV3", 9), ("yaw_damp", "DV3", 44),
                 ("low_fuel_press_l1", "MB", 17), ("hyd_press_a", "DV3", 57), ("gen_off_bus1", "MB", 2), ("drive1", "DV3", 41), ("bat_discharge", "DV3", 39) })
             {
                 oRig.XPlane.Set("laminar/B738/annunciator/" + sRef, 1);
-                Assert.True(Lit(Printed(oRig), sOn, true, iPin), sRef);
+                Assert.True(Lit(oRig.Quiet(), sOn, true, iPin), sRef);
             }
             oRig.XPlane.Set("laminar/B738/dc_amp_value", 12);
             Assert.NotNull(oRig.Next("B4 MB displays 1=2 2=1."));
@@ -105,7 +79,7 @@ namespace VelneRex.Tests.FwdOver
             }
 
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 0);
-            Assert.True(Lit(Printed(oRig), "DV3", false, 44));
+            Assert.True(Lit(oRig.Quiet(), "DV3", false, 44));
         }
     
         [Fact]
@@ -117,7 +91,7 @@ namespace VelneRex.Tests.FwdOver
             Assert.Equal(new[] { "EVT_OH_WINDOW_HEAT_LS_WINDOW_HEAT_LEFT_0 1", "EVT_OH_FLIGHTCONTROLS_YAW_DAMPER_TOGGLE 1",
                 "EVT_OH_FUEL_PANEL_AFT_FUEL_PUMP_LEFT_AFT 1", "EVT_OH_HYD_ENG_PUMP1_SWITCH_Sw 1", "EVT_INSTRUMENT_CONTROL_PANEL_SET 0",
                 "OH_ELEC_GEN1_SWITCH 10000", "EVT_OH_ELECTRICAL_ENGINEX_GEN_DRIVE_DISC_SW_SET 1", "EVT_OH_ELEC_CAB_UTIL 1" },
-                PressAll(oRig, lEvents));
+                oRig.PressEach(4, lEvents, maInputs));
 
             List<PmdgData> lBuses = new List<PmdgData>();
             foreach (PMDG_NG3_SimVar iBus in new[] { PMDG_NG3_SimVar.ELEC_BusPowered_AC1, PMDG_NG3_SimVar.ELEC_BusPowered_1, PMDG_NG3_SimVar.ELEC_DC_BUS_1_Powered,
@@ -134,7 +108,7 @@ namespace VelneRex.Tests.FwdOver
                 (SimModType.ELEC_IDC, PMDG_NG3_SimVar.BATT_DISCHARGE_Light, "DV3", 39) })
             {
                 oFwd.FindMod_IDC(iType, ModLoc.Unknown).ReceivePmdgDataFromFS2020Server(iField, "1", lBuses);
-                Assert.True(Lit(Printed(oRig), sOn, true, iPin), iField.ToString());
+                Assert.True(Lit(oRig.Quiet(), sOn, true, iPin), iField.ToString());
             }
             oFwd.FindMod_IDC(SimModType.ELEC_IDC, ModLoc.Unknown).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_LEFT_DC_FREQ_1, "52", lBuses);
             Assert.NotNull(oRig.Next("B4 MB displays 1=_ 2=_ 3=_ 4=_ 5=_ 6=4"));
@@ -147,9 +121,9 @@ namespace VelneRex.Tests.FwdOver
             Assert.NotNull(oRig.Next("B4 SRV servo 8 = 128"));
 
             oRig.CylaRix.SetPower(PMDG_NG3_SimVar.ELEC_BusPowered_AC1, "0", new List<PmdgData>());
-            Assert.True(Lit(Printed(oRig), "DV3", false, 9));
+            Assert.True(Lit(oRig.Quiet(), "DV3", false, 9));
             oRig.CylaRix.SetPower(PMDG_NG3_SimVar.ELEC_BusPowered_AC1, "1", lBuses);
-            Assert.True(Lit(Printed(oRig), "DV3", true, 9));
+            Assert.True(Lit(oRig.Quiet(), "DV3", true, 9));
         }
 
         [Fact]
@@ -165,7 +139,7 @@ namespace VelneRex.Tests.FwdOver
             Assert.Equal(new[] { "ANTIICE_LEFT_SIDE_WINDOW_HEAT_SET 1", "FLTCTRL_YAW_DAMPER_SET 1", "FUEL_AFT_1_PUMP_SET 1",
                 "HYDRAULIC_ENG_PUMP_1_SET 1", "INSTRUMENT_CONTROL_PANEL_SET 0", "ELECTRICAL_GENERATOR_1_SET 2",
                 "ELECTRICAL_IDG_1_DISCONNECT_SET 1", "ELECTRICAL_CAB_UTIL_SET 1" },
-                PressAll(oRig, lCmds));
+                oRig.PressEach(4, lCmds, maInputs));
 
             oRig.CylaRix.ReceiveIFlyData(new IFlyData
             {
@@ -174,14 +148,14 @@ namespace VelneRex.Tests.FwdOver
                 BAT_DISCHARGE_Light_Status = 1, ELEC_LED_TEXT = System.Text.Encoding.ASCII.GetBytes(" 12".PadRight(24)),
                 Air_Temperature_Pointer_Status = 85, Duct_Pressure_Pointer_Status = new double[] { 40, 20 }
             });
-            List<string> lLines = Printed(oRig);
+            List<string> lLines = oRig.Quiet();
             Assert.True(Lit(lLines, "DV3", true, 9, 39, 41, 44, 57) && Lit(lLines, "MB", true, 2, 17));
             Assert.Contains("B4 MB displays 1=2 2=1 3=_ 4=_ 5=_ 6=_ 7=_ 8=_ brightness 8", lLines);
             Assert.Contains("B4 SRV servo 6 = 128 speed 0", lLines);
             Assert.Contains("B4 SRV servo 8 = 128 speed 0", lLines);
 
             oRig.CylaRix.ReceiveIFlyData(null);
-            Assert.True(Lit(Printed(oRig), "DV3", false, 9, 39, 41, 44, 57));
+            Assert.True(Lit(oRig.Quiet(), "DV3", false, 9, 39, 41, 44, 57));
         }
     }
 }
