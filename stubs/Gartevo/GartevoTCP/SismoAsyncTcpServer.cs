@@ -1,8 +1,8 @@
 // Stand-in for the maker's TCP library: the async TCP server that the CDU uses.
 // Text is UTF-8 both ways. Server to client: each message is written as it is, with nothing added
 // (the CDU's messages are fields that each end with '#'). Client to server: ClientMessageReceived gets
-// the received text in whole "<field>#<field>#" pairs, one or more per event; a part pair waits in
-// the client's buffer until the rest arrives.
+// the received text one whole "<field>#<field>#" pair per event, so a pair its handler refuses does not
+// take the pairs after it along; a part pair waits in the client's buffer until the rest arrives.
 
 using System;
 using System.Collections.Generic;
@@ -36,7 +36,7 @@ namespace GartevoTCP
         public event EventHandler<string> ClientConnected;
         /// <summary>Raised when a client has gone; the argument is its IP.</summary>
         public event EventHandler<string> ClientDisconnected;
-        /// <summary>Raised with text made of whole "field#field#" pairs from a client.</summary>
+        /// <summary>Raised with each whole "field#field#" pair from a client.</summary>
         public event EventHandler<string> ClientMessageReceived;
         #endregion
 
@@ -124,10 +124,9 @@ namespace GartevoTCP
                 while ((iRead = await oClient.moStream.ReadAsync(abBuffer, 0, abBuffer.Length, oToken)) > 0)
                 {
                     sbPending.Append(acBuffer, 0, oDecoder.GetChars(abBuffer, 0, iRead, acBuffer, 0));
-                    string sPairs = TakeWholePairs(sbPending);
-                    if (sPairs.Length > 0)
+                    foreach (string sPair in TakeWholePairs(sbPending))
                     {
-                        Raise(ClientMessageReceived, sPairs);
+                        Raise(ClientMessageReceived, sPair);
                     }
                 }
             }
@@ -144,22 +143,23 @@ namespace GartevoTCP
         }
 
         /// <summary>
-        /// Removes and returns the text up to the last '#' that closes a "field#field#" pair.
+        /// Removes and returns each whole "field#field#" pair at the start of the buffer.
         /// </summary>
-        private static string TakeWholePairs(StringBuilder sbPending)
+        private static List<string> TakeWholePairs(StringBuilder sbPending)
         {
-            int iEnd = 0;
+            List<string> lPairs = new List<string>();
+            int iStart = 0;
             int iHashes = 0;
             for (int i = 0; i < sbPending.Length; i++)
             {
                 if (sbPending[i] == '#' && ++iHashes % 2 == 0)
                 {
-                    iEnd = i + 1;
+                    lPairs.Add(sbPending.ToString(iStart, i + 1 - iStart));
+                    iStart = i + 1;
                 }
             }
-            string sPairs = sbPending.ToString(0, iEnd);
-            sbPending.Remove(0, iEnd);
-            return sPairs;
+            sbPending.Remove(0, iStart);
+            return lPairs;
         }
 
         /// <summary>
