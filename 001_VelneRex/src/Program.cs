@@ -31,6 +31,7 @@ namespace VelneRex
             new Thread(() => { while (Console.ReadLine() != null) { } oStop.Set(); }) { IsBackground = true }.Start();
             oStop.WaitOne();
 
+            oCylaRix.StopTcpServer();
             SimCardsMger.Close();
             return 0;
         }
@@ -59,6 +60,11 @@ namespace VelneRex
             oCylaRix.MotherConnected += (s, e) => Console.WriteLine($"board {e.Den} at {e.IP} connected: {e.Owner}");
             oCylaRix.DaughterConnected += (s, e) => Console.WriteLine($"daughter {e.Den} connected");
             oCylaRix.DaughterDisconnected += (s, e) => Console.WriteLine($"daughter {e.Den} disconnected");
+            if (oCylaRix.GartevoApplication == GartevoApp.XPL)
+            {
+                // a board's connection builds the CDU: its server for CDU clients, then its datarefs
+                oCylaRix.MotherConnected += (s, e) => { oCylaRix.StartTcpServer(); oCylaRix.FindModPlugAndFly(SimModPF.CDU)?.SubscribeXP(); };
+            }
 
             for (int iPort = ModulesCfg.ScanFirstPort; iPort <= ModulesCfg.ScanLastPort; iPort++)
             {

@@ -4,6 +4,7 @@ using GartevoTCP;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using static XPGartevoConnector.ZiboDataRefs;
@@ -187,6 +188,7 @@ namespace VelneRex.Modules.CDU
         /// <summary>
         /// Start TCP server and listen for client connection and messages, subscribing to events messages
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)] // each board's connection may start it at once
         public void StartTcpServer()
         {
             // Evitar doble arranque si ya está corriendo
@@ -220,6 +222,7 @@ namespace VelneRex.Modules.CDU
                 TaskScheduler.Default);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void StopTcpServer()
         {
             // Both fields are read into locals once, so this method works on one consistent server

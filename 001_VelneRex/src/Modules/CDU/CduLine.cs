@@ -82,7 +82,8 @@ namespace VelneRex.Modules.CDU
             // Mode becomes the last mode written, which decides whether the "X" layers are used
             // when the row is rendered.
             Mode = sMode;
-            foreach (char c in sVal)
+            // the value is the whole layer: the columns past its end are blanked
+            foreach (char c in sVal.PadRight(CharList.Count))
             {
                 UpdateChar(sMode, iCharPos, c);
                 iCharPos++;
