@@ -17,6 +17,7 @@ namespace StandIns
             {
                 case "board":
                     return BoardStandIn.Run(args[1..]);
+                case "cdu": return CduStandIn.Run(args[1..]);
                 default:
                     Console.WriteLine("unknown mode: " + args[0]);
                     return 1;
