@@ -51,6 +51,7 @@ namespace VelneRex.Tests.Cdu
             }
             finally
             {
+                oSending.Dispose();
                 SimCardsMger.Close();
                 SimCardsMger.MotherBoardsList.Clear();
                 lBoards.ForEach(item => item.Dispose());
