@@ -22,6 +22,8 @@ namespace StandIns
                 case "fs2020":
                 case "ifly":
                     return SimClientStandIn.Run(args[0], args[1..]);
+                case "cdu":
+                    return CduStandIn.Run(args[1..]);
                 default:
                     Console.WriteLine("unknown mode: " + args[0]);
                     return 1;

@@ -39,6 +39,8 @@ namespace StandIns
         public XPlaneStandIn(int iPort)
         {
             moUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, iPort));
+            // the CDU alone subscribes about a thousand datarefs at once
+            moUdp.Client.ReceiveBufferSize = 4 << 20;
             new Thread(ReceiveLoop) { IsBackground = true }.Start();
         }
 

@@ -51,7 +51,6 @@ namespace VelneRex.Tests.Core
             oCylaRix.FindGauge(SimModPF.MIP, SimModType.FLAPS_INDICATOR).SendServo(100);
             Assert.NotNull(oRig.Next("servo B002-SRV"));
             Assert.True(oCylaRix.IsModEthConnected(SimModPF.CDU));
-            oCylaRix.FindModPlugAndFly(SimModPF.CDU).SubscribeXP();
             oRig.XPlane.Set("laminar/B738/fmc1/Line00_L", "HELLO");
             Assert.NotNull(oRig.Next("cdu 0 HELLO"));
         }
