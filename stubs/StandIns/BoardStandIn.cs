@@ -69,7 +69,10 @@ namespace StandIns
                 else SetDaughter(sOpt, true);
             }
             moUdp = new UdpClient(new IPEndPoint(Address, iClientPort));
-            new Thread(ReceiveLoop) { IsBackground = true }.Start();
+            UdpReceiver.Start(moUdp, (aTel, oFrom) =>
+            {
+                if (aTel.Length >= ConsS.TEL_LENGTH) Received?.Invoke("B" + Number + " " + Decode(aTel));
+            });
         }
 
         #endregion
@@ -133,27 +136,6 @@ namespace StandIns
         #endregion
 
         #region Outputs
-
-        private void ReceiveLoop()
-        {
-            try
-            {
-                while (true)
-                {
-                    IPEndPoint oFrom = new IPEndPoint(IPAddress.Any, 0);
-                    byte[] aTel = moUdp.Receive(ref oFrom);
-                    // a closed socket returns an empty datagram
-                    if (aTel.Length < ConsS.TEL_LENGTH) return;
-                    Received?.Invoke("B" + Number + " " + Decode(aTel));
-                }
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            catch (SocketException)
-            {
-            }
-        }
 
         /// <summary>
         /// One telegram from the program as text: board, then outputs on, display digits with

@@ -8,7 +8,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace StandIns
 {
@@ -35,7 +34,7 @@ namespace StandIns
         {
             moUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             moProgramEp = new IPEndPoint(IPAddress.Loopback, iProgramPort);
-            new Thread(ReceiveLoop) { IsBackground = true }.Start();
+            UdpReceiver.Start(moUdp, (aBytes, oFrom) => Received?.Invoke(Encoding.ASCII.GetString(aBytes)));
         }
 
         #endregion
@@ -46,26 +45,6 @@ namespace StandIns
         {
             byte[] aBytes = Encoding.ASCII.GetBytes(sLine);
             moUdp.Send(aBytes, aBytes.Length, moProgramEp);
-        }
-
-        private void ReceiveLoop()
-        {
-            try
-            {
-                while (true)
-                {
-                    IPEndPoint oFrom = new IPEndPoint(IPAddress.Any, 0);
-                    byte[] aBytes = moUdp.Receive(ref oFrom);
-                    if (aBytes.Length == 0) return;
-                    Received?.Invoke(Encoding.ASCII.GetString(aBytes));
-                }
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            catch (SocketException)
-            {
-            }
         }
 
         public void Dispose()

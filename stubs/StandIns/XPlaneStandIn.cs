@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace StandIns
 {
@@ -41,7 +40,7 @@ namespace StandIns
             moUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, iPort));
             // the CDU alone subscribes about a thousand datarefs at once
             moUdp.Client.ReceiveBufferSize = 4 << 20;
-            new Thread(ReceiveLoop) { IsBackground = true }.Start();
+            UdpReceiver.Start(moUdp, OnTelegram);
         }
 
         #endregion
@@ -97,51 +96,37 @@ namespace StandIns
             moUdp.Send(aTel, aTel.Length, oClient);
         }
 
-        private void ReceiveLoop()
+        private void OnTelegram(byte[] aTel, IPEndPoint oFrom)
         {
-            try
+            if (aTel.Length < 5) return;
+            string sHead = Encoding.ASCII.GetString(aTel, 0, 4);
+            if (sHead == "RREF")
             {
-                while (true)
+                int iFreq = BitConverter.ToInt32(aTel, 5);
+                int iIndex = BitConverter.ToInt32(aTel, 9);
+                string sDataRef = Encoding.ASCII.GetString(aTel, 13, aTel.Length - 13).TrimEnd('\0');
+                lock (moLock)
                 {
-                    IPEndPoint oFrom = new IPEndPoint(IPAddress.Any, 0);
-                    byte[] aTel = moUdp.Receive(ref oFrom);
-                    if (aTel.Length < 5) return;
-                    string sHead = Encoding.ASCII.GetString(aTel, 0, 4);
-                    if (sHead == "RREF")
+                    if (iFreq == 0) mdSubscriptions.Remove((oFrom, iIndex));
+                    else
                     {
-                        int iFreq = BitConverter.ToInt32(aTel, 5);
-                        int iIndex = BitConverter.ToInt32(aTel, 9);
-                        string sDataRef = Encoding.ASCII.GetString(aTel, 13, aTel.Length - 13).TrimEnd('\0');
-                        lock (moLock)
-                        {
-                            if (iFreq == 0) mdSubscriptions.Remove((oFrom, iIndex));
-                            else
-                            {
-                                mdSubscriptions[(oFrom, iIndex)] = sDataRef;
-                                Reply(oFrom, iIndex, Value(sDataRef));
-                            }
-                        }
-                    }
-                    else if (sHead == "CMND")
-                    {
-                        string sCmd = Encoding.ASCII.GetString(aTel, 5, aTel.Length - 5);
-                        string sKind = sCmd.EndsWith("/begin") ? "begin" : sCmd.EndsWith("/end") ? "end" : "command";
-                        Received?.Invoke(sKind + " " + (sKind == "command" ? sCmd : sCmd.Substring(0, sCmd.LastIndexOf('/'))));
-                    }
-                    else if (sHead == "DREF")
-                    {
-                        float fVal = BitConverter.ToSingle(aTel, 5);
-                        string sDataRef = Encoding.ASCII.GetString(aTel, 9, aTel.Length - 9).TrimEnd('\0');
-                        Received?.Invoke("write " + sDataRef + " = " + fVal.ToString(CultureInfo.InvariantCulture));
-                        Set(sDataRef, fVal);
+                        mdSubscriptions[(oFrom, iIndex)] = sDataRef;
+                        Reply(oFrom, iIndex, Value(sDataRef));
                     }
                 }
             }
-            catch (ObjectDisposedException)
+            else if (sHead == "CMND")
             {
+                string sCmd = Encoding.ASCII.GetString(aTel, 5, aTel.Length - 5);
+                string sKind = sCmd.EndsWith("/begin") ? "begin" : sCmd.EndsWith("/end") ? "end" : "command";
+                Received?.Invoke(sKind + " " + (sKind == "command" ? sCmd : sCmd.Substring(0, sCmd.LastIndexOf('/'))));
             }
-            catch (SocketException)
+            else if (sHead == "DREF")
             {
+                float fVal = BitConverter.ToSingle(aTel, 5);
+                string sDataRef = Encoding.ASCII.GetString(aTel, 9, aTel.Length - 9).TrimEnd('\0');
+                Received?.Invoke("write " + sDataRef + " = " + fVal.ToString(CultureInfo.InvariantCulture));
+                Set(sDataRef, fVal);
             }
         }
 
