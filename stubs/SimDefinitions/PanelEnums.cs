@@ -60,8 +60,8 @@ namespace SimDefinitions
         ACARS,
         Datalink,
         JACK,
-        ARINC,
-        VHF
+        ARINC = ACARS,
+        VHF = Datalink
     }
 
     /// <summary>

@@ -66,8 +66,8 @@ namespace VelneRex.Modules.Pedestal
 		{
 			return location switch
 			{
-				ModLoc.CAP => 0,
-				ModLoc.FO => 1,
+				ModLoc.Left => 0,
+				ModLoc.Right => 1,
 				_ => -1,
 			};
 		}
@@ -115,11 +115,11 @@ namespace VelneRex.Modules.Pedestal
 			Denomination = "ACP";
 			// Type is set only for captain and first officer; other locations keep whatever the
 			// base assigned.
-			if (oIdcMod.Location == ModLoc.CAP)
+			if (oIdcMod.Location == ModLoc.Left)
 			{
 				Type = SimModType.SC_ACP_CAP;
 			}
-			else if (oIdcMod.Location == ModLoc.FO)
+			else if (oIdcMod.Location == ModLoc.Right)
 			{
 				Type = SimModType.SC_ACP_FO;
 			}
@@ -207,7 +207,7 @@ namespace VelneRex.Modules.Pedestal
 			base.SubscribeXP();
 			switch (Location)
 			{
-			case ModLoc.CAP:
+			case ModLoc.Left:
 			{
 				SubscribeXP(DataRefs.Cockpit2RadiosActuatorsAudioComSelection, 25);
 				SubscribeXP(ZiboDataRefs.B738_comm_audio_sel_com1, 25);
@@ -223,7 +223,7 @@ namespace VelneRex.Modules.Pedestal
 				SubscribeXP(ZiboDataRefs.B738_audio_capt_mic_indicator6, 25);
 				break;
 			}
-			case ModLoc.FO:
+			case ModLoc.Right:
 				SubscribeXP(ZiboDataRefs.B738_comm_fo_audio_sel_com1, 25);
 				SubscribeXP(ZiboDataRefs.B738_comm_fo_audio_sel_com2, 25);
 				SubscribeXP(ZiboDataRefs.B738_comm_fo_audio_sel_nav1, 25);
@@ -250,7 +250,7 @@ namespace VelneRex.Modules.Pedestal
 				}
 				switch (Location)
 				{
-				case ModLoc.CAP:
+				case ModLoc.Left:
 					switch (dataref)
 					{
 					case "laminar/B738/audio/capt/mic_indicator1":
@@ -334,7 +334,7 @@ namespace VelneRex.Modules.Pedestal
 						break;
 					}
 					break;
-				case ModLoc.FO:
+				case ModLoc.Right:
 					switch (dataref)
 					{
 					case "laminar/B738/audio/fo/mic_indicator1":
@@ -576,7 +576,7 @@ namespace VelneRex.Modules.Pedestal
 				}
 				switch (Location)
 				{
-				case ModLoc.CAP:
+				case ModLoc.Left:
 					switch (oPin.ConnectedCompID)
 					{
 					case CompDen.ACP_MIC_VHF1:
@@ -665,7 +665,7 @@ namespace VelneRex.Modules.Pedestal
 						break;
 					}
 					break;
-				case ModLoc.FO:
+				case ModLoc.Right:
 					switch (oPin.ConnectedCompID)
 					{
 					case CompDen.ACP_MIC_VHF1:
@@ -780,19 +780,19 @@ namespace VelneRex.Modules.Pedestal
 					// The other seat's fields are ignored without logging. Only fields not listed
 					// here are logged as not managed.
 					case PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_CAPT_MIC:
-						if (Location == ModLoc.CAP)
+						if (Location == ModLoc.Left)
 							SyncSelectedMicFromPmdg(sVal);
 						break;
 					case PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_FO_MIC:
-						if (Location == ModLoc.FO)
+						if (Location == ModLoc.Right)
 							SyncSelectedMicFromPmdg(sVal);
 						break;
 					case PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_CAPT_RECV:
-						if (Location == ModLoc.CAP)
+						if (Location == ModLoc.Left)
 							SyncReceiverSwitchesFromPmdg(sVal);
 						break;
 					case PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_FO_RECV:
-						if (Location == ModLoc.FO)
+						if (Location == ModLoc.Right)
 							SyncReceiverSwitchesFromPmdg(sVal);
 						break;
 					default:
@@ -825,10 +825,10 @@ namespace VelneRex.Modules.Pedestal
 				EnsureButtonStateLists();
 				switch (Location)
 				{
-					case ModLoc.CAP:
+					case ModLoc.Left:
 						iOpCode = ManageSimCardDigInputFS2020_CAP(oPin, out iVal);
 						break;
-					case ModLoc.FO:
+					case ModLoc.Right:
 						iOpCode = ManageSimCardDigInputFS2020_FO(oPin, out iVal);
 						break;
 				}
@@ -1374,12 +1374,12 @@ namespace VelneRex.Modules.Pedestal
 			}
 			// On power return this seat's mic field is replayed before its receiver field. The
 			// lamps are relit from the supplied values instead of waiting for the next change.
-			if (Location == ModLoc.CAP)
+			if (Location == ModLoc.Left)
 			{
 				ReplayPmdgField(oListVars2, PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_CAPT_MIC);
 				ReplayPmdgField(oListVars2, PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_CAPT_RECV);
 			}
-			else if (Location == ModLoc.FO)
+			else if (Location == ModLoc.Right)
 			{
 				ReplayPmdgField(oListVars2, PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_FO_MIC);
 				ReplayPmdgField(oListVars2, PMDG_NG3_SimVar.PMDG_NG3_DATA_AUDIO_FO_RECV);
