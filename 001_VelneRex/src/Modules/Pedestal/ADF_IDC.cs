@@ -27,11 +27,11 @@ namespace VelneRex.Modules.Pedestal
             Denomination = "ADF";
 
             // Type is left unchanged for locations other than CAP and FO.
-            if (oIdcMod.Location == ModLoc.CAP)
+            if (oIdcMod.Location == ModLoc.Left)
             {
                 Type = SimModType.ADF_CAP;
             }
-            else if (oIdcMod.Location == ModLoc.FO)
+            else if (oIdcMod.Location == ModLoc.Right)
             {
                 Type = SimModType.ADF_FO;
             }
@@ -57,7 +57,7 @@ namespace VelneRex.Modules.Pedestal
             {
                 // True for every 777 module and for any module placed on the captain or first
                 // officer side.
-                return Model == ModModel.PMDG777 || Location == ModLoc.CAP || Location == ModLoc.FO;
+                return Model == ModModel.PMDG777 || Location == ModLoc.Left || Location == ModLoc.Right;
             }
         }
         protected override IFlyPanelCommand TranslateIFlyInput(BoardPin pin, int direction, int position)
@@ -83,7 +83,7 @@ namespace VelneRex.Modules.Pedestal
                     // Both SwOn pins must be present. Manual on wins and gives 2, otherwise auto
                     // on gives 1, and with both off the mode is 0. The side comes from Location,
                     // not from which switch moved.
-                    IFlyPanelCommand oMode = IFlyMapping.Command(Location == ModLoc.CAP ? "FMS_ADF_L_MODE_SET" : "FMS_ADF_R_MODE_SET", oManual.State ? 2 : (oAutoOn.State ? 1 : 0));
+                    IFlyPanelCommand oMode = IFlyMapping.Command(Location == ModLoc.Left ? "FMS_ADF_L_MODE_SET" : "FMS_ADF_R_MODE_SET", oManual.State ? 2 : (oAutoOn.State ? 1 : 0));
                     // This key differs from the "ADF_MODE_L"/"ADF_MODE_R" keys set by MapIFlyInput
                     // for rotary mode selectors.
                     oMode.SelectorKey = "ADF_MODE";
@@ -122,7 +122,7 @@ namespace VelneRex.Modules.Pedestal
             string side =
                 id == CompDen.ADF_AUDIO_Led || id == CompDen.PMDG777_ADF_L || id == CompDen.PMDG777_ADF_L_NUM_100 || id == CompDen.PMDG777_ADF_L_NUM_1 ? "L" :
                 id == CompDen.ADF_AUDIO_Led_RHS || id == CompDen.PMDG777_ADF_R || id == CompDen.PMDG777_ADF_R_NUM_100 || id == CompDen.PMDG777_ADF_R_NUM_1 ? "R" :
-                location == ModLoc.FO ? "R" : location == ModLoc.CAP ? "L" : null;
+                location == ModLoc.Right ? "R" : location == ModLoc.Left ? "L" : null;
             if (side == null)
             {
                 return null;
@@ -185,7 +185,7 @@ namespace VelneRex.Modules.Pedestal
             {
                 // Other models show only this side's ADF. The captain reads index 0 and the first
                 // officer index 1, and the second display is blanked.
-                PutIFlyAdf(Location == ModLoc.CAP ? 0 : 1, CompDen.ADF_STDBYFree_Frequency_3Dig_Disp, snapshot);
+                PutIFlyAdf(Location == ModLoc.Left ? 0 : 1, CompDen.ADF_STDBYFree_Frequency_3Dig_Disp, snapshot);
                 SetExternalDisplay(CompDen.ADF_STDBYFree_Frequency_2Dig_Disp, "      ", 0);
             }
             SetExternalLight(CompDen.ADF_AUDIO_Led, snapshot != null && IFlyMapping.ArrayValue(data.ADF_FLAG, 0) == 1);
@@ -233,8 +233,8 @@ namespace VelneRex.Modules.Pedestal
             if (Model == ModModel.B737NG)
             {
                 AddComp(CompDen.ADF_Com1_PbSw, CompType.Pushbutton, PushbuttonType.TypicalNG);
-                AddComp(CompDen.ADF_Swap_Switch, CompType.Switch3P, SwitchType.Sw3PKnockLf);
-                AddComp(CompDen.ADF_Swap_Switch_RHS, CompType.Switch3P, SwitchType.Sw3PKnockLf);
+                AddComp(CompDen.ADF_Swap_Switch, CompType.Switch3P, SwitchType.SW_3P_NON);
+                AddComp(CompDen.ADF_Swap_Switch_RHS, CompType.Switch3P, SwitchType.SW_3P_NON);
                 AddComp(CompDen.ADF_Freq_1_Encoder, CompType.Encoder, EncoderType.Digital_2Bits);
                 AddComp(CompDen.ADF_Freq_2_Encoder, CompType.Encoder, EncoderType.Digital_2Bits);
                 AddComp(CompDen.ADF_AUDIO_Led, CompType.Led, LedType.Bit_3v3);
@@ -248,7 +248,7 @@ namespace VelneRex.Modules.Pedestal
                 // those IDs with RotarySw type as the left and right mode selectors.
                 AddComp(CompDen.ADF_AUDIO_Led, CompType.RotarySw, RotaryType.FiveSwDigitalBit);
                 AddComp(CompDen.ADF_AUDIO_Led_RHS, CompType.RotarySw, RotaryType.FiveSwDigitalBit);
-                AddComp(CompDen.ADF_TONE_biSwitch, CompType.Switch3P, SwitchType.PMDG777);
+                AddComp(CompDen.ADF_TONE_biSwitch, CompType.Switch3P, SwitchType.SW_3P_NON);
                 AddComp(CompDen.PMDG777_ADF_L_NUM_100, CompType.Encoder, EncoderType.Digital_2Bits);
                 AddComp(CompDen.PMDG777_ADF_L_NUM_1, CompType.Encoder, EncoderType.Digital_2Bits);
                 AddComp(CompDen.PMDG777_ADF_R_NUM_100, CompType.Encoder, EncoderType.Digital_2Bits);
@@ -260,7 +260,7 @@ namespace VelneRex.Modules.Pedestal
             if (Model == ModModel.B737NG)
             {
 
-                if (Location == ModLoc.CAP)
+                if (Location == ModLoc.Left)
                 {
                     // The captain module follows only ADF1 and the first officer module only ADF2.
                     // The 777 module follows both. Other models add nothing here but still reach
@@ -270,7 +270,7 @@ namespace VelneRex.Modules.Pedestal
                     SubscribeXP(DataRefs.sim_cockpit2_radios_actuators_adf1_standby_frequency_hz, 25);
                     SubscribeXP(ZiboDataRefs.B738_toggle_switch_adf_ant1, 25);
                 }
-                else if (Location == ModLoc.FO)
+                else if (Location == ModLoc.Right)
                 {
                     SubscribeXP(DataRefs.Cockpit2RadiosActuatorsAdf2Power, 25);
                     SubscribeXP(DataRefs.Cockpit2RadiosActuatorsAdf2FrequencyHz, 25);
@@ -454,7 +454,7 @@ namespace VelneRex.Modules.Pedestal
                     // also require the X-Plane endpoint.
                     if (moXPConnector?.LocalEP() == null)
                     { return; }
-                    if (Location == ModLoc.CAP)
+                    if (Location == ModLoc.Left)
                     {
                         ManageSimCardDigInputXPCapSide(oPin);
                     }
@@ -556,7 +556,7 @@ namespace VelneRex.Modules.Pedestal
 
             switch (Location) // Returns the corresponding model based 'location'
             {
-                case ModLoc.CAP:
+                case ModLoc.Left:
                     if (value > 0)
                     {
                         Power = 1;
@@ -601,7 +601,7 @@ namespace VelneRex.Modules.Pedestal
                         SetModDisplays(CompDen.ADF_STDBYFree_Frequency_2Dig_Disp, 0f, " ", 0, 0, false);
                     }
                     break;
-                case ModLoc.FO:
+                case ModLoc.Right:
                     if (value > 0)
                     {
                         Power = 1;
@@ -724,10 +724,10 @@ namespace VelneRex.Modules.Pedestal
                 base.ManageSimCardDigInputFS2020(oPin);
                 switch (Location) // Returns the corresponding model based 'location'
                 {
-                    case ModLoc.CAP:
+                    case ModLoc.Left:
                         iEvt = ManageSimCardDigInputFS2020_CAP(oPin, ref iVal);
                         break;
-                    case ModLoc.FO:
+                    case ModLoc.Right:
                         // The first officer module also uses the captain handler. That handler
                         // switches its LEDs on Location, so both sides are covered.
                         iEvt = ManageSimCardDigInputFS2020_CAP(oPin, ref iVal);
@@ -779,7 +779,7 @@ namespace VelneRex.Modules.Pedestal
                     }
                     // The captain lights audio from iVal and antenna from the flag. The first
                     // officer uses the opposite assignment.
-                    if (Location == ModLoc.CAP)
+                    if (Location == ModLoc.Left)
                     {
                         SendDigOut(CompDen.ADF_AUDIO_Led, CompType.Led, iVal);
                         SendDigOut(CompDen.ADF_AUDIO_Led_RHS, CompType.Led, iVal);
@@ -978,7 +978,7 @@ namespace VelneRex.Modules.Pedestal
         {
             // The 777 watches both ADF buses. Other models watch only their own side's bus, and
             // locations other than CAP and FO ignore power changes.
-            PMDG_NG3_SimVar[] aoPowerSources = Model == ModModel.PMDG777 ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF1_Bus_Powered, PMDG_NG3_SimVar.PMDG_NG3_Data_ADF2_Bus_Powered } : Location == ModLoc.CAP ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF1_Bus_Powered } : Location == ModLoc.FO ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF2_Bus_Powered } : null;
+            PMDG_NG3_SimVar[] aoPowerSources = Model == ModModel.PMDG777 ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF1_Bus_Powered, PMDG_NG3_SimVar.PMDG_NG3_Data_ADF2_Bus_Powered } : Location == ModLoc.Left ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF1_Bus_Powered } : Location == ModLoc.Right ? new[] { PMDG_NG3_SimVar.PMDG_NG3_Data_ADF2_Bus_Powered } : null;
             if (aoPowerSources == null || !IsPmdgPowerField(miField, aoPowerSources))
             {
                 return;
