@@ -267,9 +267,9 @@ namespace VelneRex.Modules.Pedestal
                                         else
                                         {
                                             fValue = moXPConnector.GetDataRefVal(DataRefs.Cockpit2RadiosActuatorsNav1FrequencyHz);
-                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN16, fValue, (short)2);
+                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN16, fValue, " ", 5, (short)2);
                                             fValue = moXPConnector.GetDataRefVal(DataRefs.Cockpit2RadiosActuatorsNav1StandbyFrequencyHz);
-                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN17, fValue, (short)2);
+                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN17, fValue, " ", 5, (short)2);
                                         }
                                         break;
                                 }
@@ -301,9 +301,9 @@ namespace VelneRex.Modules.Pedestal
                                         else
                                         {
                                             fValue = moXPConnector.GetDataRefVal(DataRefs.Cockpit2RadiosActuatorsNav2FrequencyHz);
-                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN16, fValue, (short)2);
+                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN16, fValue, " ", 5, (short)2);
                                             fValue = moXPConnector.GetDataRefVal(DataRefs.Cockpit2RadiosActuatorsNav2StandbyFrequencyHz);
-                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN17, fValue, (short)2);
+                                            SetModDisplays(SimDefinitions.CompDen.COMPDEN17, fValue, " ", 5, (short)2);
                                         }
                                         break;
                                 }
@@ -403,7 +403,7 @@ namespace VelneRex.Modules.Pedestal
                         if(Location == ModLoc.LFTPD)
                             iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV1_OUTER_SELECTOR, true);
                         else
-                            iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV2_INNER_SELECTOR, true);
+                            iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV2_OUTER_SELECTOR, true);
                         if (iSignedMovement > 0)
                         {
                             if (DigitsQuantity == 5)
@@ -451,7 +451,7 @@ namespace VelneRex.Modules.Pedestal
                         if(Location == ModLoc.LFTPD)
                             iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV1_INNER_SELECTOR, true);
                         else
-                            iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV2_OUTER_SELECTOR, true);
+                            iSignedMovement = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_NAV2_INNER_SELECTOR, true);
                         if (iSignedMovement > 0)
                         {
                             if (DigitsQuantity == 5)
