@@ -393,9 +393,9 @@ namespace VelneRex.Modules.Pedestal
                         miValue = (uint)(!oPin.State ? 0 : 1);
                         break;
                     case CompDen._CTR_PED_ATC_ROT_SEL:
-                        // Acts only when the pin goes false and its tag yields a valid position;
+                        // Acts only when the pin goes false and its tag 1..5 yields position 0..4;
                         // otherwise no event is raised.
-                        if (!oPin.State && TryGetTaggedRotaryPosition(oPin, 4, out miValue)) iEvt = PMDGEvents.EVT_OH_TRANSPONDER_MODE;
+                        if (!oPin.State && TryGetTaggedRotaryPosition(oPin, 1, 5, -1, out miValue)) iEvt = PMDGEvents.EVT_OH_TRANSPONDER_MODE;
                         break;
                     case CompDen._CTR_PED_ATC_ENC1:
                         // One digit step is applied per call, whatever the size of nDif, and the
