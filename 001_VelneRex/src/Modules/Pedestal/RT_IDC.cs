@@ -518,9 +518,8 @@ namespace VelneRex.Modules.Pedestal
                             break;
                     }
 
-                    // Base handling runs after this panel's own cases for every dataref, including
-                    // those handled above.
-                    base.ReceiveDataFromXplaneServer(dataref, value);
+                    // The VHF base is not called: it writes the COM1/COM2 values to the same two
+                    // displays whichever radio this panel has selected.
                 }
             }
             catch (System.Exception e)
