@@ -997,6 +997,11 @@ namespace VelneRex.Modules.Pedestal
 
         protected override void MapDaughtersOuts02_Backpanel(DigOutputsDaughter oSC)
         {
+            //Third connector: the two panel backlight relays of the pedestal components
+            MapDigIOWithSimCard(oSC, BoardConnID.Mother_Conct_3, 1, SimModType.PED_COMPS, ModLoc.Loc_Unknown, CompDen.C140, 
+                                CompType.CT_Solenoid, CompPinDen.Dig_DataOut, "", "");
+            MapDigIOWithSimCard(oSC, BoardConnID.Mother_Conct_3, 2, SimModType.PED_COMPS, ModLoc.Loc_Unknown, CompDen.C141, 
+                                CompType.CT_Solenoid, CompPinDen.Dig_DataOut, "", "");
         }
 
         /// <summary>
