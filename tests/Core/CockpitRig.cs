@@ -27,8 +27,22 @@ namespace VelneRex.Tests.Core
         /// <summary>
         /// sSim: xplane, fs2020 or ifly; aBoardOptions[i]: the options of board i+1, e.g. "DV3,DY1".
         /// </summary>
-        public CockpitRig(string sSim, params string[] aBoardOptions)
+        public CockpitRig(string sSim, params string[] aBoardOptions) : this(sSim, new string[0], aBoardOptions)
         {
+        }
+
+        /// <summary>
+        /// As above, with config.ini lines "KEY=VALUE" replacing the lines of the same key.
+        /// </summary>
+        public CockpitRig(string sSim, string[] aConfigLines, params string[] aBoardOptions)
+        {
+            string sConfig = Path.Combine(AppContext.BaseDirectory, "config.ini");
+            if (aConfigLines.Length > 0)
+            {
+                var lLines = File.ReadAllLines(sConfig).Where(item => !aConfigLines.Any(line => item.StartsWith(line.Split('=')[0] + "=")));
+                sConfig = Path.Combine(Path.GetTempPath(), "velnerex_rig_" + Environment.ProcessId + ".ini");
+                File.WriteAllLines(sConfig, lLines.Concat(aConfigLines));
+            }
             Boards = Enumerable.Range(1, 5).Select(i => new SimBoard(i, 1100 + i, 1024,
                 (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))).ToArray();
             foreach (SimBoard oBoard in Boards) oBoard.Received += Printed.Add;
@@ -38,7 +52,7 @@ namespace VelneRex.Tests.Core
                 XPlane.Received += s => Printed.Add("XP " + s);
             }
             moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
-            CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, "config.ini"), "Link", "127.0.0.1:" + XPLANE_PORT);
+            CylaRix = Program.Start(sSim, sConfig, "Link", "127.0.0.1:" + XPLANE_PORT);
             for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
             Thread.Sleep(200);
         }
