@@ -15,7 +15,8 @@ namespace VelneRex.Tests.Pedestal
     /// "P61" / "R61" press / release input 61 of the mother ("P1:33" of DV1), "T57,58" one detent up
     /// (T58,57 down), "X path=v" an X-Plane dataref, "F field=v" / "S field=v" a PMDG / SimConnect
     /// value to every pedestal sub-panel, "W field=v" a PMDG power field, "I field=v" ("I f[0]=v")
-    /// an iFly snapshot field, "I-" no snapshot, "A v" the trim pot (pot 0) at v, "=text" a printed line holding text ("=text|1 2" and the words 1 and 2), "!text" none within 0.6 s.
+    /// an iFly snapshot field, "I-" no snapshot, "A v" the trim pot (pot 0) at v, "=text" a line of
+    /// board 3 or a simulator holding text ("=text|1 2": and the words 1 and 2), "!text" none in 0.6 s.
     /// "~" and "@" stand for "sim/cockpit2/radios/actuators/" and "laminar/B738/". PMDG events print
     /// as "PMDG event value", iFly commands as "IFLY command value" (without KEY_COMMAND_).
     /// </summary>
@@ -50,7 +51,7 @@ namespace VelneRex.Tests.Pedestal
                 switch (sStep[0])
                 {
                     case 'P': case 'R': Input(sArg, sStep[0] == 'P'); break;
-                    case 'T': Array.ForEach(new[] { 0, 1, 0, 1 }.Select((i, n) => (sArg.Split(',')[i], n < 2)).ToArray(), item => Input(item.Item1, item.Item2)); break;
+                    case 'T': string[] aAB = sArg.Split(','); Input(aAB[0], true); Input(aAB[1], true); Input(aAB[0], false); Input(aAB[1], false); break;
                     case 'X': moRig.XPlane.Set(aKv[0], float.Parse(aKv[1])); break;
                     case 'F': Array.ForEach(Modules, item => item.ReceivePmdgDataFromFS2020Server(Enum.Parse<PMDG_NG3_SimVar>(aKv[0]), aKv[1])); break;
                     case 'S': Array.ForEach(Modules, item => item.ReceiveSimConnectDataFromFS2020Server(Enum.Parse<SeveralModsSimVar>(aKv[0]), aKv[1])); break;
@@ -92,7 +93,6 @@ namespace VelneRex.Tests.Pedestal
                     && (a.Length == 1 || a[1].Split(' ').All(item => sLine.Split(' ').Contains(item)))) return true;
             return false;
         }
-
 
         public void Dispose() => moRig.Dispose();
     }
