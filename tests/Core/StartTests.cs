@@ -14,6 +14,7 @@ namespace VelneRex.Tests.Core
             Assert.Equal(new[] { SimModPF.MCP, SimModPF.MIP, SimModPF.PEDESTAL, SimModPF.FWD_OVERHEAD, SimModPF.AFT_OVERHEAD }.OrderBy(item => item),
                 lPanels.Select(item => item.Module).OrderBy(item => item));
             Assert.Contains(lPanels.Single(item => item.Module == SimModPF.MCP).ModulesList, item => item.Type == SimModType.Panel);
+            Assert.All(lPanels, item => Assert.True(item.ModulesList.Count > 1, item.Module + " has no sub-panels"));
         }
     }
 }
