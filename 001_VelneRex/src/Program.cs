@@ -67,6 +67,8 @@ namespace VelneRex
             {
                 // a panel takes its X-Plane data once it is built
                 oCylaRix.AddEthMod += (s, e) => oCylaRix.FindModPlugAndFly(e?.Owner ?? SimModPF.NONE)?.SubscribeXP();
+                // a board's connection builds the CDU: its server for CDU clients, then its datarefs
+                oCylaRix.MotherConnected += (s, e) => { oCylaRix.StartTcpServer(); oCylaRix.FindModPlugAndFly(SimModPF.CDU)?.SubscribeXP(); };
             }
 
             for (int iPort = ModulesCfg.ScanFirstPort; iPort <= ModulesCfg.ScanLastPort; iPort++)
@@ -81,12 +83,13 @@ namespace VelneRex
         }
 
         /// <summary>
-        /// The end: in X-Plane mode each panel leaves X-Plane and switches its outputs off; the
-        /// boards are closed.
+        /// The end: in X-Plane mode each panel leaves X-Plane and switches its outputs off; the CDU
+        /// server stops; the boards are closed.
         /// </summary>
         public static void Stop(CylaRix oCylaRix)
         {
             if (oCylaRix.GartevoApplication == GartevoApp.XPL) oCylaRix.PlugFlyModsList.ForEach(item => item.UnSubscribeXP());
+            oCylaRix.StopTcpServer();
             SimCardsMger.Close();
         }
 

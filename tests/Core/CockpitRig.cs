@@ -37,6 +37,22 @@ namespace VelneRex.Tests.Core
         }
 
         /// <summary>
+        /// As above, with config.ini lines "KEY=VALUE" replacing the lines of the same key.
+        /// </summary>
+        public CockpitRig(string sSim, string[] aConfigLines, params string[] aBoardOptions) : this(sSim, "Link", ConfigWith(aConfigLines), aBoardOptions)
+        {
+        }
+
+        private static string ConfigWith(string[] aConfigLines)
+        {
+            string sConfig = Path.Combine(AppContext.BaseDirectory, "config.ini");
+            var lLines = File.ReadAllLines(sConfig).Where(item => !aConfigLines.Any(line => item.StartsWith(line.Split('=')[0] + "=")));
+            sConfig = Path.Combine(Path.GetTempPath(), "velnerex_rig_" + Environment.ProcessId + ".ini");
+            File.WriteAllLines(sConfig, lLines.Concat(aConfigLines));
+            return sConfig;
+        }
+
+        /// <summary>
         /// The same with the application kind sApp (Link, Connector, Albatross) reading sConfig
         /// (a path relative to the test folder, or a full path).
         /// </summary>
