@@ -5,7 +5,8 @@ namespace VelneRex.Tests.Core
     /// <summary>
     /// The simulator links as the start joins them, shown on the MCP (board 1): N1 button IO 5,
     /// A/T arm IO 4, bank angle 25° on input daughter DV1 IO 36; HDG window displays 9-11, V/S lamp 12;
-    /// and on the MIP (board 2): brake pressure servo 2, captain outboard DU brightness pot 0.
+    /// on the MIP (board 2): brake pressure servo 2, captain outboard DU brightness pot 0; on the
+    /// forward overhead (board 4): APU switch START IO 23, momentary: iFly gets its reconnect state 1.
     /// </summary>
     public class LinkTests
     {
@@ -73,6 +74,11 @@ namespace VelneRex.Tests.Core
 
             oRig.Sim.Send("hello");
             Assert.NotNull(oRig.Next("SIM KEY_COMMAND_AUTOMATICFLIGHT_AUTOTHROTTLE_ARM_SET 1 0"));
+
+            oRig.Press(4, 23);
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_ENGAPU_APU_SET 2 0"));
+            oRig.Sim.Send("hello");
+            Assert.NotNull(oRig.Next("SIM KEY_COMMAND_ENGAPU_APU_SET 1 0"));
         }
     }
 }
