@@ -2,8 +2,10 @@ using SimCards;
 using SimDefinitions;
 using SimDefinitions.Events;
 using System;
+using System.Collections.Concurrent;
 using System.Threading;
 using VelneRex.Links;
+using VelneRex.Modules;
 
 namespace VelneRex
 {
@@ -65,8 +67,15 @@ namespace VelneRex
             oCylaRix.DaughterDisconnected += (s, e) => Console.WriteLine($"daughter {e.Den} disconnected");
             if (oCylaRix.GartevoApplication == GartevoApp.XPL)
             {
-                // a panel takes its X-Plane data once it is built
-                oCylaRix.AddEthMod += (s, e) => oCylaRix.FindModPlugAndFly(e?.Owner ?? SimModPF.NONE)?.SubscribeXP();
+                // a panel takes its X-Plane data once its boards, daughters included, are wired and
+                // their inputs read: a quarter second after its mother board's input snapshot or a
+                // daughter's connection, whichever is last (a board sends its telegrams together);
+                // a daughter that comes later subscribes it afresh
+                ConcurrentDictionary<string, Timer> dSubscribe = new ConcurrentDictionary<string, Timer>();
+                Action<string> oSubscribeLater = sOwner => dSubscribe.GetOrAdd(sOwner,
+                    item => new Timer(_ => SubscribeXP(oCylaRix, item))).Change(250, Timeout.Infinite);
+                oCylaRix.DigInputsChanged += (s, e) => { if (e.IsInitialSnapshot) oSubscribeLater(e.Owner); };
+                oCylaRix.DaughterConnected += (s, e) => oSubscribeLater(e.Owner);
                 // a board's connection builds the CDU: its server for CDU clients, then its datarefs
                 oCylaRix.MotherConnected += (s, e) => { oCylaRix.StartTcpServer(); oCylaRix.FindModPlugAndFly(SimModPF.CDU)?.SubscribeXP(); };
             }
@@ -101,6 +110,24 @@ namespace VelneRex
             if (oCylaRix.GartevoApplication == GartevoApp.FS2020) return new Fs2020Link(oCylaRix, iPort);
             if (oCylaRix.GartevoApplication == GartevoApp.IFlyClient) return new IFlyLink(oCylaRix, iPort);
             return null;
+        }
+
+        /// <summary>
+        /// The panel of board owner sOwner leaves X-Plane and subscribes again, so it gets every
+        /// value anew.
+        /// </summary>
+        private static void SubscribeXP(CylaRix oCylaRix, string sOwner)
+        {
+            try
+            {
+                SimMod_PlugAndFly oPanel = oCylaRix.FindModPlugAndFly(Enum.Parse<SimModPF>(sOwner, true));
+                oPanel?.UnSubscribeXP();
+                oPanel?.SubscribeXP();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"ERROR {sOwner} X-Plane subscription: {ex.Message}");
+            }
         }
 
         private static string Arg(string[] args, string sName, string sDefault)

@@ -1,13 +1,15 @@
 // Stand-in for MSFS 2020 with the PMDG 737 and for iFly: the simulator side of the program's text
-// link on loopback. It says "hello" on start and "bye" when its input ends, sends each typed
-// "<name> <value>" line (PMDG or SimConnect variables; iFly snapshot fields, arrays as values
-// separated by commas) and prints each event or command it receives.
+// link on loopback. It says "hello" every second from its start until the program answers and
+// "bye" when its input ends, sends each typed "<name> <value>" line (PMDG or SimConnect
+// variables; iFly snapshot fields, arrays as values separated by commas) and prints each event or
+// command it receives.
 using SimDefinitions;
 using SimDefinitions.IFly;
 using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 
 namespace StandIns
 {
@@ -20,6 +22,8 @@ namespace StandIns
 
         private readonly UdpClient moUdp;
         private readonly IPEndPoint moProgramEp;
+        private volatile bool mbAnswered;
+        private Timer moHello;
 
         /// <summary>
         /// Each line received from the program.
@@ -34,7 +38,11 @@ namespace StandIns
         {
             moUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             moProgramEp = new IPEndPoint(IPAddress.Loopback, iProgramPort);
-            UdpReceiver.Start(moUdp, (aBytes, oFrom) => Received?.Invoke(Encoding.ASCII.GetString(aBytes)));
+            UdpReceiver.Start(moUdp, (aBytes, oFrom) =>
+            {
+                mbAnswered = true;
+                Received?.Invoke(Encoding.ASCII.GetString(aBytes));
+            });
         }
 
         #endregion
@@ -47,8 +55,22 @@ namespace StandIns
             moUdp.Send(aBytes, aBytes.Length, moProgramEp);
         }
 
+        /// <summary>
+        /// Says "hello" every second until the program answers: the program may start later.
+        /// </summary>
+        public void SayHello()
+        {
+            mbAnswered = false;
+            moHello = new Timer(_ =>
+            {
+                if (mbAnswered) moHello?.Dispose();
+                else Send("hello");
+            }, null, 0, 1000);
+        }
+
         public void Dispose()
         {
+            moHello?.Dispose();
             moUdp.Dispose();
         }
 
@@ -60,7 +82,7 @@ namespace StandIns
             int iPort = args.Length > 1 && args[0] == "--port" ? int.Parse(args[1]) : 49300;
             using SimClientStandIn oSim = new SimClientStandIn(iPort);
             oSim.Received += Console.WriteLine;
-            oSim.Send("hello");
+            oSim.SayHello();
             Console.WriteLine($"{sMode} linked to 127.0.0.1:{iPort}; type: <name> <value>");
             string sLine;
             while ((sLine = Console.ReadLine()) != null)

@@ -19,7 +19,7 @@ namespace VelneRex.Tests.Core
     public sealed class CockpitRig : IDisposable
     {
         private const int XPLANE_PORT = 49100;
-        private const int LINK_PORT = 49301;
+        public const int LINK_PORT = 49301;
         private readonly IDisposable moLink;
         private readonly Timer moSending;
 
@@ -56,7 +56,14 @@ namespace VelneRex.Tests.Core
         /// The same with the application kind sApp (Link, Connector, Albatross) reading sConfig
         /// (a path relative to the test folder, or a full path).
         /// </summary>
-        public CockpitRig(string sSim, string sApp, string sConfig, string[] aBoardOptions)
+        public CockpitRig(string sSim, string sApp, string sConfig, string[] aBoardOptions) : this(sSim, sApp, sConfig, aBoardOptions, null)
+        {
+        }
+
+        /// <summary>
+        /// The same with X-Plane holding the values aXplaneValues before the program starts.
+        /// </summary>
+        public CockpitRig(string sSim, string sApp, string sConfig, string[] aBoardOptions, (string sDataRef, float fVal)[] aXplaneValues)
         {
             Boards = Enumerable.Range(1, 5).Select(i => new SimBoard(i, 1100 + i, 1024,
                 (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))).ToArray();
@@ -65,6 +72,7 @@ namespace VelneRex.Tests.Core
             {
                 XPlane = new XPlaneStandIn(XPLANE_PORT);
                 XPlane.Received += s => Printed.Add("XP " + s);
+                Array.ForEach(aXplaneValues ?? [], item => XPlane.Set(item.sDataRef, item.fVal));
             }
             moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
             CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, sConfig), sApp, "127.0.0.1:" + XPLANE_PORT);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace VelneRex.Tests.Core
@@ -16,17 +17,44 @@ namespace VelneRex.Tests.Core
             using var oRig = new CockpitRig("xplane");
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
             oRig.XPlane.Set("laminar/B738/autopilot/mcp_hdg_dial", 275);
-            Assert.NotNull(oRig.Next("B1 MB displays 1=_ 2=_ 3=_ 4=_ 5=_ 6=_ 7=_ 8=_"));
-            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
-            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 0);
-            Assert.NotNull(oRig.Next("B1 MB displays 9=_ 10=_ 11=_"));
-            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
-            Assert.NotNull(oRig.Next("B1 MB displays 9=5 10=7 11=2"));
-
             oRig.XPlane.Set("laminar/B738/autopilot/n1_status", 1);
-            Assert.NotNull(oRig.Next("B1 MB outputs on: 3"));
+            var lLines = oRig.Quiet();
+            Assert.Contains(lLines, item => item.StartsWith("B1 MB displays 9=5 10=7 11=2"));
+            Assert.Contains(lLines, item => item.StartsWith("B1 MB outputs on: 3"));
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 0);
+            lLines = oRig.Quiet();
+            Assert.Contains(lLines, item => item.StartsWith("B1 MB displays 9=_ 10=_ 11=_"));
+            Assert.Equal("B1 MB outputs on: none", lLines.Last(item => item.StartsWith("B1 MB outputs")));
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            lLines = oRig.Quiet();
+            Assert.Contains(lLines, item => item.StartsWith("B1 MB displays 9=5 10=7 11=2"));
+            // the lamp whose dataref did not change comes back with the battery
+            Assert.Equal("B1 MB outputs on: 3", lLines.Last(item => item.StartsWith("B1 MB outputs")));
             Program.Stop(oRig.CylaRix);
             Assert.NotNull(oRig.Next("B1 MB outputs on: none"));
+        }
+
+        [Fact]
+        public void XPlaneDataReachesThePanelOnceItsBoardsAreWiredAndRead()
+        {
+            using var oRig = new CockpitRig("xplane", "Link", "config.ini", new[] { "", "", "", "DV1,DV2" },
+                new[] { ("laminar/B738/electric/battery_pos", 1f), ("laminar/B738/annunciator/bat_discharge", 1f) });
+            // BAT DISCHARGE on the forward overhead's output daughter DV3, which comes after the start
+            oRig.Quiet();
+            oRig.Boards[3].SetDaughter("DV3", true);
+            Assert.Contains(oRig.Quiet(), item => item.StartsWith("B4 DV3 outputs on:") && (item + " ").Contains(" 39 "));
+        }
+
+        [Fact]
+        public void Fs2020SimulatorStartedFirstIsHeardAndSynchronized()
+        {
+            using var oSim = new StandIns.SimClientStandIn(CockpitRig.LINK_PORT);
+            var lGot = new System.Collections.Concurrent.BlockingCollection<string>();
+            oSim.Received += lGot.Add;
+            oSim.SayHello();
+            using var oRig = new CockpitRig("fs2020");
+            Assert.True(lGot.TryTake(out string sLine, 3000) && sLine == "hello");
+            Assert.True(lGot.TryTake(out sLine, 2000) && sLine == "EVT_MCP_FD_CAPT_SWITCH 1");
         }
 
         [Fact]
@@ -79,6 +107,18 @@ namespace VelneRex.Tests.Core
             Assert.NotNull(oRig.Next("SIM KEY_COMMAND_ENGAPU_APU_SET 2 0"));
             oRig.Sim.Send("hello");
             Assert.NotNull(oRig.Next("SIM KEY_COMMAND_ENGAPU_APU_SET 1 0"));
+        }
+
+        [Fact]
+        public void IFlyGoneBlanksThePanels()
+        {
+            using var oRig = new CockpitRig("ifly");
+            oRig.Sim.Send("hello");
+            oRig.Sim.Send("HDG_100_Status 2\nHDG_10_Status 7\nHDG_1_Status 5\nN1_Switch_Status 1");
+            Assert.NotNull(oRig.Next("B1 MB outputs on: 3"));
+            oRig.Sim.Send("bye");
+            Assert.NotNull(oRig.Next("B1 MB displays 9=_ 10=_ 11=_"));
+            Assert.NotNull(oRig.Next("B1 MB outputs on: none"));
         }
     }
 }

@@ -98,8 +98,12 @@ namespace VelneRex.Links
             lPositions.ForEach(item => SendLine(Format(item)));
         }
 
+        /// <summary>
+        /// The panels blank, as on a null snapshot.
+        /// </summary>
         protected override void OnSimulatorGone()
         {
+            moCylaRix.ReceiveIFlyData(null);
         }
 
         /// <summary>

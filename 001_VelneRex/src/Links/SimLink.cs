@@ -8,8 +8,8 @@ namespace VelneRex.Links
 {
     /// <summary>
     /// A link to a simulator over plain text lines on UDP: the program listens on a loopback port,
-    /// the simulator's side says "hello" when it is there and "bye" when it goes away, and what
-    /// the program sends goes to the address that said hello.
+    /// the simulator's side says "hello" until the program answers "hello" and "bye" when it goes
+    /// away, and what the program sends goes to the address that said hello.
     /// </summary>
     public abstract class SimLink : IDisposable
     {
@@ -58,6 +58,7 @@ namespace VelneRex.Links
                             if (sLine == "hello")
                             {
                                 moSimEp = oFrom;
+                                SendLine("hello");
                                 OnSimulatorConnected();
                             }
                             else if (sLine == "bye")

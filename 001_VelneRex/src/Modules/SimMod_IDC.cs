@@ -986,20 +986,14 @@ namespace VelneRex.Modules
         }
 
         /// <summary>
-        /// Going to zero sends false through SendDigOut, which overwrites the cached states, so a
-        /// later power-up commit does not relight those outputs. A non-zero value does not relight
-        /// them here either, and displays are not touched.
+        /// Going to zero drives the outputs low and keeps their cached states, and power on
+        /// relights them from the cache, as the power commit does for FS2020. Displays are not
+        /// touched.
         /// </summary>
         public override void SetModPowerXP(float value)
         {
             Power = value;
-            if (Power == 0f)
-            {
-                foreach (Component c in FindComponents(CompClass.DigOut))
-                {
-                    SendDigOut(c, false);
-                }
-            }
+            CommitPowerStateFS2020();
             return;
         }       
         /// <summary>
