@@ -173,12 +173,26 @@ namespace VelneRex.Tests.AftOverhead
                 ELT_Light_Status = 1, IRS_ALIGN_Light_Status = new byte[] { 1, 0 }, Slat_Left_Light_Status = 3,
                 ENGINE_CONTROL_Light_Status = new byte[] { 1, 0 }, PASS_OXY_ON_Light_Status = 1, Flight_Recorder_Light_Status = 1,
                 SYS2_LEFT_GEAR_GreenLight_Status = 1, ACP_MIC_Light_Status = new byte[24], IRS_Window_L_2_Status = 5,
-                Oxygen_Pointer_Status = 1000
+                Oxygen_Pointer_Status = 1000, IRS_Window_L_1_Status = 12, IRS_Window_L_3_Status = 4, IRS_Window_L_point_1_Status = 1,
+                IRS_Window_L_6_Status = 3, IRS_Window_R_1_Status = 15, IRS_Window_R_7_Status = 6
             };
             oData.ACP_MIC_Light_Status[16] = 1;
             oRig.CylaRix.ReceiveIFlyData(oData);
+            // the IRS lines on the digits FS2020 uses: left 9-14, right 1-7
             Shows(oRig, true, "MB outputs on: 43", "MB outputs on: 33", "MB outputs on: 9", "MB outputs on: 49", "MB outputs on: 44",
-                "MB outputs on: 45", "MB outputs on: 48", "DV3 outputs on: 11", "MB displays 11=5", "SRV servo 1 = 128");
+                "MB outputs on: 45", "MB outputs on: 48", "DV3 outputs on: 11", "MB displays 9=N", "MB displays 10=5", "MB displays 11=4.",
+                "MB displays 14=3", "MB displays 1=W", "MB displays 7=6", "SRV servo 1 = 128");
+        }
+
+        [Fact]
+        public void XPlane_IrsPositionShowsOnTheWiredDigits()
+        {
+            using var oRig = new CockpitRig("xplane");
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            oRig.XPlane.Set("laminar/B738/irs/gps2_pos", "N4012.3W07345.6");
+            oRig.XPlane.Set("laminar/B738/ns_show", 1);
+            oRig.XPlane.Set("laminar/B738/ew_show", 1);
+            Shows(oRig, true, "MB displays 9=N", "MB displays 14=3", "MB displays 1=W", "MB displays 7=6");
         }
     }
 }

@@ -456,7 +456,10 @@ namespace VelneRex.Modules
         public virtual void SetExternalDisplay(CompDen id, string text, short pointPos = 0)
         {
             Component component = FindComponent(id, CompType.Display);
-            SendPhysicalDisplay(component, text, pointPos, false, false);
+            // One character with point position 1 (a DisplayGroup child, an IRS point digit) goes
+            // as one digit with its point, which the group write never gives a first character.
+            bool bPoint = text?.Length == 1 && pointPos == 1;
+            SendPhysicalDisplay(component, text, pointPos, bPoint, bPoint);
         }
 
         /// <summary>

@@ -143,21 +143,26 @@ namespace VelneRex.Modules.AFT_Over
                 right = "8888888";
             if (!snapshot.HasValue)
             {
-                // The blank strings keep lengths 6 and 7, so the reads of left[1], left[3],
-                // right[2] and right[4] below stay in range.
+                // The blank strings keep lengths 6 and 7, so the reads of every character below
+                // stay in range.
                 left = "      ";
                 right = "       ";
             }
 
             IFlyMapping.DisplayGroup(CompDen.IRS_1, left, display);
             IFlyMapping.DisplayGroup(CompDen.IRS_2, right, display);
-            // Each decimal-point digit is redrawn with the character already placed by the group
-            // call. Its point flag is 1 only when the matching point status is exactly 1, and a
-            // missing snapshot turns every point off.
-            display(CompDen.IRS_2e, left[1].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_L_point_1_Status == 1 ? (short)1 : (short)0);
-            display(CompDen.IRS_2g, left[3].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_L_point_2_Status == 1 ? (short)1 : (short)0);
-            display(CompDen.IRS_4f, right[2].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_R_point_1_Status == 1 ? (short)1 : (short)0);
-            display(CompDen.IRS_4d, right[4].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_R_point_2_Status == 1 ? (short)1 : (short)0);
+            // Each character also goes to its wired digit, where the PMDG handler puts it.
+            for (int i = 0; i < left.Length; i++)
+                display(maIRS_LeftDigits[i], left[i].ToString(), 0);
+            for (int i = 0; i < right.Length; i++)
+                display(maIRS_RightDigits[i], right[i].ToString(), 0);
+            // Each decimal-point digit is redrawn with the character already placed above. Its
+            // point flag is 1 only when the matching point status is exactly 1, and a missing
+            // snapshot turns every point off.
+            display(CompDen.IRS_2e, left[2].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_L_point_1_Status == 1 ? (short)1 : (short)0);
+            display(CompDen.IRS_2g, left[4].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_L_point_2_Status == 1 ? (short)1 : (short)0);
+            display(CompDen.IRS_4f, right[3].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_R_point_1_Status == 1 ? (short)1 : (short)0);
+            display(CompDen.IRS_4d, right[5].ToString(), snapshot.HasValue && snapshot.Value.IRS_Window_R_point_2_Status == 1 ? (short)1 : (short)0);
         }
 
         public static char IrsDigit(byte value)
@@ -216,8 +221,8 @@ namespace VelneRex.Modules.AFT_Over
             this.AddComp(CompDen.MFC_IRS_5_INTENSITY, CompType.Encoder, oEncType);
 
             // The iFly client gets the grouped 6- and 7-digit displays plus single digits. Every
-            // other application gets one display per digit, which the PMDG handlers address
-            // individually.
+            // other application gets one display per digit, which the PMDG handlers, PaintDisplay
+            // and ApplyIFlyDisplays address individually.
             if (this.FatherEthernetMododule.GartevoApplication == GartevoApp.IFlyClient)
             {
                 this.AddComp(CompDen.IRS_1, CompType.Display7Segment, Display7SegType._6DigNoDec);
@@ -344,6 +349,13 @@ namespace VelneRex.Modules.AFT_Over
         private char mcIRS_DisplayLeft_4;
         private char mcIRS_DisplayRight_3;
         private char mcIRS_DisplayRight_5;
+
+        /// <summary>
+        /// The wired digits of the left and right lines, first character first, as the PMDG
+        /// handler writes IRS_DisplayLeft_0-5 and IRS_DisplayRight_0-6.
+        /// </summary>
+        private static readonly CompDen[] maIRS_LeftDigits = { CompDen.IRS_2c, CompDen.IRS_2d, CompDen.IRS_2e, CompDen.IRS_2f, CompDen.IRS_2g, CompDen.IRS_2h };
+        private static readonly CompDen[] maIRS_RightDigits = { CompDen.IRS_4i, CompDen.IRS_4h, CompDen.IRS_4g, CompDen.IRS_4f, CompDen.IRS_4e, CompDen.IRS_4d, CompDen.IRS_4c };
 
         /// <summary>
         /// The show floats gate painting. PaintDisplay draws a line only at 1, and PaintDisplay2
@@ -548,12 +560,16 @@ namespace VelneRex.Modules.AFT_Over
             if (nsShow==1)
             {
                 SetModDisplays(CompDen.IRS_1, cadena, "", 6, 0, false);
+                for (int i = 0; i < cadena.Length && i < maIRS_LeftDigits.Length; i++)
+                    SetModDisplays(maIRS_LeftDigits[i], cadena[i], false);
             
             }
            string cadena2 = EW + LonDeg + LonMin;
             if (ewShow == 1)
             {
                 SetModDisplays(CompDen.IRS_2, cadena2, "", 7, 0, false);
+                for (int i = 0; i < cadena2.Length && i < maIRS_RightDigits.Length; i++)
+                    SetModDisplays(maIRS_RightDigits[i], cadena2[i], false);
 
             }
 
