@@ -89,6 +89,21 @@ namespace VelneRex.Tests.MCP
         }
 
         [Fact]
+        public void XPlaneFollowsTheClosedMcpSwitchesAsOnAndLeavesADroppedAutothrottleOff()
+        {
+            using var oRig = new CockpitRig("xplane");
+            Assert.DoesNotContain(oRig.Quiet(), item => item.StartsWith("XP command laminar/B738/MCP/SW_"));
+            oRig.Press(1, 4);
+            Assert.True(Saw(oRig.Printed, "XP command laminar/B738/MCP/SW_AUTOTHROTTLEARM"));
+            oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 1);
+            oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 0);
+            oRig.Press(1, 4, false);
+            var lLines = oRig.Quiet();
+            Assert.Contains(lLines, item => item.StartsWith("B1 MB outputs on:") && item.EndsWith(" 22"));
+            Assert.DoesNotContain("XP command laminar/B738/MCP/SW_AUTOTHROTTLEARM", lLines);
+        }
+
+        [Fact]
         public void Fs2020TakesInputsSyncsAtStartAndDrivesWindowsLampsSolenoidPowerAndBacklight()
         {
             using var oRig = new CockpitRig("fs2020", "DV1,PWM1");

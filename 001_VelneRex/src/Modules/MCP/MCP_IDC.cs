@@ -754,7 +754,10 @@ namespace VelneRex.Modules.MCP
                         case "laminar/B738/autopilot/autothrottle_arm_pos":
                             #region "ATHRCTL - athrarm"
                             float athrPos = value;
-                            SyncroHW_Switch2P_WithXplane(CompDen.ATHR_ARM, value, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM, true);
+                            // A closed switch is on. While the solenoid is to release it (below),
+                            // the A/T the simulator dropped is not armed again.
+                            if (GetSimCardMB_DigInput(4) || athrPos != 0)
+                                SyncroHW_Switch2P_WithXplane(CompDen.ATHR_ARM, value, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM);
 
                             // The switch is reconciled with the simulator first. The solenoid
                             // pulse follows only when digital input 4 reads false and the
@@ -770,7 +773,7 @@ namespace VelneRex.Modules.MCP
                         case "laminar/B738/autopilot/flight_director_pos":
 
                             #region "FD Switch - LeftFDarm"
-                            SyncroHW_Switch2P_WithXplane(CompDen.Capt_FD, value, ZiboCommands.B738_MCP_SW_FD, true);
+                            SyncroHW_Switch2P_WithXplane(CompDen.Capt_FD, value, ZiboCommands.B738_MCP_SW_FD);
                             #endregion
 
                             break;
@@ -778,7 +781,7 @@ namespace VelneRex.Modules.MCP
                         case "laminar/B738/autopilot/flight_director_fo_pos":
 
                             #region "FD Switch - RightFDarm"
-                            SyncroHW_Switch2P_WithXplane(CompDen.FOff_FD, value, ZiboCommands.B738_MCP_SW_FOFD, true);
+                            SyncroHW_Switch2P_WithXplane(CompDen.FOff_FD, value, ZiboCommands.B738_MCP_SW_FOFD);
                             #endregion
 
                             break;
@@ -786,7 +789,7 @@ namespace VelneRex.Modules.MCP
                         case "laminar/B738/autopilot/disconnect_pos":
 
                             #region "A/P Switch - Dis"
-                            SyncroHW_Switch2P_WithXplane(CompDen.MCP_DisengageBar, value, ZiboCommands.B738_MCP_SW_DIS, true);
+                            SyncroHW_Switch2P_WithXplane(CompDen.MCP_DisengageBar, value, ZiboCommands.B738_MCP_SW_DIS);
                             #endregion
 
                             break;
@@ -868,10 +871,12 @@ namespace VelneRex.Modules.MCP
                                     moXPConnector?.SendCommand(ZiboCommands.B738_MCP_PB_VS);
                                 break;
 
-                            // The disengage bar and both FD switches send their command on every
-                            // state change, not only on one edge.
+                            // The disengage bar and both FD switches, like the A/T switch below,
+                            // send their command only when the simulator position differs from
+                            // the hardware, so the start-up replay of a matching switch sends
+                            // nothing.
                             case CompDen.MCP_DisengageBar:
-                                moXPConnector?.SendCommand(ZiboCommands.B738_MCP_SW_DIS);
+                                SyncroHW_Switch2P_WithXplane(oPin.ConnectedCompID, moXPConnector.GetDataRefVal("laminar/B738/autopilot/disconnect_pos"), ZiboCommands.B738_MCP_SW_DIS);
                                 break;
 
                             #endregion
@@ -885,18 +890,18 @@ namespace VelneRex.Modules.MCP
                                 #region "ATHRCTL - athrarm"
                                 float valueAtArm = moXPConnector.GetDataRefVal("laminar/B738/autopilot/autothrottle_arm_pos");
 
-                                SyncroHW_Switch2P_WithXplane(oPin.ConnectedCompID, valueAtArm, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM, true);
+                                SyncroHW_Switch2P_WithXplane(oPin.ConnectedCompID, valueAtArm, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM);
 
                                 #endregion
 
                                 break;
 
                             case CompDen.Capt_FD:
-                                moXPConnector?.SendCommand(ZiboCommands.B738_MCP_SW_FD);
+                                SyncroHW_Switch2P_WithXplane(oPin.ConnectedCompID, moXPConnector.GetDataRefVal("laminar/B738/autopilot/flight_director_pos"), ZiboCommands.B738_MCP_SW_FD);
                                 break;
 
                             case CompDen.FOff_FD:
-                                moXPConnector?.SendCommand(ZiboCommands.B738_MCP_SW_FOFD);
+                                SyncroHW_Switch2P_WithXplane(oPin.ConnectedCompID, moXPConnector.GetDataRefVal("laminar/B738/autopilot/flight_director_fo_pos"), ZiboCommands.B738_MCP_SW_FOFD);
                                 break;
                             
                             case CompDen.MCP_BankAnglesSelectorSwitch:
