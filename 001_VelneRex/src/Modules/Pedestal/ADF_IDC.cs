@@ -892,8 +892,10 @@ namespace VelneRex.Modules.Pedestal
                 base.ReceiveSimConnectDataFromFS2020Server(iField, sVal);
                 switch (iField)
                 {
-                    case SeveralModsSimVar.ADF_ACTIVE_FREQUENCY:
-                    case SeveralModsSimVar.ADF2_ACTIVE_FREQUENCY:
+                    // Each side takes only its own ADF (Left ADF1, Right ADF2); the other side's
+                    // value goes to the default below.
+                    case SeveralModsSimVar.ADF_ACTIVE_FREQUENCY when Location != ModLoc.Right:
+                    case SeveralModsSimVar.ADF2_ACTIVE_FREQUENCY when Location != ModLoc.Left:
                         if (!TryGetAdfDisplayFrequency(sVal, out string sActiveFrequency, out int iActiveFrequency))
                         {
                             OnLogMessage(this, new FsLogEventArgs(string.Format("{0}: invalid ADF active frequency '{1}'", Type, sVal)));
@@ -903,8 +905,8 @@ namespace VelneRex.Modules.Pedestal
                         SetAdfDisplay(CompDen.ADF_STDBYFree_Frequency_3Dig_Disp, sActiveFrequency);
                         break;
 
-                    case SeveralModsSimVar.ADF_STANDBY_FREQUENCY:
-                    case SeveralModsSimVar.ADF2_STANDBY_FREQUENCY:
+                    case SeveralModsSimVar.ADF_STANDBY_FREQUENCY when Location != ModLoc.Right:
+                    case SeveralModsSimVar.ADF2_STANDBY_FREQUENCY when Location != ModLoc.Left:
                         if (!TryGetAdfDisplayFrequency(sVal, out string sStandbyFrequency, out int iStandbyFrequency))
                         {
                             OnLogMessage(this, new FsLogEventArgs(string.Format("{0}: invalid ADF standby frequency '{1}'", Type, sVal)));

@@ -390,8 +390,10 @@ namespace VelneRex.Modules.Pedestal
                 base.ReceiveSimConnectDataFromFS2020Server(iField, sVal);
                 switch (iField)
                 {
-                    case SeveralModsSimVar.COMACTIVEFREQ1:
-                    case SeveralModsSimVar.COMACTIVEFREQ2:
+                    // Each head takes only its own side (F COM1, G COM2); the other side's value
+                    // goes to the default below.
+                    case SeveralModsSimVar.COMACTIVEFREQ1 when Location != ModLoc.G:
+                    case SeveralModsSimVar.COMACTIVEFREQ2 when Location != ModLoc.F:
                         if (!TryParseFrequencyHz(sVal, out double actFreqHz))
                         {
                             OnLogMessage(this, new FsLogEventArgs(string.Format("{0}: invalid active COM frequency '{1}'", Type, sVal)));
@@ -403,8 +405,8 @@ namespace VelneRex.Modules.Pedestal
                         SetModDisplays(CompDen.DISPLAY_1, FormatComFrequency(miActFreq), "", DigitsQuantity, 0, false);
                         break;
 
-                    case SeveralModsSimVar.COMSTANDBYFREQ1:
-                    case SeveralModsSimVar.COMSTANDBYFREQ2:
+                    case SeveralModsSimVar.COMSTANDBYFREQ1 when Location != ModLoc.G:
+                    case SeveralModsSimVar.COMSTANDBYFREQ2 when Location != ModLoc.F:
                         if (!TryParseFrequencyHz(sVal, out double stbyFreqHz))
                         {
                             OnLogMessage(this, new FsLogEventArgs(string.Format("{0}: invalid standby COM frequency '{1}'", Type, sVal)));
