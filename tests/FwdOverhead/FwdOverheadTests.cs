@@ -165,5 +165,19 @@ namespace VelneRex.Tests.FwdOverhead
             oRig.XPlane.Set("laminar/B738/pressurization/knobs/landing_alt", 12340);
             Assert.NotNull(oRig.Next("B4 MB displays 25=0 26=4 27=3 28=2 29=1"));
         }
+
+        [Fact]
+        public void FreeWiringV1_TheZoneLampsMeetD9()
+        {
+            string sConfig = Path.Combine(Path.GetTempPath(), "fwd_v1_config.ini");
+            File.WriteAllLines(sConfig, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "config.ini"))
+                .Select(item => item.StartsWith("SIMMOD737_FOH=") ? item.Replace(";V3;", ";V1;") : item));
+            using CockpitRig oRig = Rig("xplane", sConfig);
+            oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
+            oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_cont_cab", 1);
+            oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_fwd_cab", 1);
+            oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_aft_cab", 1);
+            Assert.Subset(new HashSet<string>(On(oRig.Quiet(), "MB")), new HashSet<string> { "59", "60", "61" });
+        }
     }
 }

@@ -99,12 +99,12 @@ namespace VelneRex.Modules.FWD_Over
 			currentPinN = 31;
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_IP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x1CF, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_IP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x1CB, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			// Pins I33–I35 are LEDs on module type 63, components 0x200–0x202 in ascending order.
-			// Pin I36 is an LED on module type 57.
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x200, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x201, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x202, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)57, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x1AC, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			// Pins I33–I35 are LEDs on D9 (Sim63, the zone lamps), components 0x200–0x202 in
+			// ascending order. Pin I36 is an LED on Sim57, the D3 place (SimNN = enum value + 12).
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.Sim63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x200, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.Sim63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x201, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.Sim63, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x202, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.D3, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x1AC, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			// Pins I37 and I38 are both switches mapped to component 0x135 on module type 46. Two
 			// connector pins feed the same component.
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)46, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x135, SimDefinitions.CompType.COMP_TYPE_SWITCH, SimDefinitions.CompPinDen.COLUMN_2, "", "");
