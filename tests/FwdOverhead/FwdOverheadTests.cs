@@ -167,7 +167,7 @@ namespace VelneRex.Tests.FwdOverhead
         }
 
         [Fact]
-        public void FreeWiringV1_TheZoneLampsMeetD9()
+        public void FreeWiringV1_TheZoneAndBatDischargeLampsMeetTheirPanels()
         {
             string sConfig = Path.Combine(Path.GetTempPath(), "fwd_v1_config.ini");
             File.WriteAllLines(sConfig, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "config.ini"))
@@ -177,7 +177,8 @@ namespace VelneRex.Tests.FwdOverhead
             oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_cont_cab", 1);
             oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_fwd_cab", 1);
             oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_aft_cab", 1);
-            Assert.Subset(new HashSet<string>(On(oRig.Quiet(), "MB")), new HashSet<string> { "59", "60", "61" });
+            oRig.XPlane.Set("laminar/B738/annunciator/bat_discharge", 1);
+            Assert.Subset(new HashSet<string>(On(oRig.Quiet(), "MB")), new HashSet<string> { "14", "59", "60", "61" });
         }
     }
 }

@@ -40,15 +40,15 @@ namespace VelneRex.Modules.FWD_Over
 			// of counting on, so adding a call to a full run of eight would spill into one of
 			// those gaps.
 			currentPinN = 11;
-			// Pins H11–H17. The module type changes within this block, from BIP to CDIP to type
-			// 52, while the pin count stays continuous.
+			// Pins H11–H17. The module type changes within this block, from BIP to CDIP to the
+			// electrical panel (its BAT DISCHARGE lamp), while the pin count stays continuous.
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_BIP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x16B, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_BIP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x16A, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_CDIP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x181, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_CDIP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x180, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.SIM_MOD_CDIP, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x182, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)52, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x18A, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
-			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, (SimDefinitions.SimModType)52, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x18B, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.ELEC_Mod, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x18A, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
+			MapDigIOWithSimCard(oSC, currentBoardConN, currentPinN++, SimDefinitions.SimModType.ELEC_Mod, SimDefinitions.ModLoc.LOC_NONE, (SimDefinitions.CompDen)0x18B, SimDefinitions.CompType.COMP_TYPE_LED, SimDefinitions.CompPinDen.COLUMN_1, "", "");
 			currentPinN = 21;
 			// Pins H21–H25 drive the SEG7 digit display. The segment components are wired 0x211,
 			// 0x210, 0x20E, 0x20F, 0x20D, so the segment order on the connector is not numeric.
