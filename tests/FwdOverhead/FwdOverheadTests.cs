@@ -40,6 +40,17 @@ namespace VelneRex.Tests.FwdOverhead
         }
 
         /// <summary>
+        /// The X-Plane rig with the forward overhead's V1 release (its free wiring).
+        /// </summary>
+        private static CockpitRig V1Rig()
+        {
+            string sConfig = Path.Combine(Path.GetTempPath(), "fwd_v1_config.ini");
+            File.WriteAllLines(sConfig, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "config.ini"))
+                .Select(item => item.StartsWith("SIMMOD737_FOH=") ? item.Replace(";V3;", ";V1;") : item));
+            return Rig("xplane", sConfig);
+        }
+
+        /// <summary>
         /// The outputs on in board 4's last "sOn outputs on" line.
         /// </summary>
         private static string[] On(List<string> lLines, string sOn)
@@ -150,10 +161,7 @@ namespace VelneRex.Tests.FwdOverhead
         [Fact]
         public void FreeWiringV1_DaughterInputsAndOutputsAndMotherDisplaysMeetTheirSubPanels()
         {
-            string sConfig = Path.Combine(Path.GetTempPath(), "fwd_v1_config.ini");
-            File.WriteAllLines(sConfig, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "config.ini"))
-                .Select(item => item.StartsWith("SIMMOD737_FOH=") ? item.Replace(";V3;", ";V1;") : item));
-            using CockpitRig oRig = Rig("xplane", sConfig);
+            using CockpitRig oRig = V1Rig();
             BlockingCollection<string> lXp = new BlockingCollection<string>();
             oRig.XPlane.Received += lXp.Add;
             Assert.Equal(new[] { "command laminar/B738/toggle_switch/l_pack_dn", "command sim/lights/beacon_lights_toggle" },
@@ -169,10 +177,7 @@ namespace VelneRex.Tests.FwdOverhead
         [Fact]
         public void FreeWiringV1_TheZoneAndBatDischargeLampsMeetTheirPanels()
         {
-            string sConfig = Path.Combine(Path.GetTempPath(), "fwd_v1_config.ini");
-            File.WriteAllLines(sConfig, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "config.ini"))
-                .Select(item => item.StartsWith("SIMMOD737_FOH=") ? item.Replace(";V3;", ";V1;") : item));
-            using CockpitRig oRig = Rig("xplane", sConfig);
+            using CockpitRig oRig = V1Rig();
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
             oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_cont_cab", 1);
             oRig.XPlane.Set("laminar/B738/annunciator/zone_temp_fwd_cab", 1);

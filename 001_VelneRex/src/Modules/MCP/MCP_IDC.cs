@@ -754,17 +754,17 @@ namespace VelneRex.Modules.MCP
                         case "laminar/B738/autopilot/autothrottle_arm_pos":
                             #region "ATHRCTL - athrarm"
                             float athrPos = value;
-                            // A closed switch is on. While the solenoid is to release it (below),
-                            // the A/T the simulator dropped is not armed again.
-                            if (GetSimCardMB_DigInput(4) || athrPos != 0)
-                                SyncroHW_Switch2P_WithXplane(CompDen.ATHR_ARM, value, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM);
-
-                            // The switch is reconciled with the simulator first. The solenoid
-                            // pulse follows only when digital input 4 reads false and the
-                            // simulator reports position 0.
+                            // The solenoid pulse goes when digital input 4 reads false and the
+                            // simulator reports position 0. Otherwise the switch (closed is on) is
+                            // reconciled with the simulator, so an A/T the simulator dropped is not
+                            // armed again while the solenoid releases the switch.
                             if (GetSimCardMB_DigInput(4) == false && athrPos == 0)    // send auto release for the solenoid on A/T disconnect
                             {
                                 SendShortCmd(CompDen.MCP_ATHR_Solenoid, CompType.Relay);
+                            }
+                            else
+                            {
+                                SyncroHW_Switch2P_WithXplane(CompDen.ATHR_ARM, value, ZiboCommands.B738_MCP_SW_AUTOTHROTTLEARM);
                             }
                             #endregion
 
