@@ -186,7 +186,7 @@ namespace StandIns
 
         public void Dispose()
         {
-            moUdp.Dispose();
+            moUdp.Client.Dispose();
         }
 
         #endregion

@@ -71,7 +71,7 @@ namespace StandIns
         public void Dispose()
         {
             moHello?.Dispose();
-            moUdp.Dispose();
+            moUdp.Client.Dispose();
         }
 
         /// <summary>

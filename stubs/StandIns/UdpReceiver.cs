@@ -10,7 +10,9 @@ namespace StandIns
     {
         /// <summary>
         /// Hands each datagram that oUdp receives, with its sender, to oOnTel on a background
-        /// thread, until the socket is closed (an empty datagram or an exception).
+        /// thread, until the socket is closed (an empty datagram or an exception). The owner closes
+        /// oUdp.Client: UdpClient.Dispose drops its socket before it counts as disposed, and a
+        /// Receive in between throws a NullReferenceException on this thread.
         /// </summary>
         public static void Start(UdpClient oUdp, Action<byte[], IPEndPoint> oOnTel)
         {

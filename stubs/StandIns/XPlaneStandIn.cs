@@ -132,7 +132,7 @@ namespace StandIns
 
         public void Dispose()
         {
-            moUdp.Dispose();
+            moUdp.Client.Dispose();
         }
 
         /// <summary>

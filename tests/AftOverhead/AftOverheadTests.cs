@@ -100,17 +100,17 @@ namespace VelneRex.Tests.AftOverhead
                 "EVT_OH_AFT_CABIN_SERVICE_INTERPHONE 1" };
             for (int i = 0; i < Inputs.Length; i++)
             {
-                while (lEvents.TryTake(out _)) { }
+                while (lEvents.TryTake(out _, 300)) { }
                 Press(oRig, Inputs[i]);
                 List<string> lGot = new List<string>();
-                while (lEvents.TryTake(out string sEvt, 300)) lGot.Add(sEvt);
+                while (lEvents.TryTake(out string sEvt, lGot.Count == 0 ? 2000 : 300)) lGot.Add(sEvt);
                 Assert.True(aEvents[i] == null ? lGot.Count == 0 : lGot.Contains(aEvents[i]), Inputs[i] + ": " + string.Join(", ", lGot));
                 Press(oRig, Inputs[i], false);
             }
             // start-up: the IRS mode selectors and the EEC buttons held are sent once
             Press(oRig, "27");
             Press(oRig, "61");
-            while (lEvents.TryTake(out _)) { }
+            while (lEvents.TryTake(out _, 300)) { }
             oRig.CylaRix.SynchronizeDigitalInputsFS2020();
             var lSync = lEvents.ToList();
             Assert.Contains("EVT_MIP_IRS_LEFT 2", lSync);
@@ -162,7 +162,7 @@ namespace VelneRex.Tests.AftOverhead
                 "GENERAL_DOME_LIGHT_SET 0", "GENERAL_PASS_OXYGEN_SET 1", "COMMUNICATION_SERVICE_INTERPHONE_SET 1" };
             for (int i = 0; i < Inputs.Length; i++)
             {
-                while (lCommands.TryTake(out _)) { }
+                while (lCommands.TryTake(out _, 300)) { }
                 Press(oRig, Inputs[i]);
                 Assert.True(lCommands.TryTake(out string sCmd, 2000) && sCmd == aCommands[i], Inputs[i] + ": " + sCmd);
                 Press(oRig, Inputs[i], false);

@@ -65,25 +65,35 @@ namespace VelneRex.Tests.Core
         /// </summary>
         public CockpitRig(string sSim, string sApp, string sConfig, string[] aBoardOptions, (string sDataRef, float fVal)[] aXplaneValues)
         {
-            Boards = Enumerable.Range(1, 5).Select(i => new SimBoard(i, 1100 + i, 1024,
-                (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))).ToArray();
-            foreach (SimBoard oBoard in Boards) oBoard.Received += Printed.Add;
-            if (sSim == "xplane")
+            // a rig that fails to start closes what it opened, so the next test finds its ports free
+            try
             {
-                XPlane = new XPlaneStandIn(XPLANE_PORT);
-                XPlane.Received += s => Printed.Add("XP " + s);
-                Array.ForEach(aXplaneValues ?? [], item => XPlane.Set(item.sDataRef, item.fVal));
+                Boards = new SimBoard[5];
+                for (int i = 1; i <= 5; i++) Boards[i - 1] = new SimBoard(i, 1100 + i, 1024,
+                    (i <= aBoardOptions.Length ? aBoardOptions[i - 1] : "").Split(',', StringSplitOptions.RemoveEmptyEntries));
+                foreach (SimBoard oBoard in Boards) oBoard.Received += Printed.Add;
+                if (sSim == "xplane")
+                {
+                    XPlane = new XPlaneStandIn(XPLANE_PORT);
+                    XPlane.Received += s => Printed.Add("XP " + s);
+                    Array.ForEach(aXplaneValues ?? [], item => XPlane.Set(item.sDataRef, item.fVal));
+                }
+                moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
+                CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, sConfig), sApp, "127.0.0.1:" + XPLANE_PORT);
+                moLink = Program.StartLink(CylaRix, LINK_PORT);
+                if (moLink != null)
+                {
+                    Sim = new SimClientStandIn(LINK_PORT);
+                    Sim.Received += s => Printed.Add("SIM " + s);
+                }
+                for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
+                Thread.Sleep(200);
             }
-            moSending = new Timer(_ => Array.ForEach(Boards, item => item.Send()), null, 0, 50);
-            CylaRix = Program.Start(sSim, Path.Combine(AppContext.BaseDirectory, sConfig), sApp, "127.0.0.1:" + XPLANE_PORT);
-            moLink = Program.StartLink(CylaRix, LINK_PORT);
-            if (moLink != null)
+            catch
             {
-                Sim = new SimClientStandIn(LINK_PORT);
-                Sim.Received += s => Printed.Add("SIM " + s);
+                Dispose();
+                throw;
             }
-            for (int i = 0; i < 100 && CylaRix.PlugFlyModsList.Count < 5; i++) Thread.Sleep(50);
-            Thread.Sleep(200);
         }
 
         /// <summary>
@@ -137,18 +147,23 @@ namespace VelneRex.Tests.Core
         public void Dispose()
         {
             // the boards are closed only once no sending is running
-            using (ManualResetEvent oStopped = new ManualResetEvent(false))
+            try
             {
-                moSending.Dispose(oStopped);
-                oStopped.WaitOne();
+                using (ManualResetEvent oStopped = new ManualResetEvent(false))
+                {
+                    if (moSending?.Dispose(oStopped) == true) oStopped.WaitOne();
+                }
+                moLink?.Dispose();
+                Sim?.Dispose();
+                CylaRix?.Dispose();
+                SimCardsMger.Close();
+                SimCardsMger.MotherBoardsList.Clear();
             }
-            moLink?.Dispose();
-            Sim?.Dispose();
-            CylaRix.Dispose();
-            SimCardsMger.Close();
-            SimCardsMger.MotherBoardsList.Clear();
-            Array.ForEach(Boards, item => item.Dispose());
-            XPlane?.Dispose();
+            finally
+            {
+                Array.ForEach(Boards, item => item?.Dispose());
+                XPlane?.Dispose();
+            }
         }
     }
 }

@@ -15,6 +15,7 @@ namespace VelneRex.Tests.Core
         public void XPlaneBatteryDarkensAndRestoresThePanelAndTheEndSwitchesEverythingOff()
         {
             using var oRig = new CockpitRig("xplane");
+            oRig.Quiet();
             oRig.XPlane.Set("laminar/B738/electric/battery_pos", 1);
             oRig.XPlane.Set("laminar/B738/autopilot/mcp_hdg_dial", 275);
             oRig.XPlane.Set("laminar/B738/autopilot/n1_status", 1);

@@ -106,10 +106,12 @@ namespace VelneRex.Tests.FwdOverhead
             foreach (Action oStep in new Action[] { () => { oRig.Boards[3].SetPot(0, 1023); oRig.Boards[3].SetPot(2, 1023); oRig.Boards[3].Send(); },
                 oRig.CylaRix.SynchronizeAnalogInputsFS2020 })
             {
+                while (lEvents.TryTake(out _, 300)) { }
                 oStep();
-                Thread.Sleep(500);
-                Assert.Subset(new HashSet<string>(lEvents.TakeWhile(item => lEvents.Count > 0)),
-                    new HashSet<string> { "EVT_OH_CIRCUIT_BREAKERS_BRIGHT 150", "EVT_OH_AIR_COND_CONT_CAB_TEMP 16383" });
+                HashSet<string> lPots = new HashSet<string> { "EVT_OH_CIRCUIT_BREAKERS_BRIGHT 150", "EVT_OH_AIR_COND_CONT_CAB_TEMP 16383" };
+                HashSet<string> lGot = new HashSet<string>();
+                while (!lGot.IsSupersetOf(lPots) && lEvents.TryTake(out string sEvt, 2000)) lGot.Add(sEvt);
+                Assert.Subset(lGot, lPots);
             }
 
             List<PmdgData> lAll = new List<PmdgData>();
@@ -146,7 +148,7 @@ namespace VelneRex.Tests.FwdOverhead
 
             oRig.Boards[3].SetPot(2, 1023);
             oRig.Boards[3].Send();
-            Thread.Sleep(300);
+            Thread.Sleep(1000);
             Assert.Equal(new[] { "GENERAL_CB_BRIGHT_SET 0", "GENERAL_OVHT_PANEL_BRIGHT_SET 0", "AIRSYSTEM_TEMP_SEL_1_SET 7" },
                 Panel(oRig).ReadIFlyAnalogInputs().Select(item => item.Item3.Command.ToString().Replace("KEY_COMMAND_", "") + " " + item.Item3.Value2).Take(3));
 

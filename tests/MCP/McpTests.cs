@@ -82,7 +82,7 @@ namespace VelneRex.Tests.MCP
         {
             using var oRig = new CockpitRig("xplane");
             oRig.Press(1, 4);
-            Thread.Sleep(300);
+            Thread.Sleep(1000);
             oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 1);
             oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 0);
             Assert.True(Saw(oRig.Printed, " 22", "B1 MB outputs on:"));
@@ -95,12 +95,14 @@ namespace VelneRex.Tests.MCP
             Assert.DoesNotContain(oRig.Quiet(), item => item.StartsWith("XP command laminar/B738/MCP/SW_"));
             oRig.Press(1, 4);
             Assert.True(Saw(oRig.Printed, "XP command laminar/B738/MCP/SW_AUTOTHROTTLEARM"));
+            var lXp = new BlockingCollection<string>();
+            oRig.XPlane.Received += lXp.Add;
             oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 1);
             oRig.XPlane.Set("laminar/B738/autopilot/autothrottle_arm_pos", 0);
+            Assert.True(Saw(oRig.Printed, " 22", "B1 MB outputs on:"));
             oRig.Press(1, 4, false);
-            var lLines = oRig.Quiet();
-            Assert.Contains(lLines, item => item.StartsWith("B1 MB outputs on:") && item.EndsWith(" 22"));
-            Assert.DoesNotContain("XP command laminar/B738/MCP/SW_AUTOTHROTTLEARM", lLines);
+            oRig.Quiet();
+            Assert.DoesNotContain("command laminar/B738/MCP/SW_AUTOTHROTTLEARM", lXp);
         }
 
         [Fact]

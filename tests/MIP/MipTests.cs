@@ -183,7 +183,7 @@ namespace VelneRex.Tests.MIP
             Assert.True(Lit(oRig, 26, true, "DV3"));
             oRig.Boards[1].SetPot(0, 1023);
             oRig.Boards[1].Send();
-            System.Threading.Thread.Sleep(200);
+            System.Threading.Thread.Sleep(1000);
             var oMip = (VelneRex.Modules.MIP.MIP)oRig.CylaRix.FindModPlugAndFly(SimModPF.MIP);
             var oFirst = oMip.ReadIFlyAnalogInputs().First();
             Assert.Equal(("NG_ADC1", IFlyCommand.KEY_COMMAND_INSTRUMENT_CAPT_OUTBD_DU_BRIGHTNESS_SET, 20d), (oFirst.Item2, oFirst.Item3.Command, oFirst.Item3.Value2));

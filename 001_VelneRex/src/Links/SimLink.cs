@@ -98,7 +98,9 @@ namespace VelneRex.Links
 
         public void Dispose()
         {
-            moUdp.Dispose();
+            // the socket itself: UdpClient.Dispose drops its socket before it counts as disposed,
+            // and a Receive in between throws a NullReferenceException on the receive thread
+            moUdp.Client.Dispose();
         }
 
         #endregion
