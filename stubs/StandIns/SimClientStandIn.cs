@@ -70,7 +70,11 @@ namespace StandIns
 
         public void Dispose()
         {
-            moHello?.Dispose();
+            // no hello may be under way when the socket closes
+            using (ManualResetEvent oStopped = new ManualResetEvent(false))
+            {
+                if (moHello?.Dispose(oStopped) == true) oStopped.WaitOne();
+            }
             moUdp.Client.Dispose();
         }
 
