@@ -150,7 +150,13 @@ namespace VelneRex.Gauges
 
             // The previous sweep is cancelled after the new one is recorded, so its finally block
             // sees it is no longer current and leaves the new state intact.
-            previous?.Cancel();
+            try
+            {
+                previous?.Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
             ObserveBrakePressureSweep(sweepTask);
         }
 
