@@ -172,7 +172,17 @@ namespace VelneRex.Gauges
 				moBrakePressureSweepTask = sweepTask;
 			}
 
-			previousCancellation?.Cancel();
+			if (previousCancellation != null)
+			{
+				try
+				{
+					previousCancellation.Cancel();
+				}
+				catch (ObjectDisposedException)
+				{
+					// The previous sweep already finished and disposed its own source.
+				}
+			}
 			ObserveBrakePressureSweep(sweepTask);
 		}
 
