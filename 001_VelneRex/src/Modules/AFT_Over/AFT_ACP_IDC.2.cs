@@ -73,6 +73,7 @@ namespace VelneRex.Modules.AFT_Over
 
             AddComp(CompDen.ACP_audio_obs_mic_push1, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_audio_obs_mic_push1
             AddComp(CompDen.ACP_audio_obs_mic_push2, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_audio_obs_mic_push2
+            AddComp(CompDen.ACP_audio_obs_mic_push3, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_audio_obs_mic_push3
             AddComp(CompDen.ACP_com1_audio_sel, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_comm_obs_com1_audio_sel
             AddComp(CompDen.ACP_com2_audio_sel, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_comm_obs_com2_audio_sel
             AddComp(CompDen.ACP_nav1_audio_sel, CompType.Pushbutton, PushbuttonType.Pushbutton); // B738_comm_obs_nav1_audio_sel
