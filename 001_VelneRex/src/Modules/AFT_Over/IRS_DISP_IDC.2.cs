@@ -117,8 +117,8 @@ namespace VelneRex.Modules.AFT_Over
         #region XP
 
         /// <summary>
-        /// Every subscription uses the same rate of 25. The entry datarefs are subscribed, but
-        /// ReceiveDataFromXplaneServer does nothing with them beyond triggering a repaint.
+        /// Every subscription uses the same rate of 25. The entry datarefs are subscribed, but apart
+        /// from the entry length ReceiveDataFromXplaneServer does nothing with them beyond triggering a repaint.
         /// </summary>
         public override void SubscribeXP()
         {
@@ -172,13 +172,13 @@ namespace VelneRex.Modules.AFT_Over
 
         /// <summary>
         /// Splits the packed GPS position string by fixed offsets, so the string needs at least 15
-        /// characters. A shorter one makes Substring throw, and this overload has no catch. For
+        /// characters. A shorter one is ignored and the cached position is kept. For
         /// example, "N4012.3W07345.6" gives NS "N", LatDeg "40", LatMin "123", EW "W", LonDeg "073"
         /// and LonMin "456".
         /// </summary>
         protected override void ReceiveDataFromXplaneServer(string dataref, string value)
         {
-            if (dataref == ZiboDataRefs.B738_irs_gps2_pos)
+            if (dataref == ZiboDataRefs.B738_irs_gps2_pos && value != null && value.Length >= 15)
             {
                 NS = value.Substring(0, 1);
                 LatDeg = value.Substring(1, 2);
@@ -280,6 +280,9 @@ namespace VelneRex.Modules.AFT_Over
                             // compared with the simulator's position and not with a stale one.
                             dsplSel_RotPrevPos = value;
                             SyncroHW_Rotary_WithXplane(CompDen.COMP_SEL, value, ZiboCommands.B738_toggle_switch_irs_dspl_sel_right, ZiboCommands.B738_toggle_switch_irs_dspl_sel_left, SetSimCardVar: true);
+                            break;
+                        case ZiboDataRefs.B738_irs_entry_len:
+                            lastEntryLen = value;
                             break;
                         case ZiboDataRefs.B738_irs_entry0:
 
