@@ -447,6 +447,9 @@ namespace VelneRex.Modules.AFT_Over
                             break;
                         case "laminar/B738/irs_entry[2]":
                             break;  
+                        case "laminar/B738/irs/entry_len":
+                            lastEntryLen = value;
+                            break;
                     }
 
                     // Both paint routines run after every float dataref, including the ignored
