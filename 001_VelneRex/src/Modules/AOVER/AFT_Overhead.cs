@@ -305,6 +305,8 @@ namespace VelneRex.Modules.AOVER
 
             foreach (var gauge_cfg_it in CfgMod.GaugesList)
             {
+                new_gauge = null;
+
                 if (gauge_cfg_it.Type == SimModType.OXY_PRESS_INDICATOR)
                 {
                     //Add Gauge
