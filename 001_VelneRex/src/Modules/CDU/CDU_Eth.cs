@@ -419,8 +419,8 @@ namespace VelneRex.Modules.CDU
        
         /// <summary>
         /// Float datarefs carry the lights and flags. Captain values are stored and forwarded at
-        /// once as "name#value#". First-officer values ending in 2 or _fo are only stored, so they
-        /// reach clients only in the full refresh when a client connects.
+        /// once as "name#value#". First-officer values ending in 2 or _fo are stored and forwarded
+        /// under the same names as the captain values.
         /// </summary>
         protected override void ReceiveDataFromXplaneServer(string dataref, float value)
         {
@@ -458,22 +458,28 @@ namespace VelneRex.Modules.CDU
                     // These first-officer values share the fields used by the captain values
                     // above, so whichever value arrived last is the one a connecting client gets.
                     case "laminar/B738/fmc/fmc_dspy2":
+                        moTcpServer?.SendToAllClients("B738_fmc_fmc_dspy#" + value.ToString() + "#");
                         fmc_dspy = value;                        
                         break;
                     case "laminar/B738/fmc/fmc_fail2":
                         fmc_fail = value;
+                        moTcpServer?.SendToAllClients("B738_fmc_fmc_fail#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_message2":
                         fmc_message = value;
+                        moTcpServer?.SendToAllClients("B738_fmc_fmc_message#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_message_warn2":
                         fmc_message_warm = value;
+                        moTcpServer?.SendToAllClients("B738_fmc_fmc_message_warn#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_offset2":
                         fmc_offset = value;
+                        moTcpServer?.SendToAllClients("B738_fmc_fmc_offset#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/indicators/fmc_exec_lights_fo":
                         fmc_exec_lights = value;
+                        moTcpServer?.SendToAllClients("B738_indicators_fmc_exec_lights#" + value.ToString() + "#");
                         break;
                 }
 
@@ -862,13 +868,14 @@ namespace VelneRex.Modules.CDU
         }
 
         /// <summary>
-        /// Enum.Parse throws on text that is not a CduButs name and is case-sensitive, and nothing
-        /// here catches the exception. A valid name from another group, such as "A", is ignored
-        /// because no case matches it.
+        /// Enum.TryParse is case-sensitive, and text that is not a CduButs name is ignored. A valid
+        /// name from another group, such as "A", is ignored because no case matches it.
         /// </summary>
         private void LeftBarPussed(string sBut)
         {
-            CduButs iBut = (CduButs)Enum.Parse(typeof(CduButs), sBut);
+            CduButs iBut;
+            if (!Enum.TryParse(sBut, out iBut))
+                return;
             switch (iBut)
             {
                 case CduButs.LeftBar1:
@@ -915,7 +922,9 @@ namespace VelneRex.Modules.CDU
 
         private void RightBarPussed(string sBut)
         {
-            CduButs iBut = (CduButs)Enum.Parse(typeof(CduButs), sBut);
+            CduButs iBut;
+            if (!Enum.TryParse(sBut, out iBut))
+                return;
             switch (iBut)
             {
                 case CduButs.RightBar1:
@@ -964,7 +973,9 @@ namespace VelneRex.Modules.CDU
         /// </summary>
         private void BigButtonPussed(string sBut)
         {
-            CduButs iBut = (CduButs)Enum.Parse(typeof(CduButs), sBut);
+            CduButs iBut;
+            if (!Enum.TryParse(sBut, out iBut))
+                return;
             switch (iBut)
             {
                 case CduButs.InitRef:
@@ -1066,7 +1077,9 @@ namespace VelneRex.Modules.CDU
         /// </summary>
         private void KeyPadPussed(string sBut)
         {
-            CduButs iBut = (CduButs)Enum.Parse(typeof(CduButs), sBut);
+            CduButs iBut;
+            if (!Enum.TryParse(sBut, out iBut))
+                return;
             switch (iBut)
             {
                 case CduButs.A:
