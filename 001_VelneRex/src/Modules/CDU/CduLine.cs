@@ -147,7 +147,7 @@ namespace VelneRex.Modules.CDU
                 int iPos;
                 int lHighlight;
                 // With two inverted groups only the first is highlighted. Example: "  AB CD "
-                // gives start 2, length 2, iPos 1 (all inner spaces), diff 5, end 5 - 5 = 0.
+                // gives start 2, length 2, iPos 1 (all inner spaces), diff 5, end 5 - 2 - 1 = 2.
                 if (sLine.Trim().Contains(" "))
                 {
                     //If line have two distinct subline, we highlight only first one
@@ -156,7 +156,7 @@ namespace VelneRex.Modules.CDU
                     iPos = sLine.Where(f => f == ' ').Count();
                     lHighlight = sLine.Substring(0, sLine.IndexOf(' ')).Length;
                     diff = StartSpaceLength + lHighlight + iPos;
-                    EndSpaceLength = sLine.Length - diff;
+                    EndSpaceLength = sLine.Length - lHighlight - iPos;
                 }
                 else
                 {
