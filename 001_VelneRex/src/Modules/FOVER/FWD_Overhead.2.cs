@@ -97,6 +97,9 @@ namespace VelneRex.Modules.FOVER
                     case SimModType.D1:
                         AddIDC_Mod(oIdcCfg, "S7NG-FOH-M-AL-Axx");
                         break;
+                    case SimModType.D2:
+                        AddIDC_Mod(oIdcCfg, "S7NG-FOH-M-AL-Axx");
+                        break;
                     case SimModType.DOOR:
                         AddIDC_Mod(oIdcCfg, "S7NG-FOH-M-AL-Axx");
                         break;
