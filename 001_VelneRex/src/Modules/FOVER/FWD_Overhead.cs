@@ -334,6 +334,7 @@ namespace VelneRex.Modules.FOVER {
         private void AddGauges() {
             Gauges.Gauge_ByServo gauges = null;
             foreach (GaugeCfg oGauge in CfgMod.GaugesList) {
+                gauges = null;
                 switch (oGauge.Type) {
                     case SimDefinitions.SimModType.FUEL_TEMP_Gauge:
 #if (!XP_DISABLE_COMPONENTS)
