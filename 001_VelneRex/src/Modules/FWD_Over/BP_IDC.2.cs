@@ -459,10 +459,10 @@ namespace VelneRex.Modules.FWD_Over
                     // The last argument gives the event value range. The landing-light switches
                     // use 2 and the other lights use 1, matching the values sent in
                     // ManageSimCardDigInputFS2020.
-                    SyncroSC_ToggleSW_2P(CompDen.BP_IDC_Switch_Sw_Left_LandingLight_Retract, PMDGEvents.EVT_OH_EXTLIGHTS_LEFT_LANDING, false, 2);
+                    SyncroSC_ToggleSW_2P(CompDen.BP_IDC_Switch_Sw_Left_LandingLight_Retract, PMDGEvents.EVT_OH_EXTLIGHTS_LEFT_LANDING_RET, false, 2);
                     break;
                 case PMDG_NG3_SimVar.EXT_LIGHTS_LTS_RIGHT_LANDING_RET_POS:
-                    SyncroSC_ToggleSW_2P(CompDen.BP_IDC_Switch_Sw_Right_LandingLight_Retract, PMDGEvents.EVT_OH_EXTLIGHTS_RIGHT_LANDING, false, 2);
+                    SyncroSC_ToggleSW_2P(CompDen.BP_IDC_Switch_Sw_Right_LandingLight_Retract, PMDGEvents.EVT_OH_EXTLIGHTS_RIGHT_LANDING_RET, false, 2);
                     break;
                 case PMDG_NG3_SimVar.EXT_LIGHTS_LTS_LEFT_LANDING_POS:
                     SyncroSC_ToggleSW_2P(CompDen.BP_IDC_Switch_Sw_Left_LandingLight, PMDGEvents.EVT_OH_EXTLIGHTS_LEFT_LANDING, false, 2);
