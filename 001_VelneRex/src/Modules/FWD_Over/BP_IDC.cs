@@ -792,10 +792,10 @@ namespace VelneRex.Modules.FWD_Over
                         // The last argument matches the on value used in
                         // ManageSimCardDigInputFS2020: 2 for landing lights and 1 for the single
                         // lights below.
-                        SyncroSC_ToggleSW_2P(CompDen.LIGHTS_LANDING_RET_LEFT, PMDGEvents.EVT_OH_LIGHTS_L_FIXED, false, 2);
+                        SyncroSC_ToggleSW_2P(CompDen.LIGHTS_LANDING_RET_LEFT, PMDGEvents.EVT_OH_LIGHTS_L_RETRACT, false, 2);
                         break;
                     case SimDefinitions.PMDG_NG3_SimVar.LTS_LandingLtRetractableSw_1:
-                        SyncroSC_ToggleSW_2P(CompDen.LIGHTS_LANDING_RET_RIGHT, PMDGEvents.EVT_OH_LIGHTS_R_FIXED, false, 2);
+                        SyncroSC_ToggleSW_2P(CompDen.LIGHTS_LANDING_RET_RIGHT, PMDGEvents.EVT_OH_LIGHTS_R_RETRACT, false, 2);
                         break;
 
                     case SimDefinitions.PMDG_NG3_SimVar.LTS_LandingLtFixedSw_0:
