@@ -73,7 +73,7 @@ namespace VelneRex.Modules.FWD_Over
             // subscribed here will never reach ReceiveDataFromXplaneServer.
             SubscribeXP(ZiboDataRefs.B738_annunciator_emer_exit, 25);
             SubscribeXP(ZiboDataRefs.B738_annunciator_smoke, 25);
-            SubscribeXP(ZiboDataRefs.B738_switches_right_wiper_pos, 25);
+            SubscribeXP(ZiboDataRefs.B738_switches_cabin_temp_flt_alt, 25);
             SubscribeXP(ZiboDataRefs.B738_switches_right_wiper_pos, 25);
             SubscribeXP(ZiboDataRefs.B738_toggle_switch_seatbelt_sign_pos, 25);
             SubscribeXP(ZiboDataRefs.B738_toggle_switch_no_smoking_pos, 25);
