@@ -123,10 +123,10 @@ namespace VelneRex.Modules.FWD_Over
                     case ZiboDataRefs.B738_toggle_switch_hydro_pumps1_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ENG1", value, ZiboCommands.B738_toggle_switch_hydro_pumps1, true); break;
                     case ZiboDataRefs.B738_toggle_switch_hydro_pumps2_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ENG2", value, ZiboCommands.B738_toggle_switch_hydro_pumps2, true); break;
                     // The simulator's electric pump 1 position syncs the ELEC2 switch using the
-                    // pump 2 command. This is the same cross-wiring as SendXP_Command, so both
+                    // pump 1 command. This is the same cross-wiring as SendXP_Command, so both
                     // must be changed together.
-                    case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps1_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ELEC2", value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps2, true); break;
-                    case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps2_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ELEC1", value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps1, true); break;
+                    case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps1_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ELEC2", value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps1, true); break;
+                    case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps2_pos: Unsubscribe(dataref); SyncroHW_Switch2P_WithXplane("ELEC1", value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps2, true); break;
                 }
                 base.ReceiveDataFromXplaneServer(dataref, value);
             }
