@@ -125,12 +125,12 @@ namespace VelneRex.Modules.FWD_Over
 						case ZiboDataRefs.B738_annunciator_ram_door_open1:
 							if (value > 0.0f)
 								value = 1.0f;
-							this.SendDigOut(CompDen.AIR_CONDITIONING_ANNUN_RAM_DOOR_FAULT_LEFT, CompType.LED, value);
+							this.SendDigOut(CompDen.AIR_CONDITIONAL_INDICATION_LIGHT_RAM_DOOR_OPEN_LEFT, CompType.LED, value);
 							break;
 						case ZiboDataRefs.B738_annunciator_ram_door_open2:
 							if (value > 0.0f)
 								value = 1.0f;
-							this.SendDigOut(CompDen.AIR_CONDITIONING_ANNUN_RAM_DOOR_FAULT_RIGHT, CompType.LED, value);
+							this.SendDigOut(CompDen.AIR_CONDITIONAL_INDICATION_LIGHT_RAM_DOOR_OPEN_RIGHT, CompType.LED, value);
 							break;
 						case ZiboDataRefs.B738_annunciator_wing_body_ovht_right:
 							if (value > 0.0f)
