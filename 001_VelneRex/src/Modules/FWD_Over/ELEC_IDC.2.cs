@@ -166,20 +166,19 @@ namespace VelneRex.Modules.FWD_Over
                             // the switch from here.
                             mbCover = false;
                             break;
-                        // A nonzero reading is shown as its first two digits, with the decimal
-                        // comma removed. For example 12,7 gives "12,", then "12", and 12 is
-                        // displayed. A value of 0 always clears the display.
+                        // A nonzero reading is shown as its first two digits. For example 12.7
+                        // gives "12.", then "12", and 12 is displayed. A value of 0 always
+                        // clears the display.
                         case ZiboDataRefs.B738_dc_amp_value:
                             if (value != 0)
                             {
                                 // Changes of 0.2 or less are ignored to limit display traffic.
                                 if (!ApproximatelyEqualEpsilon(value, dc_amp_value, (float)0.2)){
                                     dc_amp_value = value;
-                                    // This relies on the current culture's ToString output, while
-                                    // parsing uses the invariant culture; the Replace only strips
-                                    // a comma.
-                                    if (value.ToString().Length > 2) sVal = value.ToString().Substring(0, 3);
-                                    else sVal = value.ToString();
+                                    // The text is formatted with the invariant culture, matching
+                                    // the parsing below; the Replace only strips a comma.
+                                    if (value.ToString(CultureInfo.InvariantCulture).Length > 2) sVal = value.ToString(CultureInfo.InvariantCulture).Substring(0, 3);
+                                    else sVal = value.ToString(CultureInfo.InvariantCulture);
                                     sVal = sVal.Replace(",", "");
                                     if (sVal.Length > 2)
                                         sVal = sVal.Substring(0, 2);
@@ -208,7 +207,7 @@ namespace VelneRex.Modules.FWD_Over
                                     if (value.ToString().Length > 2)
                                     {
                                         ssVal = value.ToString().Substring(0, 1);
-                                        sVal = value.ToString().Substring(1, 3);
+                                        sVal = value.ToString().Substring(1, Math.Min(3, value.ToString().Length - 1));
                                         val = float.Parse(ssVal, CultureInfo.InvariantCulture.NumberFormat);
                                         SetModDisplays(CompDen.CompD1_404, val, " ", 1, 0);
                                     }
