@@ -278,8 +278,8 @@ namespace VelneRex.Modules.FWD_Over
 
                                     // Reduces the amp reading to at most two leading characters of
                                     // value.ToString() (current culture). For example, 12.5 gives
-                                    // "12.5", then "12.", then "12", which shows as 12. The comma
-                                    // is removed so a comma-decimal culture gives the same "12".
+                                    // "12.5", then "12.", then "12", which shows as 12. A comma
+                                    // becomes a point, so a comma-decimal culture gives the same digits.
                                     if(value.ToString().Length > 2)
                                     {
                                         strN = value.ToString().Substring(0, 3);
@@ -289,7 +289,7 @@ namespace VelneRex.Modules.FWD_Over
                                         strN = value.ToString();
                                     }
 
-                                    strN = strN.Replace(",", "");
+                                    strN = strN.Replace(",", ".");
 
                                     if (strN.Length > 2)
                                     {
@@ -337,7 +337,7 @@ namespace VelneRex.Modules.FWD_Over
                                     if (value.ToString().Length > 2)
                                     {
                                         strN = value.ToString().Substring(0, 1);
-                                        strDispVal = value.ToString().Substring(1, 3);
+                                        strDispVal = value.ToString().Substring(1, Math.Min(3, value.ToString().Length - 1));
 
                                         mfDispVal = float.Parse(strN, NumberFormatInfo.InvariantInfo);
                                         SetModDisplays(CompDen.ELEC_C_ACMeter_Disp, mfDispVal, " ", 1);
