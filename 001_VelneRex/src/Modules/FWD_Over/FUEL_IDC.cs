@@ -163,24 +163,24 @@ namespace VelneRex.Modules.FWD_Over
             AddComp(CompDen.UI_FUEL_PUMP_CTR_R, CompType.PC_SWITCH2P, SwitchType.IDC_SWITCH_FUEL_PUMP);
             AddComp(CompDen.UI_FUEL_SWITCH_CROSSFEED_L, CompType.PC_ST_FUEL_ROT_SW_3, RotaryType.ROTARY_AXLE_HEIGHT_TYPE_M);
 
-            AddComp(CompDen.UI_LIGHT_VALVE_OPEN_HIGH, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_VALVE_OPEN_INL, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_L_AFT_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_L_FWD_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_R_FWD_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_R_AFT_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_CENTER_L_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_CENTER_R_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_FILTER_BYPASS_L_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_FILTER_BYPASS_R_INL, CompType.PC_LED, LedType.LED_GENERIC_RED);
-            AddComp(CompDen.UI_LIGHT_ENG_VALVE_1_CLOSED_HIGH, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_ENG_VALVE_1_CLOSED_INL, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_1_CLOSED_HIGH, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_1_CLOSED_INL, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_ENG_VALVE_2_CLOSED_HIGH, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_ENG_VALVE_2_CLOSED_INL, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_2_CLOSED_HIGH, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
-            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_2_CLOSED_INL, CompType.PC_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_VALVE_OPEN_HIGH, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_VALVE_OPEN_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_L_AFT_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_L_FWD_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_R_FWD_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_R_AFT_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_CENTER_L_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_LOW_PRESSURE_CENTER_R_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_FILTER_BYPASS_L_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_FILTER_BYPASS_R_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_RED);
+            AddComp(CompDen.UI_LIGHT_ENG_VALVE_1_CLOSED_HIGH, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_ENG_VALVE_1_CLOSED_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_1_CLOSED_HIGH, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_1_CLOSED_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_ENG_VALVE_2_CLOSED_HIGH, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_ENG_VALVE_2_CLOSED_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_2_CLOSED_HIGH, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
+            AddComp(CompDen.UI_LIGHT_SPAR_FLOW_VALVE_2_CLOSED_INL, CompType.PC_DIG_LED, LedType.LED_GENERIC_AMBER);
            
         }
 
