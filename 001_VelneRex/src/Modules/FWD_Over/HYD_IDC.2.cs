@@ -137,10 +137,10 @@ namespace VelneRex.Modules.FWD_Over
                             SyncroHW_Switch2P_WithXplane(CompDen.HYD_PUMP2, value, ZiboCommands.B738_toggle_switch_hydro_pumps2, true);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps1_pos:
-                            SyncroHW_Switch2P_WithXplane(CompDen.HYD_ELE_PUMP2, value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps2, true);
+                            SyncroHW_Switch2P_WithXplane(CompDen.HYD_ELE_PUMP2, value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps1, true);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_electric_hydro_pumps2_pos:
-                            SyncroHW_Switch2P_WithXplane(CompDen.HYD_ELE_PUMP1, value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps1, true);
+                            SyncroHW_Switch2P_WithXplane(CompDen.HYD_ELE_PUMP1, value, ZiboCommands.B738_toggle_switch_electric_hydro_pumps2, true);
                             break;
                         default:
                             break;
