@@ -64,6 +64,11 @@ namespace VelneRex.Tests.FwdOver
                 oRig.XPlane.Set("laminar/B738/annunciator/" + sRef, 1);
                 Assert.True(Lit(oRig.Quiet(), sOn, true, iPin), sRef);
             }
+            // a simulator pump that differs from its switch gets that pump's own toggle
+            while (oXp.TryTake(out _, 300)) { }
+            oRig.XPlane.Set("laminar/B738/toggle_switch/electric_hydro_pumps1_pos", 1);
+            oRig.XPlane.Set("laminar/B738/toggle_switch/electric_hydro_pumps1_pos", 0);
+            Assert.True(oXp.TryTake(out string sPump, 2000) && sPump == "command laminar/B738/toggle_switch/electric_hydro_pumps1", sPump);
             oRig.XPlane.Set("laminar/B738/dc_amp_value", 12);
             Assert.NotNull(oRig.Next("B4 MB displays 1=2 2=1."));
 

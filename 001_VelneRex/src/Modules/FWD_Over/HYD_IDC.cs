@@ -164,15 +164,15 @@ namespace VelneRex.Modules.FWD_Over
                             this.SyncroHW_Switch2P_WithXplane(CompDen.HYD_2_ENG_PUMP, value, ZiboCmds.B738_toggle_switch_hydro_pumps2, true);
                             break;
                         // The electric-pump pairing is crossed here: electric_hydro_pumps1_pos
-                        // drives the HYD_2_ELEC_PUMP switch with the pumps2 command, and
-                        // pumps2_pos drives HYD_1_ELEC_PUMP with the pumps1 command.
+                        // drives the HYD_2_ELEC_PUMP switch with the pumps1 command, and
+                        // pumps2_pos drives HYD_1_ELEC_PUMP with the pumps2 command.
                         // ManageSimCardDigInputXP uses the same pairing, so a change to one must
                         // be made in both.
                         case "laminar/B738/toggle_switch/electric_hydro_pumps1_pos":
-                            this.SyncroHW_Switch2P_WithXplane(CompDen.HYD_2_ELEC_PUMP, value, ZiboCmds.B738_toggle_switch_electric_hydro_pumps2, true);
+                            this.SyncroHW_Switch2P_WithXplane(CompDen.HYD_2_ELEC_PUMP, value, ZiboCmds.B738_toggle_switch_electric_hydro_pumps1, true);
                             break;
                         case "laminar/B738/toggle_switch/electric_hydro_pumps2_pos":
-                            this.SyncroHW_Switch2P_WithXplane(CompDen.HYD_1_ELEC_PUMP, value, ZiboCmds.B738_toggle_switch_electric_hydro_pumps1, true);
+                            this.SyncroHW_Switch2P_WithXplane(CompDen.HYD_1_ELEC_PUMP, value, ZiboCmds.B738_toggle_switch_electric_hydro_pumps2, true);
                             break;
                     }
                     base.ReceiveDataFromXplaneServer(dataref, value);
