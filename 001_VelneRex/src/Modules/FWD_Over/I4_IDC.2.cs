@@ -256,9 +256,9 @@ namespace VelneRex.Modules.FWD_Over
 
                         case ZiboDataRefs.B738_electrical_gpu_pos:
 
-                            // The GPU dataref drives the hardware switch registered as SW_R_GRD,
+                            // The GPU dataref drives the hardware switch registered as SW_GPU_VOLT,
                             // with the GPU up and down commands used for correction.
-                            SyncroHW_Switch3P_WithXplane(CompDen.BAC_X6067_SW_R_GRD, value, ZiboCommands.B738_toggle_switch_gpu_up, ZiboCommands.B738_toggle_switch_gpu_dn, false);
+                            SyncroHW_Switch3P_WithXplane(CompDen.BAC_X6067_SW_GPU_VOLT, value, ZiboCommands.B738_toggle_switch_gpu_up, ZiboCommands.B738_toggle_switch_gpu_dn, false);
                             break;
 
                         case ZiboDataRefs.sim_cockpit2_electrical_cross_tie:
