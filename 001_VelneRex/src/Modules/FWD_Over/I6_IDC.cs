@@ -144,15 +144,10 @@ namespace VelneRex.Modules.FWD_Over
                             if (!Gartevo.gpf.ApproximatelyEqualEpsilon(value, dc_amp_value, 0.2f))
                             {
                                 dc_amp_value = value;
-                                // Keeps the first three characters of the current-culture text,
-                                // removes a comma decimal separator, and then keeps at most two
-                                // characters. For example, "12,5" becomes "12," then "12", so 12
-                                // is shown. Note that a "." separator is not removed: "1.5"
-                                // becomes "1." and parses as 1.
-                                if (value.ToString().Length > 2) sO = value.ToString().Substring(0, 3);
-                                else sO = value.ToString();
-                                sO = sO.Replace(",", "");
-                                if (sO.Length > 2) sO = sO.Substring(0, 2);
+                                // Keeps the whole-number part of the reading, written in the
+                                // invariant culture. For example, 12.5 is shown as 12 and 1.5
+                                // as 1.
+                                sO = ((int)value).ToString(CultureInfo.InvariantCulture);
                                 fDisp = float.Parse(sO, CultureInfo.InvariantCulture.NumberFormat);
                                 DisplaysON("DC_AMPS", fDisp, " ", 2, 1, false);
                             }
@@ -178,9 +173,9 @@ namespace VelneRex.Modules.FWD_Over
                                     // example, "123.4" shows 1 and 23.; with a "," separator,
                                     // "23," may fail to parse under the invariant culture, and the
                                     // exception is then logged. A value of exactly three
-                                    // characters makes Substring(1, 3) throw.
+                                    // characters passes its last two characters to AC_AMPS.
                                     sAmp2 = value.ToString().Substring(0, 1);
-                                    s = value.ToString().Substring(1, 3);
+                                    s = value.ToString().Substring(1, Math.Min(3, value.ToString().Length - 1));
                                     fDisp = float.Parse(sAmp2, CultureInfo.InvariantCulture.NumberFormat);
                                     DisplaysON("AC_AMPS2", fDisp, " ", 1, 0, false);
                                 }
