@@ -754,11 +754,12 @@ namespace VelneRex.Modules.MCP
                     #endregion
 
                     #region Boeing
-                    // No event is set here for the First Officer side. iEvtId stays 0 and the send
-                    // step below skips it.
+                    // Each seat sends its own MINS and BARO event.
                     case CompDen.EFIS_CPT_SW_MINS:
                         if (Location == ModLoc.Capt)
                             iEvtId = PMDGEvents.EVT_EFIS_CPT_MINIMUMS_RADIO_BARO;
+                        else
+                            iEvtId = PMDGEvents.EVT_EFIS_FO_MINIMUMS_RADIO_BARO;
                         // State false sends 0 and State true sends 1.
                         if (!oPin.State)
                             iParam = 0;
@@ -768,6 +769,8 @@ namespace VelneRex.Modules.MCP
                     case CompDen.EFIS_CPT_SW_BARO:
                         if (Location == ModLoc.Capt)
                             iEvtId = PMDGEvents.EVT_EFIS_CPT_BARO_IN_HPA;
+                        else
+                            iEvtId = PMDGEvents.EVT_EFIS_FO_BARO_IN_HPA;
                         // This parameter is the reverse of the MINS switch: State false sends 1
                         // and State true sends 0. The hPa and radio senses of the two levers are
                         // opposite.
@@ -824,7 +827,7 @@ namespace VelneRex.Modules.MCP
 
                 #region Evt Sending
                 // Only cases that picked an event reach the simulator. These are released
-                // pushbuttons, switch and selector changes, and the Captain's MINS and BARO
+                // pushbuttons, switch and selector changes, and the MINS and BARO
                 // switches. Encoder cases send their own event and then clear iEvtId, so nothing
                 // is sent twice.
                 if (iEvtId > 0)
