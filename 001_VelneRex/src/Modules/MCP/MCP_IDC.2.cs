@@ -686,9 +686,9 @@ namespace VelneRex.Modules.MCP
                                 if (oPin.State == false)
                                     moXPConnector?.SendCommand(ZiboCommands.B738_MCP_PB_HDGSEL);
                                 break;
-                            // The X-Plane path matches ALT HLD on MCP_AltHldLight, while the
-                            // FS2020 path matches the push button under MCP_AltHld.
-                            case CompDen.MCP_AltHldLight: ///Push ALT HLD
+                            // The X-Plane path, like the FS2020 path, matches the ALT HLD
+                            // push button under MCP_AltHld.
+                            case CompDen.MCP_AltHld: ///Push ALT HLD
                                 if (oPin.State == false)
                                     moXPConnector?.SendCommand(ZiboCommands.B738_MCP_PB_ALTHLD);
                                 break;
