@@ -305,9 +305,10 @@ namespace VelneRex.Modules.MIP
 
                 // ---------------------------------------------------------------- ET
                 case CompDen.CHRONO_IN_BTN_ET:
-                    // ET toggles the state on both press and release, because this switch is not
-                    // guarded by the pin state. The default branch only catches values outside the
+                    // ET toggles the state on press only, because this switch is guarded by the
+                    // pin state. The default branch only catches values outside the
                     // enum.
+                    if (!oPin.State)
                     switch (Et)
                     {
                         case EtState.Off: Et = EtState.Run; break;
