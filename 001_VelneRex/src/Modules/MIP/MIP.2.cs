@@ -217,6 +217,7 @@ namespace VelneRex.Modules.MIP
 
             foreach (GaugeCfg oGaugeCfg in CfgMod.GaugesList)
             {
+                oGauge = null;
                 switch (oGaugeCfg.Type)
                 {
                     case SimModType.FLAPS_IND:
@@ -232,8 +233,7 @@ namespace VelneRex.Modules.MIP
                             oGauge = new HBP_IndicatorByServo(ServoNo.SERVO2, oGaugeCfg.AllGaugePos, this);
                         break;
                 }
-                // oGauge is declared outside the loop, so an unknown type that follows a known one
-                // adds the previous gauge again.
+                // oGauge is reset for each entry, so an unknown type adds nothing.
                 if (oGauge != null)
                 {
                     AddGauge(oGauge);
