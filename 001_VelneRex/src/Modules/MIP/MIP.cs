@@ -247,6 +247,8 @@ namespace VelneRex.Modules.MIP
 
                     foreach (GaugeCfg oGaugeCfg in CfgMod.GaugesList)
                     {
+                        oGauge = null;
+
                         switch (oGaugeCfg.Type)
                         {
                             case SimModType.Flaps_Indicator:
