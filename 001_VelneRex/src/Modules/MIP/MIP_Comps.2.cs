@@ -216,11 +216,12 @@ namespace VelneRex.Modules.MIP
                 case PMDG_NG3_SimVar.MAIN_annunSTAB_OUT_OF_TRIM:
                     this.SendDigOut(CompDen.STAB_OUT_TRIM, CompType.LED, bVal);
                     break;
-                // The SPEEDBRAKE_ARMED value also drives the BELOW_G_S lamp, and whichever of the
-                // two values arrives last sets that lamp.
+                // The SPEEDBRAKE_ARMED value drives the SPEEDBRK_ARMED lamp.
                 case PMDG_NG3_SimVar.MAIN_annunBELOW_GS_0:
-                case PMDG_NG3_SimVar.MAIN_annunSPEEDBRAKE_ARMED:
                     this.SendDigOut(CompDen.BELOW_G_S, CompType.LED, bVal);
+                    break;
+                case PMDG_NG3_SimVar.MAIN_annunSPEEDBRAKE_ARMED:
+                    this.SendDigOut(CompDen.SPEEDBRK_ARMED, CompType.LED, bVal);
                     break;
                 case PMDG_NG3_SimVar.MAIN_annunBELOW_GS_1:
                     this.SendDigOut(CompDen.BELOW_G_S_2, CompType.LED, bVal);
