@@ -190,6 +190,18 @@ namespace VelneRex.Tests.MIP
         }
 
         /// <summary>
+        /// X-Plane's take-off config annunciator lights the NG panel's lamps.
+        /// </summary>
+        [Fact]
+        public void XPlaneTakeoffConfigLightsTheNgLamps()
+        {
+            using CockpitRig oRig = Rig("xplane", "DV1,DV3,NGMIP");
+            oRig.XPlane.Set(ZiboDataRefs.B738_electric_battery_pos, 1);
+            oRig.XPlane.Set(ZiboDataRefs.B738_annunciator_takeoff_config, 1);
+            Assert.True(Lit(oRig, 26, true, "DV3"));
+        }
+
+        /// <summary>
         /// Both sides get every PMDG variable; each lights only its own lamps.
         /// </summary>
         [Fact]

@@ -280,6 +280,15 @@ namespace VelneRex.Modules.MIP
                     case "laminar/B738/annunciator/speedbrake_extend":
                         SendDigOut(CompDen.DIG_210, CompType.LED2, value);
                         break;
+                    // Take-off config and cabin altitude each light both lamps of their pair.
+                    case "laminar/B738/annunciator/takeoff_config":
+                        SendDigOut(CompDen.DIG_202, CompType.LED2, value);
+                        SendDigOut(CompDen.DIG_211, CompType.LED2, value);
+                        break;
+                    case "laminar/B738/annunciator/cabin_alt":
+                        SendDigOut(CompDen.DIG_203, CompType.LED2, value);
+                        SendDigOut(CompDen.DIG_212, CompType.LED2, value);
+                        break;
                     case "laminar/B738/toggle_switch/ap_discon_test1":
                         break;
                 }
