@@ -109,7 +109,7 @@ namespace VelneRex.Modules.MIP
                         // SYNCHRONIZE IF NEW COVER STATUS && KNOWN SWITCH STATUS
                         if (nws_SW > -1)
                         {
-                            SyncroHW_Switch2P_WithXplane(CompDen.NWS_Switch, nws_SW, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, value, ZiboCommands.B738_button_switch_cover10);
+                            SyncroHW_Switch2P_WithXplane(CompDen.NWS_Switch, nws_SW, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, nws_Cover, ZiboCommands.B738_button_switch_cover10);
                         }
                         break;
 
