@@ -724,6 +724,9 @@ namespace VelneRex.Modules.Pedestal
                 case PMDG_NG3_SimVar.COMM_SelectedMic_0:
                 case PMDG_NG3_SimVar.COMM_SelectedMic_1:
                 case PMDG_NG3_SimVar.COMM_SelectedMic_2:
+                    // Only the selection belonging to this seat drives the mic lamps.
+                    if ((Location == ModLoc.CAP && iField != PMDG_NG3_SimVar.COMM_SelectedMic_0) ||
+                        (Location == ModLoc.FO && iField != PMDG_NG3_SimVar.COMM_SelectedMic_1)) break;
                     // Skipped on the first update, when nothing has been lit yet.
                     if (miSelectedMic != 0) SendDigOut(miSelectedMic, CompType.Led, 0f);
                     switch (sVal)
