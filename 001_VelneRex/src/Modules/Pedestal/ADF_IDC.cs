@@ -809,7 +809,7 @@ namespace VelneRex.Modules.Pedestal
                     break;
                 case CompDen.ADF_Freq_1_Encoder:
                     // Update every encoder change with only 1 SimVar
-                    iAux_1 = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_MCP_ADF_INNER_FREQ_INC);
+                    iAux_1 = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_MCP_ADF_OUTER_FREQ_DEC);
 
                     if (miStbyOutFreq.ToString().EndsWith("0")) // 190-195-200-205-210-215-220                ;1750
                     {
