@@ -464,14 +464,15 @@ namespace VelneRex.Modules.Pedestal
                 base.SetModPowerSC(miField, value);
                 switch (miField)
                 {
-                    // AC bus 1 news always blanks the displays and sets Power to 0, whatever its
-                    // value.
+                    // AC bus 1 news sets Power to its value and blanks the displays when it is
+                    // unpowered.
                     case PMDG_NG3_SimVar.VAR_ELEC_AcBus1Pwrd:
+                        if (value == 0)
                         foreach (var disp in FindComponents(CompClass.Disp7Seg))
                         {
                             SetModDisplaysOFF(disp.ID);
                         }
-                        Power = 0;
+                        Power = value;
                         break;
                     case PMDG_NG3_SimVar.VAR_ELEC_DcBat1Pwrd:
                         Power = value;
