@@ -269,8 +269,8 @@ namespace VelneRex.Modules.Pedestal
                     }
                     break;
                 // Pressing this button sends two events. The awake test event is sent right away,
-                // and the discharge event is sent after the switch. Releasing it sends only the
-                // discharge release.
+                // and the discharge event is sent after the switch. Releasing it sends the awake
+                // test release and the discharge release in the same order.
                 case CompDen.PSBCargoFireTest2:
                     oEvent = PMDGEvents.EVT_OH_FIRE_CARGO_DISCH2;
                     if (oPin.State == false)
@@ -281,11 +281,12 @@ namespace VelneRex.Modules.Pedestal
                     else
                     {
                         uiEvtValue = (uint)PmdgData910.Release;
+                        OnPmdgEvt(this, new PmdgEvtArgs(PMDGEvents.EVT_OH_FIRE_CARGO_AWAKE_TEST2, uiEvtValue));
                     }
                     break;
                 // The three-position switch has two pins, 39Down and 39Up. Closing a pin sends Dn
-                // or Up. Opening 39Up sends Mid. Opening 39Down is cleared to EVT_NULL, so that
-                // edge sends nothing and only the Up pin's release reports the centre position.
+                // or Up. Opening either pin sends Mid, so both edges back to centre report the
+                // centre position.
                 case CompDen.CompPSBRwrSwitch1:
                     oEvent = PMDGEvents.EVT_OH_FIRE_CARGO_ENGINE1_EXT_SWITCH;
                     if (oPin.State == false)
@@ -305,7 +306,7 @@ namespace VelneRex.Modules.Pedestal
                         switch (oPin.ConnectedPinDen)
                         {
                             case CompPinDen._39Down:
-                                oEvent = PMDGEvents.EVT_NULL;
+                                uiEvtValue = (uint)PmdgData636.Mid;
                                 break;
                             case CompPinDen._39Up:
                                 uiEvtValue = (uint)PmdgData636.Mid;
@@ -332,7 +333,7 @@ namespace VelneRex.Modules.Pedestal
                         switch (oPin.ConnectedPinDen)
                         {
                             case CompPinDen._39Down:
-                                oEvent = PMDGEvents.EVT_NULL;
+                                uiEvtValue = (uint)PmdgData636.Mid;
                                 break;
                             case CompPinDen._39Up:
                                 uiEvtValue = (uint)PmdgData636.Mid;
