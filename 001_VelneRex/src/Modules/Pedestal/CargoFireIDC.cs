@@ -109,7 +109,7 @@ namespace VelneRex.Modules.Pedestal
 			// example, 6 gives off and 9 gives on. This method has no location check, unlike
 			// ApplyIFlyData.
 			byte status = data.HasValue ? data.Value.CARGO_FIRE_Discharge_Switch_Status : (byte)0;
-			SetExternalLight(CompDen.SWT_AFT_CargoFireArm,
+			SetExternalLight(CompDen.LED_AFT_CargoFireArm,
 				data.HasValue && ((status >= 2 && status <= 5) || (status >= 8 && status <= 11)));
 		}
 
