@@ -99,7 +99,7 @@ namespace VelneRex.Modules.Pedestal
 
         /// <summary>
         /// Each side subscribes to its selection status datarefs, its own radio's power, and every
-        /// frequency the panel can show. D subscribes to the R-side status datarefs. The shared
+        /// frequency the panel can show. D subscribes to the D-side status datarefs. The shared
         /// datarefs are added by the base class last.
         /// </summary>
         public override void SubscribeXP()
@@ -166,9 +166,9 @@ namespace VelneRex.Modules.Pedestal
                     SubscribeXP(ZiboDataRefs.B738_comm_com3_stdby_freq_kHz, 25);
                     SubscribeXP(ZiboDataRefs.B738_comm_com3_stdby_freq_MHz, 25);
 
-                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_R_vhf_1_status, 25);
-                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_R_vhf_2_status, 25);
-                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_R_vhf_3_status, 25);
+                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_D_vhf_1_status, 25);
+                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_D_vhf_2_status, 25);
+                    SubscribeXP(ZiboDataRefs.B738_comm_rtp_D_vhf_3_status, 25);
 
                     break;
             }
@@ -352,8 +352,8 @@ namespace VelneRex.Modules.Pedestal
                         //------------------------------------------------------
 
                         case ZiboDataRefs.B738_comm_com3_act_freq_MHz:
-                            // On the L and R panels, Com3 is drawn only when another radio than
-                            // the panel's own is selected. The two halves are joined into six
+                            // On the L and R panels, Com3 is drawn only when VHF3 (D) is
+                            // selected. The two halves are joined into six
                             // digits on one display. On the D panel, each half goes to its own
                             // three-digit display.
                             switch (Location)
@@ -362,7 +362,7 @@ namespace VelneRex.Modules.Pedestal
                                 //	VHF1 & VHF2
                                 case ModLoc.LATGRVIDCL:
                                 case ModLoc.LATGRVIDCR:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
                                         // The MHz value is kept in msActkHFreq and always placed
                                         // first in the join. For example, 118 and 25 give "118" +
@@ -396,7 +396,7 @@ namespace VelneRex.Modules.Pedestal
                                 case ModLoc.LATGRVIDCL:
                                 case ModLoc.LATGRVIDCR:
 
-                                    if (SelLoc != Location)
+                                    if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
                                         // The kHz value is kept in msActMHFreq, which is the
                                         // second half of the joined string.
@@ -422,7 +422,7 @@ namespace VelneRex.Modules.Pedestal
                                 //	VHF1 & VHF2
                                 case ModLoc.LATGRVIDCL:
                                 case ModLoc.LATGRVIDCR:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
                                         // Same pattern as the active frequency: the MHz value goes
                                         // to msStbkHFreq and is placed first.
@@ -447,7 +447,7 @@ namespace VelneRex.Modules.Pedestal
                                 //	VHF1 & VHF2
                                 case ModLoc.LATGRVIDCL:
                                 case ModLoc.LATGRVIDCR:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
                                         // The kHz value is kept in msStbMHFreq, which is the
                                         // second half of the joined standby string.
@@ -551,7 +551,7 @@ namespace VelneRex.Modules.Pedestal
                     switch (oPin.ConnectedCompID)
                     {
                         // A false state fills both displays with 8s. The true state redraws from
-                        // the sim for the panel's own Location, not for SelLoc.
+                        // the sim for the selected radio, SelLoc.
                         case CompDen.IDC_ONOFF_SW:
                             if (!oPin.State)
                             {
@@ -560,7 +560,7 @@ namespace VelneRex.Modules.Pedestal
                             }
                             else
                             {
-                                SetModDisplays(Location);
+                                SetModDisplays(SelLoc);
                             }
                             break;
                         case CompDen.IDC_TFR_BTN:
@@ -658,7 +658,7 @@ namespace VelneRex.Modules.Pedestal
                             }
                             else
                             {
-                                SetModDisplays(Location);
+                                SetModDisplays(SelLoc);
                             }
                             break;
 
@@ -754,7 +754,7 @@ namespace VelneRex.Modules.Pedestal
                             }
                             else
                             {
-                                SetModDisplays(Location);
+                                SetModDisplays(SelLoc);
                             }
                             break;
 
@@ -905,6 +905,12 @@ namespace VelneRex.Modules.Pedestal
 
             if (Power == 1)
             {
+                // A panel with another side's radio selected shows that radio.
+                if (SelLoc != Location)
+                {
+                    SetModDisplays(SelLoc);
+                    return;
+                }
                 switch (Location)
                 {
                     case ModLoc.LATGRVIDCL:
