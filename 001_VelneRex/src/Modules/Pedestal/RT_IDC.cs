@@ -258,9 +258,9 @@ namespace VelneRex.Modules.Pedestal
                     SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_com3_stdby_freq_MHz, 25);
 
                     // To detect the radio selection
-                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_R_vhf_1_status, 25);
-                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_R_vhf_2_status, 25);
-                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_R_vhf_3_status, 25);
+                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_D_vhf_1_status, 25);
+                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_D_vhf_2_status, 25);
+                    SubscribeXP(XPGartevoConnector.ZiboDataRefs.B738_comm_rtp_D_vhf_3_status, 25);
                     break;
                 default:
                     break;
@@ -426,7 +426,7 @@ namespace VelneRex.Modules.Pedestal
                             {
                                 case SimDefinitions.ModLoc.RT_CPT_PanelLocation:
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
                                         // A whole float converts with no decimal point, so
                                         // PadLeft(3) yields three digits, and 5 becomes "005".
@@ -448,7 +448,7 @@ namespace VelneRex.Modules.Pedestal
                             {
                                 case SimDefinitions.ModLoc.RT_CPT_PanelLocation:
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
                                         msActMHFreq = value.ToString().PadLeft(3, '0');
                                         SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, msActkHFreq + msActMHFreq, "", 6, 3, false);
@@ -466,7 +466,7 @@ namespace VelneRex.Modules.Pedestal
                             {
                                 case SimDefinitions.ModLoc.RT_CPT_PanelLocation:
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
                                         msStbkHFreq = value.ToString().PadLeft(3, '0');
                                         SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbkHFreq + msStbMHFreq, "", 6, 3, false);
@@ -484,7 +484,7 @@ namespace VelneRex.Modules.Pedestal
                             {
                                 case SimDefinitions.ModLoc.RT_CPT_PanelLocation:
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
-                                    if (SelLoc != Location)
+                                    if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
                                         msStbMHFreq = value.ToString().PadLeft(3, '0');
                                         SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbkHFreq + msStbMHFreq, "", 6, 3, false);
@@ -592,7 +592,7 @@ namespace VelneRex.Modules.Pedestal
                                     SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, 888888.0f, 3, false);
                                 }
                                 else
-                                    SetModDisplays(Location);
+                                    SetModDisplays(SelLoc);
                                 break;
                             case SimDefinitions.CompDen.Encoder1:
                                 if (!oPin.State)
@@ -689,7 +689,7 @@ namespace VelneRex.Modules.Pedestal
                                     SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, 888888.0f, 3, false);
                                 }
                                 else
-                                    SetModDisplays(Location);
+                                    SetModDisplays(SelLoc);
                                 break;
                             case SimDefinitions.CompDen.Encoder1:
                                 if (!oPin.State)
@@ -780,7 +780,7 @@ namespace VelneRex.Modules.Pedestal
                                     SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, 888888.0f, 3, false);
                                 }
                                 else
-                                    SetModDisplays(Location);
+                                    SetModDisplays(SelLoc);
                                 break;
                             case SimDefinitions.CompDen.Encoder1:
                                 if (!oPin.State)
@@ -906,6 +906,12 @@ namespace VelneRex.Modules.Pedestal
             // exactly 1.0 counts as off and takes the else branch.
             if (Power == 1.0f)
             {
+                // A panel with another side's radio selected shows that radio.
+                if (SelLoc != Location)
+                {
+                    SetModDisplays(SelLoc);
+                    return;
+                }
                 switch (Location)
                 {
                     case SimDefinitions.ModLoc.RT_CPT_PanelLocation:
