@@ -58,9 +58,9 @@ namespace VelneRex.Modules.Pedestal
         public SelcalIDC(CylaRix oCylaRix, Aircraft iSimMod, IdcModCfg oIdcMod, string sRef, SimMod_SCEth oFatherEthMod, XPlaneConnector oXPConnector = null) : base(oCylaRix, iSimMod, oIdcMod, sRef, oFatherEthMod, oXPConnector)
         {
             Denomination = "SELCAL";
-            // Reuses the MCP_SPD module type, so code that switches on Type treats this module as
+            // Uses the SELCAL module type, so code that switches on Type treats this module as
             // that type.
-            this.Type = SimModType.MCP_SPD;
+            this.Type = SimModType.SELCAL;
         }   // SELCALIDC/2
 
         #endregion -------------------------------------------------
