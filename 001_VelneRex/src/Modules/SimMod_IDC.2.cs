@@ -1174,7 +1174,10 @@ namespace VelneRex.Modules
                 else
                 {
                     // por SC_PinNumber
-                    iCuHW_RotPos = oHWRot.FindPinON().PinNo;
+                    if (oHWRot.FindPinON() != null)
+                    {
+                        iCuHW_RotPos = oHWRot.FindPinON().PinNo;
+                    }
                 }
 
                 // Sends at most one step per call. The rest of the gap is closed on later updates.
@@ -1979,7 +1982,14 @@ namespace VelneRex.Modules
                     else
                     {
                         // por ComponentPinNumber
-                        iCuHW_RotPos = oComp.FindPinON().PinNo;
+                        if (oComp.FindPinON() != null)
+                        {
+                            iCuHW_RotPos = oComp.FindPinON().PinNo;
+                        }
+                        else
+                        {
+                            okPos = false;
+                        }
                     }
 
                     if (okPos)
@@ -2066,7 +2076,7 @@ namespace VelneRex.Modules
                     {
                         // Steps the caller's copy of the simulator position along with each
                         // command, so the caller sees the position it has commanded.
-                        while (iCuXP_RotPos != iRotPos)
+                        while (iCuXP_RotPos < iRotPos)
                         {
                             moXPConnector?.SendCommand(oIncCmd);
                             iCuXP_RotPos = iCuXP_RotPos + 1;
@@ -2074,7 +2084,7 @@ namespace VelneRex.Modules
                     }
                     else
                     {
-                        while (iCuXP_RotPos != iRotPos)
+                        while (iCuXP_RotPos > iRotPos)
                         {
                             moXPConnector?.SendCommand(oDecCmd);
                             iCuXP_RotPos = iCuXP_RotPos - 1;
@@ -2112,7 +2122,7 @@ namespace VelneRex.Modules
 
                 if (iRotPos > iCuXP_RotPos)
                 {
-                    while (iCuXP_RotPos != iRotPos)
+                    while (iCuXP_RotPos < iRotPos)
                     {
                         moXPConnector?.SendCommand(oClockCmd);
                         iCuXP_RotPos++;
@@ -2120,7 +2130,7 @@ namespace VelneRex.Modules
                 }
                 else
                 {
-                    while (iCuXP_RotPos != iRotPos)
+                    while (iCuXP_RotPos > iRotPos)
                     {
                         moXPConnector?.SendCommand(oAntiClockCmd);
                         iCuXP_RotPos--;
@@ -2280,9 +2290,13 @@ namespace VelneRex.Modules
                     // minus 1, so a 1-based pin becomes a 0-based position.
                     iNewSwPos = ((uint)oComp.IOPinsList.Count) - iPMDG_RotPos;
                 }
-                else
+                else if (iPMDG_RotPos > 0)
                 {
                     iNewSwPos = iPMDG_RotPos - 1;
+                }
+                else
+                {
+                    return;
                 }
 
                 // tienen que ser distintos siempre ok
@@ -2358,11 +2372,11 @@ namespace VelneRex.Modules
                         case CompPinDen.CompOnDown:
                             if (!oPin.State)
                             {
-                                iNewSwPos = 5000;
+                                iNewSwPos = 20000;
                             }
                             else
                             {
-                                iNewSwPos = 20000;
+                                iNewSwPos = 5000;
                             }
                             break;
 
