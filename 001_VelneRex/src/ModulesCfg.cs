@@ -843,8 +843,8 @@ namespace VelneRex
                 throw new InvalidDataException("RUDDER_TRIM module configuration was not created.");
             }
 
-            // Needs at least 3 trim positions. RUDDER_TRIM is created for every pedestal line
-            // except the GARMIN1000 one, and for that line this throws.
+            // Needs at least 3 trim positions. RUDDER_TRIM is created for every listed pedestal
+            // line, and for any other line this throws.
             idc.AllServoPos = ReadPositionList(lLines, "TRIM_POSITIONS", 3);
             return true;
         }
@@ -1144,6 +1144,9 @@ namespace VelneRex
                         Mod.IdcModsList.Add(oIDCMod);
 
                         oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.RAD_RM, "VX", true, "ALPHA", "NA", "");
+                        Mod.IdcModsList.Add(oIDCMod);
+
+                        oIDCMod = new IdcModCfg(ModLoc.Center, SimModType.RUDDER_TRIM, "VX", true, "ALPHA", "NA", "");
                         Mod.IdcModsList.Add(oIDCMod);
                         break;
                 }

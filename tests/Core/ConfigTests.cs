@@ -81,6 +81,8 @@ namespace VelneRex.Tests.Core
         [InlineData("SIMMOD737_MIP=1;MIP;ModLine_737CL;V3;10.0.0.101", "host port 1101")]
         [InlineData("SIMMOD737_MIP=1;mcp;ModLine_737CL;V3;127.0.0.102", "'mcp'")]
         [InlineData("SIMMOD737_MIP=1;MCP;ModLine_737CL;V3;127.0.0.165", null)]
+        // every pedestal line has its rudder trim
+        [InlineData("SIMMOD737_PED=1;PED;ModLine_GARMIN1000_EFIS_RMU;V3;127.0.0.103", null)]
         public void AMissingOrBadFieldIsRefusedWithItsName(string sChange, string sNamed, GartevoApp iApp = GartevoApp.SismoConnectorApp)
         {
             Config(sChange);
