@@ -70,7 +70,7 @@ namespace SimCards
 
         public override BoardPin FindPin(BoardConnID iConnID, byte iPinNo)
         {
-            return BoardConnectorsList.Find(item => item.ID == iConnID).FindPin(iPinNo);
+            return BoardConnectorsList.Find(item => item.ID == iConnID)?.FindPin(iPinNo);
         }
     }
 }

@@ -169,9 +169,7 @@ namespace SimCards
 
         public override BoardPin FindPin(BoardConnID iConnID, byte iPinNo)
         {
-            // If no connector has this ID, Find returns null and the call throws
-            // NullReferenceException.
-            return BoardConnectorsList.Find(item => item.ID == iConnID).FindPin(iPinNo);
+            return BoardConnectorsList.Find(item => item.ID == iConnID)?.FindPin(iPinNo);
         }
 
 
