@@ -950,7 +950,7 @@ namespace SimCards
             string[] parts = output.Split(new char[] { '-' });
             // With fewer parts, no MAC line was found, and the method reports the address as this
             // machine.
-            if (parts.Length >= 8)
+            if (parts.Length >= 9)
             {
                 // This assumes the arp output holds exactly three dashes before the MAC address,
                 // so its six octets land in parts 3 to 8. The first octet is the last two
