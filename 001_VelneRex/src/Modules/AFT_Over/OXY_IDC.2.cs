@@ -167,7 +167,7 @@ namespace VelneRex.Modules.AFT_Over
             try
             {
                 base.SetModPowerXP(value);
-                if (this.Power == true) { }
+                if (this.Power == 1) { }
             }
             catch (Exception) { throw; }
         }
