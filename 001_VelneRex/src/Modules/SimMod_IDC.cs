@@ -1314,7 +1314,7 @@ namespace VelneRex.Modules
                     if (cmp_rotary.FindPinON() != null)
                         iHwRotPos = Convert.ToInt32(cmp_rotary.FindPinON().Tag);
                 }
-                else
+                else if (cmp_rotary.FindPinON() != null)
                     iHwRotPos = cmp_rotary.FindPinON().PinNo;
 
                 if (iHwRotPos > iCuXP_RotPos)
@@ -1786,8 +1786,7 @@ namespace VelneRex.Modules
         /// Sends one command per step of difference. When the hardware is below the simulator it
         /// decrements, otherwise it increments, so hardware 2 and sim 5 give three decrements. A
         /// fractional sim value rounds the count up: sim 3.5 and hardware 2 give two commands.
-        /// Returns false only when bByTag is set and no position is engaged, and nothing is sent in
-        /// that case.
+        /// Returns false when no position is engaged, and nothing is sent in that case.
         /// </summary>
         protected bool SyncroHW_RotWithXplane(CompDen iID, float iVal, XPlaneCommand oIncCmd, XPlaneCommand oDecCmd, bool bByTag = false)
         {
@@ -1807,8 +1806,10 @@ namespace VelneRex.Modules
                         else
                             bOut = false;
                     }
-                    else
+                    else if (oComp.FindPinON() != null)
                         iHwRotPos = oComp.FindPinON().PinNo;
+                    else
+                        bOut = false;
 
                     if (bOut == true)
                     {
@@ -1873,7 +1874,6 @@ namespace VelneRex.Modules
 
         /// <summary>
         /// Sends one command per unit and writes the result back to the caller's tracked position.
-        /// The loop ends only on exact equality, so the tracked position has to be a whole number.
         /// </summary>
         protected void SendXP_RotPos2(BoardPin oPin, ref float iCuXP_RotPos, XPlaneCommand oIncCmd, XPlaneCommand oDecCmd)
         {
@@ -1885,7 +1885,7 @@ namespace VelneRex.Modules
 
                     if (iCurPos > iCuXP_RotPos)
                     {
-                        while (iCuXP_RotPos != iCurPos)
+                        while (iCuXP_RotPos < iCurPos)
                         {
                             moXPConnector?.SendCommand(oIncCmd);
                             iCuXP_RotPos++;
@@ -1893,7 +1893,7 @@ namespace VelneRex.Modules
                     }
                     else
                     {
-                        while (iCuXP_RotPos != iCurPos)
+                        while (iCuXP_RotPos > iCurPos)
                         {
                             moXPConnector?.SendCommand(oDecCmd);
                             iCuXP_RotPos--;
@@ -1923,12 +1923,12 @@ namespace VelneRex.Modules
                     if (cmp_rotary.FindPinON() != null)
                         iHwRotPos = Convert.ToInt32(cmp_rotary.FindPinON().Tag);
                 }
-                else
+                else if (cmp_rotary.FindPinON() != null)
                     iHwRotPos = cmp_rotary.FindPinON().PinNo;
 
                 if (iHwRotPos > iCuXP_RotPos)
                 {
-                    while (iCuXP_RotPos != iHwRotPos)
+                    while (iCuXP_RotPos < iHwRotPos)
                     {
                         moXPConnector?.SendCommand(oClockCmd);
                         iCuXP_RotPos++;
@@ -1936,7 +1936,7 @@ namespace VelneRex.Modules
                 }
                 else if (iHwRotPos < iCuXP_RotPos)
                 {
-                    while (iCuXP_RotPos != iHwRotPos)
+                    while (iCuXP_RotPos > iHwRotPos)
                     {
                         moXPConnector?.SendCommand(oAntiClockCmd);
                         iCuXP_RotPos--;
@@ -2223,7 +2223,7 @@ namespace VelneRex.Modules
         }
         /// <summary>
         /// In case 1, POS_ON2 low gives 10000, POS_ON3 low gives 20000, and released or centre
-        /// gives 5000. In case 2, POS_ON2 low gives 5000 and released gives 20000, while POS_ON3
+        /// gives 5000. In case 2, POS_ON2 low gives 20000 and released gives 5000, while POS_ON3
         /// low gives 10000 and released gives 5000. Unknown pins or cases give 0.
         /// </summary>
         public uint SetValSC_ToggleSW_3P_NON(BoardPin oPin, byte iCase = 1)
@@ -2259,9 +2259,9 @@ namespace VelneRex.Modules
                     {
                         case CompPinDen.POS_ON2:
                             if (oPin.State == false)
-                                iVal = 5000;
-                            else
                                 iVal = 20000;
+                            else
+                                iVal = 5000;
                             break;
 
                         case CompPinDen.POS_ON3:
