@@ -84,7 +84,7 @@ namespace VelneRex.Modules.MIP
                         // Unlike the GPWS switches, this switch is driven by separate ALT and NORM
                         // commands. The sync runs only once the switch position has arrived and is
                         // no longer -1.
-                        if (nws_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW10, nws_SW, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, (float)value, ZiboCommands.B738_button_switch_cover10);
+                        if (nws_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW10, nws_SW, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, nws_Cover, ZiboCommands.B738_button_switch_cover10);
                         break;
                     case ZiboDataRefs.B738_switches_nose_steer_pos:
                         nws_SW = (float)value;
