@@ -188,7 +188,7 @@ namespace VelneRex.Modules.FWD_Over
                             // receives this same field by reference, so hardware turns are
                             // compared against the last position the simulator reported.
                             valve_RotPrevPos = value;
-                            SyncroHW_Rotary_WithXplane(CompDen.PRESS_CTL_AIR_MODE_ROTARY_SELECTOR_147, (float)value, ZiboCommands.B738_toggle_switch_air_valve_ctrl_right, ZiboCommands.B738_toggle_switch_air_valve_ctrl_left, true);
+                            SyncroHW_Rotary_WithXplane(CompDen.PRESS_CTL_AIR_MODE_ROTARY_SELECTOR_147, value, ZiboCommands.B738_toggle_switch_air_valve_ctrl_right, ZiboCommands.B738_toggle_switch_air_valve_ctrl_left, true);
                             break;
                         default:
                             break;

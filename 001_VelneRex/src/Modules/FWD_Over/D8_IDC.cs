@@ -208,57 +208,57 @@ namespace VelneRex.Modules.FWD_Over
                        {
                        case ZiboDataRefs.B738_annunciator_autofail:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_1, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_1, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_off_sched_descent:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_2, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_2, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_altn_press:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_3, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_3, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_manual_press:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_4, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_4, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_dual_bleed:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_11, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_11, CompType.DigOut, value);
                            break;
                        // The two ram-door lamps on this path are LED_12 and LED_14. LED_13 and
                        // LED_15 are never driven from X-Plane data.
                        case ZiboDataRefs.B738_annunciator_ram_door_open1:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_12, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_12, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_ram_door_open2:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_14, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_14, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_wing_body_ovht_right:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_8, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_8, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_bleed_trip_1:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_9, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_9, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_bleed_trip_2:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_10, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_10, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_wing_body_ovht_left:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_7, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_7, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_pack_left:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_5, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_5, CompType.DigOut, value);
                            break;
                        case ZiboDataRefs.B738_annunciator_pack_right:
                            if (value > 0) value = 1;
-                           SendDigOut(CompDen.FWDOVER_LED_6, CompType.DigOut, (float)value);
+                           SendDigOut(CompDen.FWDOVER_LED_6, CompType.DigOut, value);
                            break;
                        // Switches with 2 positions
                        case ZiboDataRefs.B738_toggle_switch_bleed_air_1_pos:

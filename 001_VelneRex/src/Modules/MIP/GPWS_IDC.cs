@@ -125,42 +125,42 @@ namespace VelneRex.Modules.MIP
                     {
                         case ZiboDataRefs.B738_annunciator_gpws:
                             // The annunciator value is passed to the LED unchanged, as a float.
-                            SendDigOut(CompDen.LED06, CompType.Led, (float)value);
+                            SendDigOut(CompDen.LED06, CompType.Led, value);
                             break;
 
                         case ZiboDataRefs.B738_toggle_switch_gpws_flap_cover_pos:
                             // Any positive cover reading is stored as 1, so 0.5 becomes 1; zero
                             // and negative readings are kept as they are.
                             if (value > 0) flap_Cover = 1;
-                            else flap_Cover = (float)value;
+                            else flap_Cover = value;
                             // Hardware is synced only once both the cover and the switch position
                             // have arrived. Until then the switch field is still -1 and the call
                             // is skipped.
-                            if (flap_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW01, flap_SW, ZiboCommands.B738_toggle_switch_gpws_flap, (float)value, ZiboCommands.B738_toggle_switch_gpws_flap_cover);
+                            if (flap_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW01, flap_SW, ZiboCommands.B738_toggle_switch_gpws_flap, value, ZiboCommands.B738_toggle_switch_gpws_flap_cover);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_gpws_gear_cover_pos:
                             if (value > 0) gear_Cover = 1;
-                            else gear_Cover = (float)value;
-                            if (gear_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW02, gear_SW, ZiboCommands.B738_toggle_switch_gpws_gear, (float)value, ZiboCommands.B738_toggle_switch_gpws_gear_cover);
+                            else gear_Cover = value;
+                            if (gear_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW02, gear_SW, ZiboCommands.B738_toggle_switch_gpws_gear, value, ZiboCommands.B738_toggle_switch_gpws_gear_cover);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_gpws_terr_cover_pos:
                             if (value > 0) terr_Cover = 1;
-                            else terr_Cover = (float)value;
-                            if (terr_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW03, terr_SW, ZiboCommands.B738_toggle_switch_gpws_terr, (float)value, ZiboCommands.B738_toggle_switch_gpws_terr_cover);
+                            else terr_Cover = value;
+                            if (terr_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW03, terr_SW, ZiboCommands.B738_toggle_switch_gpws_terr, value, ZiboCommands.B738_toggle_switch_gpws_terr_cover);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_gpws_flap_pos:
                             // The position is stored first so that a later cover update can sync
                             // against it.
-                            flap_SW = (float)value;
-                            if (flap_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW01, (float)value, ZiboCommands.B738_toggle_switch_gpws_flap, flap_Cover, ZiboCommands.B738_toggle_switch_gpws_flap_cover);
+                            flap_SW = value;
+                            if (flap_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW01, value, ZiboCommands.B738_toggle_switch_gpws_flap, flap_Cover, ZiboCommands.B738_toggle_switch_gpws_flap_cover);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_gpws_gear_pos:
-                            gear_SW = (float)value;
-                            if (gear_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW02, (float)value, ZiboCommands.B738_toggle_switch_gpws_gear, gear_Cover, ZiboCommands.B738_toggle_switch_gpws_gear_cover);
+                            gear_SW = value;
+                            if (gear_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW02, value, ZiboCommands.B738_toggle_switch_gpws_gear, gear_Cover, ZiboCommands.B738_toggle_switch_gpws_gear_cover);
                             break;
                         case ZiboDataRefs.B738_toggle_switch_gpws_terr_pos:
-                            terr_SW = (float)value;
-                            if (terr_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW03, (float)value, ZiboCommands.B738_toggle_switch_gpws_terr, terr_Cover, ZiboCommands.B738_toggle_switch_gpws_terr_cover);
+                            terr_SW = value;
+                            if (terr_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW03, value, ZiboCommands.B738_toggle_switch_gpws_terr, terr_Cover, ZiboCommands.B738_toggle_switch_gpws_terr_cover);
                             break;
                     }
 

@@ -79,7 +79,7 @@ namespace VelneRex.Modules.MIP
                         // Any positive cover reading is stored as 1; zero and negative readings
                         // are kept as they are.
                         if (value > 0) nws_Cover = 1;
-                        else nws_Cover = (float)value;
+                        else nws_Cover = value;
 
                         // Unlike the GPWS switches, this switch is driven by separate ALT and NORM
                         // commands. The sync runs only once the switch position has arrived and is
@@ -87,9 +87,9 @@ namespace VelneRex.Modules.MIP
                         if (nws_SW > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW10, nws_SW, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, nws_Cover, ZiboCommands.B738_button_switch_cover10);
                         break;
                     case ZiboDataRefs.B738_switches_nose_steer_pos:
-                        nws_SW = (float)value;
+                        nws_SW = value;
                         // Waits until a cover reading has arrived, so nws_Cover is no longer -1.
-                        if (nws_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW10, (float)value, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, nws_Cover, ZiboCommands.B738_button_switch_cover10);
+                        if (nws_Cover > -1) SyncroHW_Switch2P_WithXplane(CompDen.SW10, value, ZiboCommands.B738_switch_nose_steer_alt, ZiboCommands.B738_switch_nose_steer_norm, nws_Cover, ZiboCommands.B738_button_switch_cover10);
                         break;
                 }
                 base.ReceiveDataFromXplaneServer(dataref, value);
