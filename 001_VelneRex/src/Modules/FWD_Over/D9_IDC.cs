@@ -111,7 +111,6 @@ namespace VelneRex.Modules.FWD_Over
             airTemp_RotPrevPos = 0.0f;
         }
 
-        //STEP 3 - ADD COMPS
         public override void AddComps()
         {
             //Dig In Pins
@@ -129,7 +128,6 @@ namespace VelneRex.Modules.FWD_Over
             AddComp(CompDen.TemperatureControlPanelLeth3, CompType.Lethal, LedType.LED_5C);
         }
 
-        //STEP 4 - ADD XPLANE DATAREFS PROCESSING
         public override void SubscribeXP()
         {
             //SUBSCRIBE TO THE LEDS CHANGING EVENT
