@@ -10,7 +10,7 @@ using System.Threading;
 namespace VelneRex.Tests.Core
 {
     /// <summary>
-    /// The program as its users run it: Program.Start with 001_VelneRex/config.ini, the five panels
+    /// The program as its users run it: Program.Start with VelneRex/config.ini, the five panels
     /// played by board stand-ins 1-5 (MCP, MIP, pedestal, forward and aft overhead on host ports
     /// 1101-1105) with the daughters and features given, and the stand-in of the simulator: X-Plane,
     /// or the simulator side of the FS2020 or iFly link (Sim; its "hello" is the test's to send).
