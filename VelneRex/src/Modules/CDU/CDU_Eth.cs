@@ -119,7 +119,7 @@ namespace VelneRex.Modules.CDU
         /// <summary>
         /// This field holds the value of the fmc_message_warn dataref.
         /// </summary>
-        private float fmc_message_warm;
+        private float fmc_message_warn;
         private float fmc_offset;
         private float fmc_exec_lights;
 
@@ -444,7 +444,7 @@ namespace VelneRex.Modules.CDU
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_message_warn":
-                        fmc_message_warm = value;
+                        fmc_message_warn = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message_warn#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_offset":
@@ -470,7 +470,7 @@ namespace VelneRex.Modules.CDU
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_message_warn2":
-                        fmc_message_warm = value;
+                        fmc_message_warn = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message_warn#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_offset2":
@@ -785,7 +785,7 @@ namespace VelneRex.Modules.CDU
             this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_dspy#" + this.fmc_dspy.ToString() + "#");
             this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_fail#" + this.fmc_fail.ToString() + "#");
             this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_message#" + this.fmc_message.ToString() + "#");
-            this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_message_warn#" + this.fmc_message_warm.ToString() + "#");
+            this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_message_warn#" + this.fmc_message_warn.ToString() + "#");
             this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_fmc_fmc_offset#" + this.fmc_offset.ToString() + "#");
             this.moTcpServer.SendToAllClientsWithSameIP(sIP, "B738_indicators_fmc_exec_lights#" + this.fmc_exec_lights.ToString() + "#");
         }
@@ -850,16 +850,16 @@ namespace VelneRex.Modules.CDU
                     case "ClientConnected":
                         break;                   
                     case "LeftBarPusshed":
-                        LeftBarPussed(par);
+                        LeftBarPushed(par);
                         break;
                     case "RightBarPusshed":
-                        RightBarPussed(par);
+                        RightBarPushed(par);
                         break;
                     case "BigButtonPusshed":
-                        BigButtonPussed(par);
+                        BigButtonPushed(par);
                         break;
                     case "KeyPadPusshed":
-                        KeyPadPussed(par);
+                        KeyPadPushed(par);
                         break;
 
                 }
@@ -871,7 +871,7 @@ namespace VelneRex.Modules.CDU
         /// Enum.TryParse is case-sensitive, and text that is not a CduButs name is ignored. A valid
         /// name from another group, such as "A", is ignored because no case matches it.
         /// </summary>
-        private void LeftBarPussed(string sBut)
+        private void LeftBarPushed(string sBut)
         {
             CduButs iBut;
             if (!Enum.TryParse(sBut, out iBut))
@@ -920,7 +920,7 @@ namespace VelneRex.Modules.CDU
             }
         }
 
-        private void RightBarPussed(string sBut)
+        private void RightBarPushed(string sBut)
         {
             CduButs iBut;
             if (!Enum.TryParse(sBut, out iBut))
@@ -971,7 +971,7 @@ namespace VelneRex.Modules.CDU
         /// Handles the page and function keys. As with the other groups, a name outside this group
         /// parses but is ignored.
         /// </summary>
-        private void BigButtonPussed(string sBut)
+        private void BigButtonPushed(string sBut)
         {
             CduButs iBut;
             if (!Enum.TryParse(sBut, out iBut))
@@ -1075,7 +1075,7 @@ namespace VelneRex.Modules.CDU
         /// Handles the letter, digit and edit keys, including space, delete, slash, clear, period
         /// and minus.
         /// </summary>
-        private void KeyPadPussed(string sBut)
+        private void KeyPadPushed(string sBut)
         {
             CduButs iBut;
             if (!Enum.TryParse(sBut, out iBut))
