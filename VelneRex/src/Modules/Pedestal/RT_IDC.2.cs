@@ -19,10 +19,10 @@ namespace VelneRex.Modules.Pedestal
         /// </summary>
         private ModLoc SelLoc;
 
-        private string msActkHFreq;
-        private string msActMHFreq;
-        private string msStbkHFreq;
-        private string msStbMHFreq;
+        private string msActMHzFreq;
+        private string msActKHzFreq;
+        private string msStbMHzFreq;
+        private string msStbKHzFreq;
 
         #endregion
 
@@ -52,10 +52,10 @@ namespace VelneRex.Modules.Pedestal
 
             // These are three-digit placeholders for the halves of the Com3 frequency. They are
             // joined into six digits, so each half must start with exactly three characters.
-            msActkHFreq = "000";
-            msActMHFreq = "000";
-            msStbkHFreq = "000";
-            msStbMHFreq = "000";
+            msActMHzFreq = "000";
+            msActKHzFreq = "000";
+            msStbMHzFreq = "000";
+            msStbKHzFreq = "000";
         }
 
         #endregion
@@ -364,18 +364,18 @@ namespace VelneRex.Modules.Pedestal
                                 case ModLoc.LATGRVIDCR:
                                     if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
-                                        // The MHz value is kept in msActkHFreq and always placed
+                                        // The MHz value is kept in msActMHzFreq and always placed
                                         // first in the join. For example, 118 and 25 give "118" +
                                         // "025" = "118025". PadLeft only adds digits and never
                                         // cuts them. A value with decimals, or one formatted in a
                                         // culture with another separator, yields more than three
                                         // characters and shifts the six-digit string.
-                                        msActkHFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
+                                        msActMHzFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
 
                                         // The other half is taken from the cached field. Until
                                         // that dataref has arrived, the field still holds "000"
                                         // from the constructor.
-                                        SetModDisplays(CompDen.SEG7_13_COM_ACTFREQ, msActkHFreq + msActMHFreq, "", 6);
+                                        SetModDisplays(CompDen.SEG7_13_COM_ACTFREQ, msActMHzFreq + msActKHzFreq, "", 6);
                                     }
 
                                     break;
@@ -398,11 +398,11 @@ namespace VelneRex.Modules.Pedestal
 
                                     if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
-                                        // The kHz value is kept in msActMHFreq, which is the
+                                        // The kHz value is kept in msActKHzFreq, which is the
                                         // second half of the joined string.
-                                        msActMHFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
+                                        msActKHzFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
 
-                                        SetModDisplays(CompDen.SEG7_13_COM_ACTFREQ, msActkHFreq + msActMHFreq, "", 6);
+                                        SetModDisplays(CompDen.SEG7_13_COM_ACTFREQ, msActMHzFreq + msActKHzFreq, "", 6);
                                     }
 
                                     break;
@@ -425,10 +425,10 @@ namespace VelneRex.Modules.Pedestal
                                     if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
                                         // Same pattern as the active frequency: the MHz value goes
-                                        // to msStbkHFreq and is placed first.
-                                        msStbkHFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
+                                        // to msStbMHzFreq and is placed first.
+                                        msStbMHzFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
 
-                                        SetModDisplays(CompDen.SEG7_13_COM_STBFREQ, msStbkHFreq + msStbMHFreq, "", 6);
+                                        SetModDisplays(CompDen.SEG7_13_COM_STBFREQ, msStbMHzFreq + msStbKHzFreq, "", 6);
                                     }
                                     break;
 
@@ -449,11 +449,11 @@ namespace VelneRex.Modules.Pedestal
                                 case ModLoc.LATGRVIDCR:
                                     if (SelLoc == ModLoc.LATGRVIDCD)
                                     {
-                                        // The kHz value is kept in msStbMHFreq, which is the
+                                        // The kHz value is kept in msStbKHzFreq, which is the
                                         // second half of the joined standby string.
-                                        msStbMHFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
+                                        msStbKHzFreq = value.ToString(CultureInfo.CurrentCulture).PadLeft(3, '0');
 
-                                        SetModDisplays(CompDen.SEG7_13_COM_STBFREQ, msStbkHFreq + msStbMHFreq, "", 6);
+                                        SetModDisplays(CompDen.SEG7_13_COM_STBFREQ, msStbMHzFreq + msStbKHzFreq, "", 6);
                                     }
                                     break;
                                 //	VHF3

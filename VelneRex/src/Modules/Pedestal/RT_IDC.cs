@@ -16,10 +16,10 @@ namespace VelneRex.Modules.Pedestal
         /// </summary>
         private SimDefinitions.ModLoc SelLoc;
 
-        private string msActkHFreq;     // Active COM3 freq, MHz part
-        private string msActMHFreq;     // Active COM3 freq, kHz part
-        private string msStbkHFreq;     // Standby COM3 freq, MHz part
-        private string msStbMHFreq;     // Standby COM3 freq, kHz part
+        private string msActMHzFreq;     // Active COM3 freq, MHz part
+        private string msActKHzFreq;     // Active COM3 freq, kHz part
+        private string msStbMHzFreq;     // Standby COM3 freq, MHz part
+        private string msStbKHzFreq;     // Standby COM3 freq, kHz part
 
         /// <summary>
         /// Per-radio frequency cache in kHz for the second simulator, indexed 0..2 for COM1..COM3.
@@ -122,11 +122,11 @@ namespace VelneRex.Modules.Pedestal
 
             // Halves start as "000" so the first COM3 update alone still joins to six characters.
             // Example: only the MHz half 118 has arrived, giving "118000".
-            msActkHFreq = "000";
-            msActMHFreq = "000";
+            msActMHzFreq = "000";
+            msActKHzFreq = "000";
 
-            msStbkHFreq = "000";
-            msStbMHFreq = "000";
+            msStbMHzFreq = "000";
+            msStbKHzFreq = "000";
         }
 
         //Funcion para anhadir los componentes del modulo.
@@ -430,8 +430,8 @@ namespace VelneRex.Modules.Pedestal
                                     {
                                         // A whole float converts with no decimal point, so
                                         // PadLeft(3) yields three digits, and 5 becomes "005".
-                                        msActkHFreq = value.ToString().PadLeft(3, '0');
-                                        SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, msActkHFreq + msActMHFreq, "", 6, 3, false);
+                                        msActMHzFreq = value.ToString().PadLeft(3, '0');
+                                        SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, msActMHzFreq + msActKHzFreq, "", 6, 3, false);
                                     }
                                     break;
                                 case SimDefinitions.ModLoc.RT_Observer_PanelLocation:
@@ -450,8 +450,8 @@ namespace VelneRex.Modules.Pedestal
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
                                     if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
-                                        msActMHFreq = value.ToString().PadLeft(3, '0');
-                                        SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, msActkHFreq + msActMHFreq, "", 6, 3, false);
+                                        msActKHzFreq = value.ToString().PadLeft(3, '0');
+                                        SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, msActMHzFreq + msActKHzFreq, "", 6, 3, false);
                                     }
                                     break;
                                 case SimDefinitions.ModLoc.RT_Observer_PanelLocation:
@@ -468,8 +468,8 @@ namespace VelneRex.Modules.Pedestal
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
                                     if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
-                                        msStbkHFreq = value.ToString().PadLeft(3, '0');
-                                        SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbkHFreq + msStbMHFreq, "", 6, 3, false);
+                                        msStbMHzFreq = value.ToString().PadLeft(3, '0');
+                                        SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbMHzFreq + msStbKHzFreq, "", 6, 3, false);
                                     }
                                     break;
                                 case SimDefinitions.ModLoc.RT_Observer_PanelLocation:
@@ -486,8 +486,8 @@ namespace VelneRex.Modules.Pedestal
                                 case SimDefinitions.ModLoc.RT_FO_PanelLocation:
                                     if (SelLoc == SimDefinitions.ModLoc.RT_Observer_PanelLocation)
                                     {
-                                        msStbMHFreq = value.ToString().PadLeft(3, '0');
-                                        SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbkHFreq + msStbMHFreq, "", 6, 3, false);
+                                        msStbKHzFreq = value.ToString().PadLeft(3, '0');
+                                        SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, msStbMHzFreq + msStbKHzFreq, "", 6, 3, false);
                                     }
                                     break;
                                 case SimDefinitions.ModLoc.RT_Observer_PanelLocation:
@@ -880,15 +880,15 @@ namespace VelneRex.Modules.Pedestal
                     lVal = moXPConnector.GetDataRefVal(XPGartevoConnector.ZiboDataRefs.B738_comm_com3_act_freq_MHz);
                     lsMHFreqVal = lVal.ToString().PadLeft(3, '0');
                     lVal = moXPConnector.GetDataRefVal(XPGartevoConnector.ZiboDataRefs.B738_comm_com3_act_freq_kHz);
-                    string lsKHFrevVal = "";
-                    lsKHFrevVal = lVal.ToString().PadLeft(3, '0');
-                    SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, lsMHFreqVal + lsKHFrevVal, "", 6, 3, false);
+                    string lsKHFreqVal = "";
+                    lsKHFreqVal = lVal.ToString().PadLeft(3, '0');
+                    SetModDisplays(SimDefinitions.CompDen.ActiveDisplay, lsMHFreqVal + lsKHFreqVal, "", 6, 3, false);
                     // standby
                     lVal = moXPConnector.GetDataRefVal(XPGartevoConnector.ZiboDataRefs.B738_comm_com3_stdby_freq_MHz);
                     lsMHFreqVal = lVal.ToString().PadLeft(3, '0');
                     lVal = moXPConnector.GetDataRefVal(XPGartevoConnector.ZiboDataRefs.B738_comm_com3_stdby_freq_kHz);
-                    lsKHFrevVal = lVal.ToString().PadLeft(3, '0');
-                    SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, lsMHFreqVal + lsKHFrevVal, "", 6, 3, false);
+                    lsKHFreqVal = lVal.ToString().PadLeft(3, '0');
+                    SetModDisplays(SimDefinitions.CompDen.StandbyDisplay, lsMHFreqVal + lsKHFreqVal, "", 6, 3, false);
                     break;
                 default:
                     break;
