@@ -750,11 +750,11 @@ namespace SimCards
                 {
                     List<SimCardDaughter> oServosList =
                         oSC.DaughtersList.FindAll(item => item.ID == SimCardBoardID.Servo_DS);
-                    foreach (ServosDaughter oSevosSC in oServosList)
+                    foreach (ServosDaughter oServosSC in oServosList)
                     {
                         // All servos on the daughter are activated before each position is sent.
-                        oSevosSC.ActivateAllServos(true);
-                        oSevosSC.SendServo(iServo, iVal, 0);
+                        oServosSC.ActivateAllServos(true);
+                        oServosSC.SendServo(iServo, iVal, 0);
                     }
                 }
             });
@@ -778,10 +778,10 @@ namespace SimCards
                 {
                     List<SimCardDaughter> oServosList =
                         oSC.DaughtersList.FindAll(item => item.ID == SimCardBoardID.Servo_DS);
-                    foreach (ServosDaughter oSevosSC in oServosList)
+                    foreach (ServosDaughter oServosSC in oServosList)
                     {
-                        oSevosSC.ActivateAllServos(true);
-                        oSevosSC.SendServo(iServo, iVal, 0);
+                        oServosSC.ActivateAllServos(true);
+                        oServosSC.SendServo(iServo, iVal, 0);
                     }
                 }
             }

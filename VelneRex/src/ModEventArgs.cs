@@ -25,9 +25,9 @@ namespace VelneRex
 
         /// <summary>
         /// Only this constructor creates SC_Pins, so AddPin throws on instances built by the
-        /// others. iPintsCount does not presize the list.
+        /// others. iPinsCount does not presize the list.
         /// </summary>
-        public ModEventArgs(string sIP, SimModPF iOwner, int iPintsCount)
+        public ModEventArgs(string sIP, SimModPF iOwner, int iPinsCount)
         {
             SC_IP = sIP;
             Owner = iOwner;

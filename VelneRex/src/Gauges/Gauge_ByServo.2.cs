@@ -31,7 +31,7 @@ namespace VelneRex.Gauges
         private readonly ConcurrentDictionary<string, IDisposable> XpSubscriptions = new ConcurrentDictionary<string, IDisposable>(StringComparer.Ordinal);
 
         protected XPlaneConnector moXPConnector;
-        protected SimMod_SCEth FatherEthernetMododule;
+        protected SimMod_SCEth FatherEthernetModule;
 
         private bool disposedValue;
 
@@ -93,7 +93,7 @@ namespace VelneRex.Gauges
         public Gauge_ByServo(ServoNo iServoID, string sAllPos, SimMod_SCEth oFatherEthMod, XPlaneConnector oXPConnector)
         {
             ServoID = iServoID;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             PrevValue = 0;
             DataRefsDictionary = new ConcurrentDictionary<string, string>();
             GaugePosList = new List<int>();
@@ -105,7 +105,7 @@ namespace VelneRex.Gauges
         public Gauge_ByServo(ServoNo iServoID, string sAllPos, SimMod_SCEth oFatherEthMod)
         {
             ServoID = iServoID;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             PrevValue = 0;
             DataRefsDictionary = new ConcurrentDictionary<string, string>();
             GaugePosList = new List<int>();
@@ -136,7 +136,7 @@ namespace VelneRex.Gauges
                     // OnLogMessage calls become no-ops.
                     LogMessage = null;
                     PmdgEvt = null;
-                    FatherEthernetMododule = null;
+                    FatherEthernetModule = null;
                     moXPConnector = null;
                 }
 
@@ -218,7 +218,7 @@ namespace VelneRex.Gauges
         {
             // Only motherboard 0 of the father module is used; returns null once disposal has
             // cleared the module.
-            return FatherEthernetMododule?.FindSimCardMotherBoard(0);
+            return FatherEthernetModule?.FindSimCardMotherBoard(0);
         }
 
         protected ServosDaughter GetServosDaughter(SimCardBoardID iID)

@@ -30,7 +30,7 @@ namespace VelneRex.Gauges
 
         public ConcurrentDictionary<string, string> DataRefsDictionary { get; set; }
 
-        protected SimMod_SCEth FatherEthernetMododule;
+        protected SimMod_SCEth FatherEthernetModule;
 
         public virtual bool SupportsIFly
         {
@@ -83,7 +83,7 @@ namespace VelneRex.Gauges
           XPlaneConnector oXPConnector)
         {
             ServoID = iServoID;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             PrevValue = 0.0;
             DataRefsDictionary = new ConcurrentDictionary<string, string>();
             GaugePosList = new List<int>();
@@ -99,7 +99,7 @@ namespace VelneRex.Gauges
           SimMod_SCEth oFatherEthMod)
         {
             ServoID = iServoID;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             PrevValue = 0.0;
             DataRefsDictionary = new ConcurrentDictionary<string, string>();
             GaugePosList = new List<int>();
@@ -128,7 +128,7 @@ namespace VelneRex.Gauges
 
                     LogMessage = null;
                     PmdgEvt = null;
-                    FatherEthernetMododule = null;
+                    FatherEthernetModule = null;
                     moXPConnector = null;
                 }
 
@@ -172,7 +172,7 @@ namespace VelneRex.Gauges
 
         protected SimCards.SimCardMother GetSimCardMB()
         {
-            return FatherEthernetMododule?.FindSimCardMotherBoard(SimCardBoardID.MOTHER);
+            return FatherEthernetModule?.FindSimCardMotherBoard(SimCardBoardID.MOTHER);
         }
 
         protected virtual void OnPmdgEvt(object sender, Events.PmdgEvtArgs e)

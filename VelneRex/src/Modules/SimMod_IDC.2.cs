@@ -16,7 +16,7 @@ namespace VelneRex.Modules
     /// </summary>
     public abstract class SimMod_IDC : SimMod
     {
-        protected SimMod_SCEth FatherEthernetMododule;
+        protected SimMod_SCEth FatherEthernetModule;
         protected List<PmdgData> AllPmdgDataList;
         protected List<SimConnectData> AllSimConnectDataList;
 
@@ -38,7 +38,7 @@ namespace VelneRex.Modules
             : base(oCylaRix, iSimMod, oIdcMod, sRef)
         {
             Enabled = oIdcMod.Enabled;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             moXPConnector = oXPConnector;
 
             //Add the components to the module used for
@@ -56,7 +56,7 @@ namespace VelneRex.Modules
         /// <returns>ID0 motherboard, or <see langword="null"/> when the father module is unavailable.</returns>
         protected SimCardMother GetSimCardMB()
         {
-            return FatherEthernetMododule?.FindSimCardMotherBoard(0);
+            return FatherEthernetModule?.FindSimCardMotherBoard(0);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace VelneRex.Modules
         /// power commits leave displays alone.
         /// </summary>
         private bool mbBlankDisplaysWithModulePower;
-        protected SimMod_SCEth FatherEthernetMododule;
+        protected SimMod_SCEth FatherEthernetModule;
         protected List<PmdgData> AllPmdgDataList;
         protected List<SimConnectData> AllSimConnectDataList;
         private readonly object maintainedInputsSync = new object();
@@ -213,7 +213,7 @@ namespace VelneRex.Modules
             : base(oCylaRix, iSimMod, oIdcMod, sRef)
         {
             Enabled = oIdcMod.Enabled;
-            FatherEthernetMododule = oFatherEthMod;
+            FatherEthernetModule = oFatherEthMod;
             moXPConnector = oXPConnector;
             AddComps();
             // Power starts at 0, so outputs set through SendDigOut stay low until a power value
@@ -227,7 +227,7 @@ namespace VelneRex.Modules
         /// </summary>
         protected SimCardMother GetSimCardMB()
         {
-            return FatherEthernetMododule?.FindSimCardMotherBoard(0);
+            return FatherEthernetModule?.FindSimCardMotherBoard(0);
         }
 
         /// <summary>

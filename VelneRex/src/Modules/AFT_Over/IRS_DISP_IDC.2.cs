@@ -80,7 +80,7 @@ namespace VelneRex.Modules.AFT_Over
             AddComp(CompDen.COMP_BRIGHT, CompType.PUSH_ENCODER, dimmer);
             // P3D builds get the grouped latitude, longitude and entry displays. Every other
             // simulator gets one 5x5 display per character, seven for N/S and eight for E/W.
-            if (FatherEthernetMododule.GartevoApplication == GartevoApp.P3D)
+            if (FatherEthernetModule.GartevoApplication == GartevoApp.P3D)
             {
                 AddComp(CompDen.COMP_DISNS, CompType.DISPLAY7S_TP2, Display7SegType.TP2_740_7x6);
                 AddComp(CompDen.COMP_DISEW, CompType.DISPLAY7S_TP2, Display7SegType.TP2_740_8x7);

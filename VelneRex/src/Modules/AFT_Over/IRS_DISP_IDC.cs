@@ -223,7 +223,7 @@ namespace VelneRex.Modules.AFT_Over
             // The iFly client gets the grouped 6- and 7-digit displays plus single digits. Every
             // other application gets one display per digit, which the PMDG handlers, PaintDisplay
             // and ApplyIFlyDisplays address individually.
-            if (this.FatherEthernetMododule.GartevoApplication == GartevoApp.IFlyClient)
+            if (this.FatherEthernetModule.GartevoApplication == GartevoApp.IFlyClient)
             {
                 this.AddComp(CompDen.IRS_1, CompType.Display7Segment, Display7SegType._6DigNoDec);
                 this.AddComp(CompDen.IRS_2, CompType.Display7Segment, Display7SegType._7DigNoDec);

@@ -46,7 +46,7 @@ namespace VelneRex.Modules.FWD_Over
             // The FWD_OverT2 application drives each altitude as one whole-value display,
             // registered under the encoders' names. Other applications use five single-digit
             // displays per altitude instead.
-            if (FatherEthernetMododule.SismoApplication == SismoApp.FWD_OverT2)
+            if (FatherEthernetModule.SismoApplication == SismoApp.FWD_OverT2)
             {
                 AddComp(CompDen.CabinAlt, CompType.DIG_DISPLAY_7SEG, Display7SegType.Cabin_Alt);
                 AddComp(CompDen.CabinAltV, CompType.DIG_DISPLAY_7SEG, Display7SegType.Cabin_Alt);

@@ -82,7 +82,7 @@ namespace VelneRex.Modules.FWD_Over
             AddComp(CompDen.CompD1_236, CompType.CompTypeAnnunciator, LedType.Led1X);
             AddComp(CompDen.CompD1_394, CompType.CompTypeAnnunciator, LedType.Led1X);
             AddComp(CompDen.CompD1_395, CompType.CompTypeAnnunciator, LedType.Led1X);
-            if (FatherEthernetMododule.GartevoApplication == GartevoApp.FSUIPC)
+            if (FatherEthernetModule.GartevoApplication == GartevoApp.FSUIPC)
             {
                 AddComp(CompDen.CompD1_396, CompType.Comp7Seg, Display7SegType.Display2D);
                 AddComp(CompDen.CompD1_405, CompType.Comp7Seg, Display7SegType.Display2D);

@@ -328,7 +328,7 @@ namespace VelneRex.Modules.FWD_Over
                             this.SyncroHW_Switch2P_WithXplane(CompDen.FCTL_YawDumper, value, ZiboCommands.B738_toggle_switch_yaw_dumper, true);
 
                             // Mettre en téléchargement si non InOp
-                            if (((DigInputsDaughter)this.FatherEthernetMododule.FindSimCardDaughterBoard(0, SimCardBoardID.IDC_COL14_DIGINPUT_024)).GetCuDigInput(49) == false
+                            if (((DigInputsDaughter)this.FatherEthernetModule.FindSimCardDaughterBoard(0, SimCardBoardID.IDC_COL14_DIGINPUT_024)).GetCuDigInput(49) == false
                                 && value == 0)
                             {
                                 this.SendShortCmd(

@@ -460,7 +460,7 @@ namespace VelneRex.Modules.FWD_Over
                                 true);
 
                             // Check Board associated with ID_IDC_7
-                            SimCards.DigInputsDaughter _board = (SimCards.DigInputsDaughter)FatherEthernetMododule.FindSimCardDaughterBoard(0, SimCardBoardID.ID_IDC_7);
+                            SimCards.DigInputsDaughter _board = (SimCards.DigInputsDaughter)FatherEthernetModule.FindSimCardDaughterBoard(0, SimCardBoardID.ID_IDC_7);
 
                             // Now checking if the input is active or the value is different from 0
                             if (_board.GetCuDigInput(49) || value != 0)

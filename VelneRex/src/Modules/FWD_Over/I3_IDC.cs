@@ -276,7 +276,7 @@ namespace VelneRex.Modules.FWD_Over
                         // simulator reports the switch off (0), a short command is sent for the
                         // YAW_DUMPER input. Replacing the board or changing the pin number breaks
                         // this.
-                        if (!((DigInputsDaughter)FatherEthernetMododule.FindSimCardDaughterBoard(0,
+                        if (!((DigInputsDaughter)FatherEthernetModule.FindSimCardDaughterBoard(0,
                             SimCardBoardID.DigInputs_105)).GetCuDigInput(49) && value == 0)
                         {
                             SendShortCmd("YAW_DUMPER", CompType.DigIn);

@@ -362,7 +362,7 @@ namespace VelneRex.Modules.FWD_Over
                 }
                 else
                 {
-                    SimCardsMger.SendAllDisp_ActiveBoards(0, false, FatherEthernetMododule.FindSimCardMotherBoard(0).Den);
+                    SimCardsMger.SendAllDisp_ActiveBoards(0, false, FatherEthernetModule.FindSimCardMotherBoard(0).Den);
                 }
             }
             catch (Exception ex)

@@ -195,9 +195,9 @@ namespace VelneRex.Modules.Pedestal
                         // into "12" on the left and "00" on the right, and 7 becomes "0007",
                         // giving "00" left and "07" right.
                         case "sim/cockpit2/radios/actuators/transponder_code":
-                            string squack = value.ToString().PadLeft(4, '0'); // Padding
-                            string sforFirstDisplay = squack.Substring(2, 2);
-                            string sForOtherDisplay = squack.Substring(0, 2);
+                            string squawk = value.ToString().PadLeft(4, '0'); // Padding
+                            string sforFirstDisplay = squawk.Substring(2, 2);
+                            string sForOtherDisplay = squawk.Substring(0, 2);
                             SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, (float)Convert.ToDecimal(sforFirstDisplay), "0", 2);
                             SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, (float)Convert.ToDecimal(sForOtherDisplay), "0", 2);
                             break;
@@ -275,9 +275,9 @@ namespace VelneRex.Modules.Pedestal
             {
                 // Reads the current code directly from the connector instead of waiting for the
                 // next dataref update, and splits it the same way as the transponder_code case.
-                string squack = moXPConnector.GetDataRefValStr("sim/cockpit2/radios/actuators/transponder_code").PadLeft(4, '0'); // Padding
-                string sforFirstDisplay = squack.Substring(2, 2);
-                string sForOtherDisplay = squack.Substring(0, 2);
+                string squawk = moXPConnector.GetDataRefValStr("sim/cockpit2/radios/actuators/transponder_code").PadLeft(4, '0'); // Padding
+                string sforFirstDisplay = squawk.Substring(2, 2);
+                string sForOtherDisplay = squawk.Substring(0, 2);
                 SetModDisplays(CompDen._CTR_PED_ATC_DISP_DCH, (float)Convert.ToDecimal(sforFirstDisplay), "0", 2);
                 SetModDisplays(CompDen._CTR_PED_ATC_DISP_IZQ, (float)Convert.ToDecimal(sForOtherDisplay), "0", 2);
             }
