@@ -21,7 +21,7 @@ namespace VelneRex.Modules.FOVER {
             SimMod_IDC cp = FindMod_IDC(SimDefinitions.SimModType.CabinPressures_IDC, SimDefinitions.ModLoc.Unknown);
             SimMod_IDC d9 = FindMod_IDC(SimDefinitions.SimModType.D9_IDC, SimDefinitions.ModLoc.Unknown);
             if (cp != null && cp.Enabled &&
-                mother.SupportsBacklightPwm((byte)1)) {
+                mother.SupportsBacklightPwm(1)) {
                 yield return System.Tuple.Create(cp, SimDefinitions.CompDen.CP_CABIN_PRESS_BRIGHT,
                     IFly.IFlyMapping.Command("GENERAL_CB_BRIGHT_SET",
                         MapIFlyPot(mother.GetPotVal((byte)MotherPotCpCircuitBreaker), 20), true, 0d));

@@ -573,11 +573,11 @@ namespace VelneRex.Modules.FWD_Over
                         evntToCall = PMDGEvents.EVT_OVHD_PRESS_LDG_ALT_RCL;
                         // Both edges are forwarded as a left click and a left release, so the
                         // simulator sees the button held for as long as the hardware one is.
-                        dwdata = (uint)((oPin.State == false) ? (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTSINGLE : (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTRELEASE);
+                        dwdata = (oPin.State == false) ? (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTSINGLE : (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTRELEASE;
                         break;
                     case CompDen.FWDOVER_PB_2:
                         evntToCall = PMDGEvents.EVT_OVHD_PRESS_DUMP;
-                        dwdata = (uint)((oPin.State == false) ? (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTSINGLE : (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTRELEASE);
+                        dwdata = (oPin.State == false) ? (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTSINGLE : (uint)MOUSE_FLAG.MOUSE_FLAG_LEFTRELEASE;
                         break;
 
 

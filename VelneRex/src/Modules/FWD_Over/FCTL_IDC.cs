@@ -46,11 +46,10 @@ namespace VelneRex.Modules.FWD_Over
             position < 0;
 
         /// <summary>
-        /// The connected component ID is cast to CompDen. Pins of other modules are filtered out by
-        /// the location check in MapIFlyInput.
+        /// Pins of other modules are filtered out by the location check in MapIFlyInput.
         /// </summary>
         protected override SimDefinitions.IFly.IFlyPanelCommand TranslateIFlyInput(BoardPin pin, int direction, int position) =>
-            MapIFlyInput(Location, (CompDen) pin.ConnectedCompID, pin.ConnectedCompType, pin.ConnectedPinDen, pin.State, pin.Tag, direction, position);
+            MapIFlyInput(Location, pin.ConnectedCompID, pin.ConnectedCompType, pin.ConnectedPinDen, pin.State, pin.Tag, direction, position);
 
         public static SimDefinitions.IFly.IFlyPanelCommand MapIFlyInput(ModLoc location, CompDen id, CompType type, CompPinDen pin, bool state, string tag, int direction = 0, int position = -1)
         {
@@ -624,7 +623,7 @@ namespace VelneRex.Modules.FWD_Over
             }
             catch (Exception e)
             {
-                OnLogMessage(this, new FsLogEventArgs($"Exception {(object)Type}: ManageSimCardDigInputXP: {e.Message} / {e.TargetSite}", false));
+                OnLogMessage(this, new FsLogEventArgs($"Exception {Type}: ManageSimCardDigInputXP: {e.Message} / {e.TargetSite}", false));
             }
         }
 
@@ -724,7 +723,7 @@ namespace VelneRex.Modules.FWD_Over
             catch (Exception e)
             {
 
-                OnLogMessage(this, new FsLogEventArgs($"Exception {(object)Type}: ManageSimCardDigInputXP: {e.Message} / {e.TargetSite}", false));
+                OnLogMessage(this, new FsLogEventArgs($"Exception {Type}: ManageSimCardDigInputXP: {e.Message} / {e.TargetSite}", false));
             }
 
         }
@@ -882,7 +881,7 @@ namespace VelneRex.Modules.FWD_Over
             }
             catch (Exception e)
             {
-                OnLogMessage(this, new FsLogEventArgs($"Exception {(object)Type}: ReceivePmdgDataFromFS2020Server: {e.Message} / {e.TargetSite}", false));
+                OnLogMessage(this, new FsLogEventArgs($"Exception {Type}: ReceivePmdgDataFromFS2020Server: {e.Message} / {e.TargetSite}", false));
             }
         }
 
@@ -896,7 +895,7 @@ namespace VelneRex.Modules.FWD_Over
                 // A null pin is logged and rejected before the base class sees it.
                 if (oPin == null)
                 {
-                    OnLogMessage(this, new FsLogEventArgs((object)this.Type + ": null BoardPin received in ManageSimCardDigInputFS2020", false));
+                    OnLogMessage(this, new FsLogEventArgs(this.Type + ": null BoardPin received in ManageSimCardDigInputFS2020", false));
                     return;
                 }
 
@@ -989,7 +988,7 @@ namespace VelneRex.Modules.FWD_Over
             }
             catch (Exception e)
             {
-                OnLogMessage(this, new FsLogEventArgs($"Exception {(object)Type}: ManageSimCardDigInputFS2020: {e.Message} / {e.TargetSite}", false));
+                OnLogMessage(this, new FsLogEventArgs($"Exception {Type}: ManageSimCardDigInputFS2020: {e.Message} / {e.TargetSite}", false));
             }
         }
 
