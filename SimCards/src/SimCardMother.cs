@@ -722,7 +722,7 @@ namespace SimCards
         byte[] CreateOutTel(OutType iOutsType, int iOutNr, bool bVal) //!< Create dig outputs SimCard telegram
         {
 
-            byte[] aBytes = new byte[28];
+            byte[] aBytes = new byte[ConsS.TEL_LENGTH];
             byte[] aDigOut = new byte[10];
 
             // iOutNr is 1-based, so output 1 is bit 0. A value of 0 or above 64 throws
@@ -732,20 +732,18 @@ namespace SimCards
             // 0 of aDigOut[1], which is telegram byte 5.
             CuDigOutputsBits.CopyTo(aDigOut, 0);            //!< aDigOut has all outputs status
 
-            byte[] aBytes2 = ConsS.SCTEL_HEAD;
-            aBytes2.CopyTo(aBytes, 0);                      //!< SimCard telegram header
+            ConsS.SCTEL_HEAD.CopyTo(aBytes, 0);             //!< SimCard telegram header
             aBytes[2] = (byte)ID;                           //!< Board ID - SimCard Mother 
             aBytes[3] = (byte)iOutsType;                    //!< digit outputs
             aDigOut.CopyTo(aBytes, 4);                      //!< Digital Outputs
-            aBytes2 = ConsS.SCTEL_FOOT;
-            aBytes2.CopyTo(aBytes, 14);                     //!< SimCard telegram footer
+            ConsS.SCTEL_FOOT.CopyTo(aBytes, 14);            //!< SimCard telegram footer
             return aBytes;
         }
 
         byte[] CreateOutTel(OutType iOutsType, byte[] bytesToSend) //!< Create dig outputs SimCard telegram
         {
 
-            byte[] aBytes = new byte[28];
+            byte[] aBytes = new byte[ConsS.TEL_LENGTH];
             // Only the first 8 bytes become the tracked output state, but the whole array is
             // copied into the telegram. Anything past 10 bytes is overwritten by the footer, and
             // more than 24 bytes throws ArgumentException. The caller's array is copied as it is,
@@ -753,13 +751,11 @@ namespace SimCards
             CuDigOutputsBits = new BitArray(bytesToSend.Skip(0).Take(8).ToArray());  //!< CuDigOutputsBits has all outputs status
             PrevDigOutputsBits = CuDigOutputsBits;
 
-            byte[] aBytes2 = ConsS.SCTEL_HEAD;
-            aBytes2.CopyTo(aBytes, 0);                      //!< SimCard telegram header
+            ConsS.SCTEL_HEAD.CopyTo(aBytes, 0);             //!< SimCard telegram header
             aBytes[2] = (byte)ID;                           //!< Board ID - SimCard Mother 
             aBytes[3] = (byte)iOutsType;                    //!< digit outputs
             bytesToSend.CopyTo(aBytes, 4);                      //!< Digital Outputs
-            aBytes2 = ConsS.SCTEL_FOOT;
-            aBytes2.CopyTo(aBytes, 14);                     //!< SimCard telegram footer
+            ConsS.SCTEL_FOOT.CopyTo(aBytes, 14);            //!< SimCard telegram footer
             return aBytes;
         }
 
@@ -771,7 +767,7 @@ namespace SimCards
         /// </summary>
         byte[] CreateDispTel(bool bKeepPrevValInGroup, byte iGroup) //!< Create displays SimCard telegram
         {
-            byte[] aBytes = new byte[28];
+            byte[] aBytes = new byte[ConsS.TEL_LENGTH];
             try
             {
                 byte[] aDispGr0 = null;
@@ -782,16 +778,14 @@ namespace SimCards
                 if (bKeepPrevValInGroup) aDispGr0 = GetCuDispBytes(iGroup);
                 else aDispGr0 = new byte[10];
                 if (aDispGr0 == null) aDispGr0 = new byte[10];
-                byte[] aBytes2 = ConsS.SCTEL_HEAD;
-                aBytes2.CopyTo(aBytes, 0);                      //!< SimCard telegram header
+                ConsS.SCTEL_HEAD.CopyTo(aBytes, 0);             //!< SimCard telegram header
                 aBytes[2] = (byte)ID;                           //!< Board ID - SimCard Mother 
                 aBytes[3] = (byte)OutType.Displays;                 //!< displays
                 aDispGr0.CopyTo(aBytes, 4);                      //!< Displays
                 // Sent with every display telegram, so a change to DisplaysBrightness takes effect
                 // on the next display send.
                 aBytes[13] = DisplaysBrightness;                //!< Brightness
-                aBytes2 = ConsS.SCTEL_FOOT;
-                aBytes2.CopyTo(aBytes, 14);                     //!< SimCard telegram footer
+                ConsS.SCTEL_FOOT.CopyTo(aBytes, 14);            //!< SimCard telegram footer
             }
             catch (Exception e)
             {

@@ -181,8 +181,7 @@ namespace VelneRex.Modules
                 return null;
             }
 
-            SimMod_IDC lSelIdcMod = FindMod_IDC(oIdcMod.Type, oIdcMod.Location);
-            return lSelIdcMod;
+            return FindMod_IDC(oIdcMod.Type, oIdcMod.Location);
 
         }
 

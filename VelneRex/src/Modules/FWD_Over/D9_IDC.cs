@@ -268,7 +268,7 @@ namespace VelneRex.Modules.FWD_Over
                 }
 
                 // Scales to 0..1 for the rheostat datarefs, e.g. 512 gives about 0.5005.
-                normalizedValue = rawValue / 1023.0f;
+                normalizedValue = rawValue / (float)MaxHardwarePotValue;
                 moXPConnector.SetDataRefValue(datarefPath, normalizedValue);
             }
             catch (Exception exc)
@@ -430,7 +430,7 @@ namespace VelneRex.Modules.FWD_Over
             // Maps raw 0..1023 linearly onto -16384..16383, e.g. 0 gives -16384, 512 gives 16 and
             // 1023 gives 16383. A negative sum keeps its 32-bit pattern when cast to uint, so the
             // lower half of the knob travel arrives as large unsigned numbers.
-            uint axisValue = (uint)(PmdgAxisMin + (int)Math.Round(rawValue * (PmdgAxisMax - PmdgAxisMin) / 1023.0));
+            uint axisValue = (uint)(PmdgAxisMin + (int)Math.Round(rawValue * (PmdgAxisMax - PmdgAxisMin) / (double)MaxHardwarePotValue));
 
             lock (moAnalogSync)
             {

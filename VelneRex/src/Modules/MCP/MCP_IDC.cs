@@ -753,12 +753,11 @@ namespace VelneRex.Modules.MCP
 
                         case "laminar/B738/autopilot/autothrottle_arm_pos":
                             #region "ATHRCTL - athrarm"
-                            float athrPos = value;
                             // The solenoid pulse goes when digital input 4 reads false and the
                             // simulator reports position 0. Otherwise the switch (closed is on) is
                             // reconciled with the simulator, so an A/T the simulator dropped is not
                             // armed again while the solenoid releases the switch.
-                            if (GetSimCardMB_DigInput(4) == false && athrPos == 0)    // send auto release for the solenoid on A/T disconnect
+                            if (GetSimCardMB_DigInput(4) == false && value == 0)    // send auto release for the solenoid on A/T disconnect
                             {
                                 SendShortCmd(CompDen.MCP_ATHR_Solenoid, CompType.Relay);
                             }

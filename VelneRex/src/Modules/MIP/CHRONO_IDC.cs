@@ -149,8 +149,7 @@ namespace VelneRex.Modules.MIP
                 if (moXPConnector != null && Enabled == true)
                 {
                     var oIP = moXPConnector?.LocalEP() ?? null;
-                    var mode = Location;
-                    if (mode != ModLoc.Left)
+                    if (Location != ModLoc.Left)
                     {
                         switch (oPin.ConnectedCompID)
                         {
