@@ -428,7 +428,10 @@ namespace VelneRex.Modules.CDU
             {
                 switch (dataref)
                 {
+                    // A first-officer value shares its field and name with the captain value, so
+                    // whichever arrived last is the one a connecting client gets.
                     case "laminar/B738/fmc/fmc_dspy":
+                    case "laminar/B738/fmc/fmc_dspy2":
                         
                         fmc_dspy = value;
                         // The value is formatted with the current culture, so on some systems a
@@ -436,47 +439,26 @@ namespace VelneRex.Modules.CDU
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_dspy#" + value.ToString() + "#");
                         break;
                     case "laminar/B738/fmc/fmc_fail":
-                        fmc_fail = value;
-                        moTcpServer?.SendToAllClients("B738_fmc_fmc_fail#" + value.ToString() + "#");
-                        break;
-                    case "laminar/B738/fmc/fmc_message":
-                        fmc_message = value;
-                        moTcpServer?.SendToAllClients("B738_fmc_fmc_message#" + value.ToString() + "#");
-                        break;
-                    case "laminar/B738/fmc/fmc_message_warn":
-                        fmc_message_warn = value;
-                        moTcpServer?.SendToAllClients("B738_fmc_fmc_message_warn#" + value.ToString() + "#");
-                        break;
-                    case "laminar/B738/fmc/fmc_offset":
-                        fmc_offset = value;
-                        moTcpServer?.SendToAllClients("B738_fmc_fmc_offset#" + value.ToString() + "#");
-                        break;
-                    case "laminar/B738/indicators/fmc_exec_lights":
-                        fmc_exec_lights = value;
-                        moTcpServer?.SendToAllClients("B738_indicators_fmc_exec_lights#" + value.ToString() + "#");
-                        break;
-                    // These first-officer values share the fields used by the captain values
-                    // above, so whichever value arrived last is the one a connecting client gets.
-                    case "laminar/B738/fmc/fmc_dspy2":
-                        moTcpServer?.SendToAllClients("B738_fmc_fmc_dspy#" + value.ToString() + "#");
-                        fmc_dspy = value;                        
-                        break;
                     case "laminar/B738/fmc/fmc_fail2":
                         fmc_fail = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_fail#" + value.ToString() + "#");
                         break;
+                    case "laminar/B738/fmc/fmc_message":
                     case "laminar/B738/fmc/fmc_message2":
                         fmc_message = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message#" + value.ToString() + "#");
                         break;
+                    case "laminar/B738/fmc/fmc_message_warn":
                     case "laminar/B738/fmc/fmc_message_warn2":
                         fmc_message_warn = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_message_warn#" + value.ToString() + "#");
                         break;
+                    case "laminar/B738/fmc/fmc_offset":
                     case "laminar/B738/fmc/fmc_offset2":
                         fmc_offset = value;
                         moTcpServer?.SendToAllClients("B738_fmc_fmc_offset#" + value.ToString() + "#");
                         break;
+                    case "laminar/B738/indicators/fmc_exec_lights":
                     case "laminar/B738/indicators/fmc_exec_lights_fo":
                         fmc_exec_lights = value;
                         moTcpServer?.SendToAllClients("B738_indicators_fmc_exec_lights#" + value.ToString() + "#");
