@@ -172,16 +172,13 @@ namespace VelneRex.Gauges
 				moBrakePressureSweepTask = sweepTask;
 			}
 
-			if (previousCancellation != null)
+			try
 			{
-				try
-				{
-					previousCancellation.Cancel();
-				}
-				catch (ObjectDisposedException)
-				{
-					// The previous sweep already finished and disposed its own source.
-				}
+				previousCancellation?.Cancel();
+			}
+			catch (ObjectDisposedException)
+			{
+				// The previous sweep already finished and disposed its own source.
 			}
 			ObserveBrakePressureSweep(sweepTask);
 		}
