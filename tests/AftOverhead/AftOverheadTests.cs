@@ -130,7 +130,7 @@ namespace VelneRex.Tests.AftOverhead
                 (PMDG_NG3_SimVar.ECAM_PFD, PMDG_NG3_SimVar.ENG_1_LOW_PRESSURE_LIGHT, "49"),
                 (PMDG_NG3_SimVar.OVERHEAD_DOME_LIGHTS_POWER, PMDG_NG3_SimVar.PASS_OXYGEN_LIGHT, "44"),
                 (PMDG_NG3_SimVar.ECAM_SD, PMDG_NG3_SimVar.STALL_WARNING_22, "45"),
-                (PMDG_NG3_SimVar.LED_DOME_BRIGHTNESS, PMDG_NG3_SimVar.OVHD_TAXILites_LEFT_LightOn, "48") })
+                (PMDG_NG3_SimVar.LED_DOME_BRIGHTNESS, PMDG_NG3_SimVar.AFT_annunGearSafe_L, "48") })
             {
                 Pmdg(o.Item1, "1");
                 Pmdg(o.Item2, "1");

@@ -110,7 +110,8 @@ namespace VelneRex.Tests.FwdOver
                 (SimModType.ICE_IDC, PMDG_NG3_SimVar.window_heat_on_ls, "DV3", 9), (SimModType.Fctls_IDC, PMDG_NG3_SimVar.FCTL_HYDSYSA_FLT_CONT_LOW_PRESSURE_Status, "DV3", 49),
                 (SimModType.Fuel_IDC, PMDG_NG3_SimVar.CDU_AFT_lowPressureFuelLtCenterL, "MB", 18), (SimModType.Hydraulics_IDC, PMDG_NG3_SimVar.LTS_HydPrimaryEngPump1PressureLow, "DV3", 57),
                 (SimModType.I4_IDC, PMDG_NG3_SimVar.OVHD_ELEC_APU_FAULT_Light, "MB", 7), (SimModType.I5_IDC, PMDG_NG3_SimVar.EICAS_STANDBY_PWR_OFF_Light_Status, "DV3", 42),
-                (SimModType.ELEC_IDC, PMDG_NG3_SimVar.BATT_DISCHARGE_Light, "DV3", 39) })
+                (SimModType.ELEC_IDC, PMDG_NG3_SimVar.BATT_DISCHARGE_Light, "DV3", 39),
+                (SimModType.ICE_IDC, PMDG_NG3_SimVar.window_heat_overheat_lf, "DV3", 12), (SimModType.I5_IDC, PMDG_NG3_SimVar.EICAS_ENG_DRIVE_Lights0_Status, "DV3", 41) })
             {
                 oFwd.FindMod_IDC(iType, ModLoc.Unknown).ReceivePmdgDataFromFS2020Server(iField, "1", lBuses);
                 Assert.True(Lit(oRig.Quiet(), sOn, true, iPin), iField.ToString());
@@ -122,7 +123,7 @@ namespace VelneRex.Tests.FwdOver
             foreach (string sOther in new[] { "550", "N/A" }) oEgt.ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.BATT_DISCHARGE_Light, sOther, lBuses);
             oEgt.ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_ENGINE_EXHAUST_GAS_TEMPERATURE1, "550", lBuses);
             Assert.NotNull(oRig.Next("B4 SRV servo 2 = 128"));
-            oRig.CylaRix.FindGauge(SimModPF.FWD_OVERHEAD, SimModType.TEMP_Gauge).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_ALTITUDE, "100", lBuses);
+            oRig.CylaRix.FindGauge(SimModPF.FWD_OVERHEAD, SimModType.TEMP_Gauge).ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar.LEFT_TEMP_IND, "100", lBuses);
             Assert.NotNull(oRig.Next("B4 SRV servo 8 = 128"));
 
             oRig.CylaRix.SetPower(PMDG_NG3_SimVar.ELEC_BusPowered_AC1, "0", new List<PmdgData>());

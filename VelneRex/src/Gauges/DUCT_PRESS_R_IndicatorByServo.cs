@@ -75,7 +75,9 @@ namespace VelneRex.Gauges
 
             double PregceedingValue = this.PrevValue;
 
-            if ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal)))
+            // Only this gauge's field is compared with PrevValue, so other fields neither move it nor
+            // have to be numbers.
+            if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_PRESSURIZATION_DUCT_PRESSURE_R && ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal))))
             {
                 PrevValue = Convert.ToDouble(sVal);
 
@@ -91,11 +93,11 @@ namespace VelneRex.Gauges
                 base.ReceivePmdgDataFromFS2020Server(iField, sVal, null);
             
                 // AIR_DUCT_PRESS_R is accepted but neither moves the needle nor logs. Only
-                // PRESSURIZATION_DELTA_PRESSURE drives the servo.
+                // PRESSURIZATION_DUCT_PRESSURE_R drives the servo.
                 if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_AIR_DUCT_PRESS_R)           //the same packed information
                 {
                 }
-                else if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_PRESSURIZATION_DELTA_PRESSURE)
+                else if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_PRESSURIZATION_DUCT_PRESSURE_R)
                 {
                     // With ends 10 and 170, a value of 20 gives 10 + 20*160/80 = 50.
                     SendServo(Convert.ToByte(Math.Abs(xmin + val)));

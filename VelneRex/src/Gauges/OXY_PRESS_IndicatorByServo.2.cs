@@ -93,26 +93,26 @@ namespace VelneRex.Gauges
         }
 
         /// <summary>
-        /// PMDG cabin altitude drives the gauge on the FS2020 path.
+        /// The PMDG oxygen field drives the gauge on the FS2020 path.
         /// </summary>
         public override void ReceivePmdgDataFromFS2020Server(PMDG_NG3_SimVar field,
                                                              string valueText,
                                                              List<PmdgData> allPmdgData = null)
         {
-            double cabinAltitude;
-            if (field != PMDG_NG3_SimVar.CAB_ALTITUDE ||
-                !TryParseGaugeValue(valueText, out cabinAltitude))
+            double oxygenPressure;
+            if (field != PMDG_NG3_SimVar.PMDG_NG3_DATA_OXYGEN_YOKE ||
+                !TryParseGaugeValue(valueText, out oxygenPressure))
             {
                 return;
             }
 
             // Example: with positions 20 and 220, a value of 50 maps to 20 + 0.25 * 200 = 70;
             // values above 200 stay at full scale.
-            if (!ShouldProcessGaugeValue(cabinAltitude, 1.0))
+            if (!ShouldProcessGaugeValue(oxygenPressure, 1.0))
                 return;
 
             byte servoPosition;
-            if (TryMapLinearGaugeValue(cabinAltitude,
+            if (TryMapLinearGaugeValue(oxygenPressure,
                                        0.0,
                                        200.0,
                                        (int)GaugePos.Zero,

@@ -12,7 +12,7 @@ namespace VelneRex.Gauges
 {
 	/// <summary>
 	/// Temperature needle between the -30 and 200 calibration points. X-Plane feeds the zone
-	/// temperature and PMDG feeds the ISFD altitude field.
+	/// temperature and PMDG feeds the left temperature indicator field.
 	/// </summary>
 	public class TEMP_IndicatorByServo : Gauge_ByServo
 	{
@@ -75,7 +75,7 @@ namespace VelneRex.Gauges
 
             // Only this gauge's field is compared with PrevValue, so other fields neither move it nor
             // have to be numbers.
-            if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_ALTITUDE && (PregceedingValue + MinExe < Convert.ToDouble(sVal) || PregceedingValue - MinExe > Convert.ToDouble(sVal)))
+            if (iField == PMDG_NG3_SimVar.LEFT_TEMP_IND && (PregceedingValue + MinExe < Convert.ToDouble(sVal) || PregceedingValue - MinExe > Convert.ToDouble(sVal)))
             {
                 PrevValue = Convert.ToDouble(sVal);
 
@@ -88,7 +88,7 @@ namespace VelneRex.Gauges
                 // 100*200/200 = 120.
                 double val = Convert.ToDouble(sVal) * cnt / (xinmax - xinmin);
                 base.ReceivePmdgDataFromFS2020Server(iField, sVal, null);
-                if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_ALTITUDE)
+                if (iField == PMDG_NG3_SimVar.LEFT_TEMP_IND)
                 {
                     SendServo(Convert.ToByte(Math.Abs(xmin + val)));
                 }

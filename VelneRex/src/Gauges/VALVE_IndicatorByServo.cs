@@ -93,7 +93,7 @@ namespace VelneRex.Gauges
 
             // Other fields and unparsable text return here, so the base handler is not called for
             // them either.
-            if (field != PMDG_NG3_SimVar.PMDG_NG3_DATA_ISFD_BARO_CORRECTION || !TryParseGaugeValue(valueText, out value))
+            if (field != PMDG_NG3_SimVar.PRESSURE_OUTFLOW_INDICATOR || !TryParseGaugeValue(valueText, out value))
                 return;
 
             if (!ShouldProcessGaugeValue(value, 1))

@@ -202,13 +202,13 @@ namespace VelneRex.Modules.AFT_Over
                     case PMDG_NG3_SimVar.OVHD_ALTITUDE_HORN_LIGHT_ON:
                         SendDigOut(CompDen.LED_CABIN_ALT_HORN_CUTOUT, CompType.LAMP, bVal);
                         break;
-                    case PMDG_NG3_SimVar.OVHD_TAXILites_LEFT_LightOn:
+                    case PMDG_NG3_SimVar.AFT_annunGearSafe_L:
                         SendDigOut(CompDen.LED_GEAR_LEFT, CompType.LAMP, bVal);
                         break;
-                    case PMDG_NG3_SimVar.OVHD_TAXILites_NOSE_LightOn:
+                    case PMDG_NG3_SimVar.AFT_annunGearSafe_N:
                         SendDigOut(CompDen.LED_GEAR_NOSE, CompType.LAMP, bVal);
                         break;
-                    case PMDG_NG3_SimVar.OVHD_TAXILites_RIGHT_LightOn:
+                    case PMDG_NG3_SimVar.AFT_annunGearSafe_R:
                         SendDigOut(CompDen.LED_GEAR_RIGHT, CompType.LAMP, bVal);
                         break;
                     default:

@@ -307,12 +307,12 @@ namespace VelneRex.Modules.FWD_Over
                     case PMDG_NG3_SimVar.EICAS_STANDBY_PWR_OFF_Light_Status:
                         SendDigOut(CompDen.I, CompType.D_OUTPUT, BIValue);
                         break;
-                    // Lights1 drives lamp J and Lights0 drives lamp K.
+                    // Lights0 drives lamp J and Lights1 drives lamp K.
                     case PMDG_NG3_SimVar.EICAS_ENG_DRIVE_Lights1_Status:
-                        SendDigOut(CompDen.J, CompType.D_OUTPUT, BIValue);
+                        SendDigOut(CompDen.K, CompType.D_OUTPUT, BIValue);
                         break;
                     case PMDG_NG3_SimVar.EICAS_ENG_DRIVE_Lights0_Status:
-                        SendDigOut(CompDen.K, CompType.D_OUTPUT, BIValue);
+                        SendDigOut(CompDen.J, CompType.D_OUTPUT, BIValue);
                         break;
                     default:
                         // Any variable not listed above is logged and otherwise ignored.

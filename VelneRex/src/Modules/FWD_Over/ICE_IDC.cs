@@ -421,10 +421,10 @@ namespace VelneRex.Modules.FWD_Over
                         SendDigOut(CompDen.LED_1, CompType.LED, blnVal);
                         break;
                     case PMDG_NG3_SimVar.window_heat_overheat_lf:
-                        SendDigOut(CompDen.LED_3, CompType.LED, blnVal);
+                        SendDigOut(CompDen.LED_2, CompType.LED, blnVal);
                         break;
                     case PMDG_NG3_SimVar.window_heat_overheat_rs:
-                        SendDigOut(CompDen.LED_2, CompType.LED, blnVal);
+                        SendDigOut(CompDen.LED_3, CompType.LED, blnVal);
                         break;
                     case PMDG_NG3_SimVar.window_heat_overheat_rf:
                         SendDigOut(CompDen.LED_4, CompType.LED, blnVal);
