@@ -75,7 +75,9 @@ namespace VelneRex.Gauges
 
             double PregceedingValue = this.PrevValue;
 
-            if ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal)))
+            // Only this gauge's field is compared with PrevValue, so other fields neither move it nor
+            // have to be numbers.
+            if (iField == PMDG_NG3_SimVar.PMDG_NG3_DATA_PRESSURIZATION_DUCT_PRESSURE_L && ((PregceedingValue + MinExe < Convert.ToDouble(sVal)) || ((PregceedingValue - MinExe) > Convert.ToDouble(sVal))))
             {
                 PrevValue = Convert.ToDouble(sVal);
 

@@ -72,9 +72,11 @@ namespace VelneRex.Gauges
             double iSimVarDelta = 1;
             double iPrevVal = base.PrevValue;
 
-            // Only changes larger than 1 unit from the stored previous value are processed.
-            if (iPrevVal + iSimVarDelta < Convert.ToDouble(sVal) ||
-                iPrevVal - iSimVarDelta > Convert.ToDouble(sVal))
+            // Only changes of this gauge's field larger than 1 unit from the stored previous value
+            // are processed.
+            if (iField == PMDG_NG3_SimVar.CDU_DUCT_PRESSURE_4 &&
+                (iPrevVal + iSimVarDelta < Convert.ToDouble(sVal) ||
+                iPrevVal - iSimVarDelta > Convert.ToDouble(sVal)))
             {
                 base.PrevValue = Convert.ToDouble(sVal);
                 double ServoMinPos = GaugePosList[(int)GaugePos._0];

@@ -98,8 +98,9 @@ namespace VelneRex.Gauges
             double PosVale = Convert.ToDouble(sVal);
             double ServoMinPos = 0, ServoMaxPos = 0, ValueMinPos = 0, ValueMaxPos = 0, ServoRange = 0, ValuesRange = 0, NeedlePosCalc = 0;
 
-            if (iPrevVal + iSimVarDelta < PosVale ||
-                iPrevVal - iSimVarDelta > PosVale)
+            if (iField == PMDG_NG3_SimVar.CDU_FLAPS_RATIO_INDICATION &&
+                (iPrevVal + iSimVarDelta < PosVale ||
+                iPrevVal - iSimVarDelta > PosVale))
             {
                 base.PrevValue = PosVale;
 

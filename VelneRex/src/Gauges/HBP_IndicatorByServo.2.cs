@@ -94,8 +94,9 @@ namespace VelneRex.Gauges
         {
             double dDelta = 0;
             double dPrev = PrevValue;
-            // With a zero delta, any change at all passes and only an exact repeat is ignored.
-            if (dPrev + dDelta < Convert.ToDouble(sVal) || dPrev - dDelta > Convert.ToDouble(sVal))
+            // With a zero delta, any change of this gauge's field passes and only an exact repeat is
+            // ignored.
+            if (iField == PMDG_NG3_SimVar.FO_BRAKE_PRESSURE_IND && (dPrev + dDelta < Convert.ToDouble(sVal) || dPrev - dDelta > Convert.ToDouble(sVal)))
                 {
                     PrevValue = Convert.ToDouble(sVal);
                     double dMinPos = GaugePosList[(int)GaugePos._0];

@@ -94,7 +94,7 @@ namespace VelneRex.Gauges
         {
             double dDelta = 1;
             double dPrev = PrevValue;
-            if (dPrev + dDelta < Convert.ToDouble(sVal) || dPrev - dDelta > Convert.ToDouble(sVal))
+            if (iField == PMDG_NG3_SimVar.LEFT_TEMP_IND && (dPrev + dDelta < Convert.ToDouble(sVal) || dPrev - dDelta > Convert.ToDouble(sVal)))
                 {
                     PrevValue = Convert.ToDouble(sVal);
                     double dMinPos = GaugePosList[(int)GaugePos._30];
