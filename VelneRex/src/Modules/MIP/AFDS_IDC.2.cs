@@ -227,9 +227,9 @@ namespace VelneRex.Modules.MIP
                             miFmcVal = value;
                             SendDigOut(CompDen.MIP_FMC_PUSH_BUTTON, CompType.CT_LED, value);
                             break;
-                        // Here the roles swap: the stored disconnect value chooses the lamp and
-                        // the incoming warn value is what gets shown. Example: miApVal 1, warn 0.7
-                        // gives icon 0, indicator 1.
+                        // The same split as the disconnect cases: the incoming warn value chooses
+                        // the lamp and the stored disconnect value is what gets shown. Example:
+                        // miApVal 1, warn 0.7 gives icon 0, indicator 1; warn 0 gives icon 1.
                         case ZiboDataRefs.B738_annunciator_ap_warn1:
                         case ZiboDataRefs.B738_annunciator_ap_warn2:
 
@@ -240,13 +240,13 @@ namespace VelneRex.Modules.MIP
                                 value = 1;
                             }
 
-                            if (currentAP > 0)
+                            if (value > 0)
                             {
                                 //on master caution, if AP is off, LOW warning light
                                 SendDigOut(CompDen.MIP_AP_ICON, CompType.CT_LED, 0);
 
                                 //AP indicator
-                                SendDigOut(CompDen.MIP_AP_INDICATOR, CompType.CT_LED, value);
+                                SendDigOut(CompDen.MIP_AP_INDICATOR, CompType.CT_LED, currentAP);
                             }
                             else
                             {
@@ -254,7 +254,7 @@ namespace VelneRex.Modules.MIP
                                 SendDigOut(CompDen.MIP_AP_INDICATOR, CompType.CT_LED, 0);
 
                                 //AP icon
-                                SendDigOut(CompDen.MIP_AP_ICON, CompType.CT_LED, value);
+                                SendDigOut(CompDen.MIP_AP_ICON, CompType.CT_LED, currentAP);
                             }
 
                             break;
@@ -268,13 +268,13 @@ namespace VelneRex.Modules.MIP
                                 value = 1;
                             }
 
-                            if (currentAT > 0)
+                            if (value > 0)
                             {
                                 //on master caution, if AT is off, LOW warning light
                                 SendDigOut(CompDen.MIP_AT_ICON, CompType.CT_LED, 0);
 
                                 //AT indicator
-                                SendDigOut(CompDen.MIP_AT_IND, CompType.CT_LED, value);
+                                SendDigOut(CompDen.MIP_AT_IND, CompType.CT_LED, currentAT);
                             }
                             else
                             {
@@ -282,7 +282,7 @@ namespace VelneRex.Modules.MIP
                                 SendDigOut(CompDen.MIP_AT_IND, CompType.CT_LED, 0);
 
                                 //AT icon
-                                SendDigOut(CompDen.MIP_AT_ICON, CompType.CT_LED, value);
+                                SendDigOut(CompDen.MIP_AT_ICON, CompType.CT_LED, currentAT);
                             }
                             break;
                     }
@@ -320,14 +320,13 @@ namespace VelneRex.Modules.MIP
                                             // position; true is the release.
                                             if (oPin.State == false)
                                             {
-                                                // Each pole begins one command and ends the other,
-                                                // so moving the switch to a position ends the
-                                                // command started by the opposite pole.
+                                                // Each pole begins its command when it closes and
+                                                // ends the same command when it opens.
                                                 moXPConnector?.BeginCommand(ZiboCommands.B738_toggle_switch_ap_discon_test1);
                                             }
                                             else if (oPin.State == true)
                                             {
-                                                moXPConnector?.EndCommand(ZiboCommands.B738_toggle_switch_ap_discon_down);
+                                                moXPConnector?.EndCommand(ZiboCommands.B738_toggle_switch_ap_discon_test1);
                                             }
                                             break;
                                         case SimDefinitions.CompPinDen.PD_SW_3POS_2:
@@ -337,7 +336,7 @@ namespace VelneRex.Modules.MIP
                                             }
                                             else if (oPin.State == true)
                                             {
-                                                moXPConnector?.EndCommand(ZiboCommands.B738_toggle_switch_ap_discon_test1);
+                                                moXPConnector?.EndCommand(ZiboCommands.B738_toggle_switch_ap_discon_down);
                                             }
 
                                             break;
