@@ -142,27 +142,27 @@ namespace VelneRex.Modules.AFT_Over
                 {
                     switch (oPin.ConnectedCompID)
                     {
-                        // Both pin states send the same cover command, so every press and release
-                        // toggles it once.
+                        // The covers are opened at subscription; a press sends the engine control On
+                        // command and a release sends Off.
                         case CompDen.ENGINE_SWITCH1: 
 
                             if (oPin.State == false)
                             {
-                                this.moXPConnector?.SendCommand(ZiboCommands.B738_button_switch_cover00);
+                                this.moXPConnector?.SendCommand(Commands.FadecFadec1On);
                             }
                             else
                             {
-                                this.moXPConnector?.SendCommand(ZiboCommands.B738_button_switch_cover00);
+                                this.moXPConnector?.SendCommand(Commands.FadecFadec1Off);
                             }
                             break;
                         case CompDen.ENGINE_SWITCH2:
                             if (oPin.State == false)
                             {
-                                this.moXPConnector?.SendCommand(ZiboCommands.B738_button_switch_cover01);
+                                this.moXPConnector?.SendCommand(Commands.FadecFadec2On);
                             }
                             else
                             {
-                                this.moXPConnector?.SendCommand(ZiboCommands.B738_button_switch_cover01);
+                                this.moXPConnector?.SendCommand(Commands.FadecFadec2Off);
                             }
                             break;
                     }

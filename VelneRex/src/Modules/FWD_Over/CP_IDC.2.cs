@@ -321,13 +321,13 @@ namespace VelneRex.Modules.FWD_Over
                     SendDigOut(CompDen.CP_LED_EMER, CompType.LED, tbVal);
                     break;
                 case PMDG_NG3_SimVar.LIGHTS_NO_SMOKING_LEFT_VALUE:
-                    SendDigOut(CompDen.CP_LED_EMER_MAST, CompType.LED, tbVal);
+                    SendDigOut(CompDen.CP_LED_NOSMK, CompType.LED, tbVal);
                     break;
                 case PMDG_NG3_SimVar.LIGHTS_EMERGENCY_LIGHTS_ON_VALUE:
                     SendDigOut(CompDen.CP_LED_EMER_RIGHT, CompType.LED, tbVal);
                     break;
                 case PMDG_NG3_SimVar.LIGHTS_EMERGENCY_LIGHTS_ARMED_VALUE:
-                    SendDigOut(CompDen.CP_LED_NOSMK, CompType.LED, tbVal);
+                    SendDigOut(CompDen.CP_LED_EMER_MAST, CompType.LED, tbVal);
                     break;
                 // These fields are accepted without doing anything so they are not logged as
                 // unmanaged.

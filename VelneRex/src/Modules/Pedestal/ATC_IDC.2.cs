@@ -330,7 +330,7 @@ namespace VelneRex.Modules.Pedestal
                     // The event sent by the knob and the local digit tracking are separate: the
                     // displays follow the clamped local digits, not a value read back from the
                     // simulator.
-                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OVERHEAD_AIRCOND_TEMP_COCKPIT, true);
+                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OH_TRANSPONDER_XPNDR, true);
                     if (iDataChanged > 0)
                     {
                         miStbyFreqD1++;
@@ -354,7 +354,7 @@ namespace VelneRex.Modules.Pedestal
                     }
                     break;
                 case CompDen.idc_0009_encATC_HundKnob:
-                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OVERHEAD_RESERVOIR_LIGHT_KNOB, true);
+                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OH_TRANSPONDER_100, true);
                     if (iDataChanged > 0)
                     {
                         miStbyFreqD2++;
@@ -375,7 +375,7 @@ namespace VelneRex.Modules.Pedestal
                     }
                     break;
                 case CompDen.idc_0012_encATC_OnesKnob:
-                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OVERHEAD_LEFT_FORWARD_PANEL_POWER_INCREASE, true);
+                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OH_TRANSPONDER_1, true);
                     if (iDataChanged > 0)
                     {
                         miStbyFreqD4++;
@@ -396,7 +396,7 @@ namespace VelneRex.Modules.Pedestal
                     }
                     break;
                 case CompDen.idc_0013_encATC_TensKnob:
-                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OVERHEAD_LEFT_FORWARD_PANEL_POWER_DECREASE, true);
+                    iDataChanged = SendSC_EncoderEvt(oPin, PMDGEvents.EVT_OH_TRANSPONDER_10, true);
                     if (iDataChanged > 0)
                     {
                         miStbyFreqD3++;
