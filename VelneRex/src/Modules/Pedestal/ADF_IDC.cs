@@ -321,6 +321,8 @@ namespace VelneRex.Modules.Pedestal
 
                             break;
                         case DataRefs.sim_cockpit2_radios_actuators_adf1_standby_frequency_hz:
+                            // The 777 panel has no standby display: its second display shows ADF2.
+                            if (Model == ModModel.PMDG777) break;
                             value = value * 10;
                             if (value > 10000)
                             {
@@ -370,17 +372,20 @@ namespace VelneRex.Modules.Pedestal
                             break;
                         case DataRefs.Cockpit2RadiosActuatorsAdf2FrequencyHz:
                             value = value * 10;
+                            // On the 777 panel ADF2 has the second display, as on the iFly path.
+                            CompDen iAdf2Disp = Model == ModModel.PMDG777 ? CompDen.ADF_STDBYFree_Frequency_2Dig_Disp : CompDen.ADF_STDBYFree_Frequency_3Dig_Disp;
                             if (value > 10000)
                             {
-                                SetModDisplays(CompDen.ADF_STDBYFree_Frequency_3Dig_Disp, value, " ", 5);
+                                SetModDisplays(iAdf2Disp, value, " ", 5);
                             }
                             else
                             {
-                                SetModDisplays(CompDen.ADF_STDBYFree_Frequency_3Dig_Disp, value, " ", 4);
+                                SetModDisplays(iAdf2Disp, value, " ", 4);
                             }
 
                             break;
                         case DataRefs.sim_cockpit2_radios_actuators_adf2_standby_frequency_hz:
+                            if (Model == ModModel.PMDG777) break;
                             value = value * 10;
                             if (value > 10000)
                             {
