@@ -723,14 +723,17 @@ namespace VelneRex.Modules.FWD_Over
                     break;
 
                 case CompDen.BP_IDC_Rotary_Rot_Left_StartEngine:
-                    iEvt = PMDGEvents.EVT_OH_ENGINE_START_LEFT_ROT;
-                    // Knob pins are numbered from 1. For example, pin 3 gives event value 2.
-                    uEvtData = oPin.IOPinNo - 1;
+                    // Only the pin being cleared sends an event. Knob pins are numbered from 1.
+                    // For example, pin 3 gives event value 2.
+                    if (!oPin.State)
+                    {
+                        iEvt = PMDGEvents.EVT_OH_ENGINE_START_LEFT_ROT;
+                        uEvtData = oPin.IOPinNo - 1;
+                    }
                     break;
 
                 case CompDen.BP_IDC_Rotary_Rot_Right_StartEngine:
-                    // Only the pin being cleared sends an event for the right knob, and its pins
-                    // start at 5. For example, pin 6 gives 1. The left knob sends on both edges.
+                    // As the left knob, but its pins start at 5. For example, pin 6 gives 1.
                     if (!oPin.State)
                     {
                         iEvt = PMDGEvents.EVT_OH_ENGINE_START_RIGHT_ROT;
@@ -739,7 +742,7 @@ namespace VelneRex.Modules.FWD_Over
                     break;
             }
 
-            // No event is raised for unmapped components or for the right knob's set edge.
+            // No event is raised for unmapped components or for a knob's set edge.
             if (iEvt > 0)
             {
                 OnPmdgEvt(this, new PmdgEvtArgs(iEvt, uEvtData));
